@@ -1,0 +1,13 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace Configurator.AndroidMobile.Helpers
+{
+    public class HandlerHelper 
+    {
+    }
+}

@@ -1,0 +1,212 @@
+using System;
+using System.Text;
+using Configurator.AndroidMobile.RS232Monitor.AppParam;
+using Configurator.AndroidMobile.RS232Monitor.Union;
+using Languages;
+using NorbeRex.SharedResources;
+using NorbeRex.SharedResources.Enums;
+using NorbeRex.SharedResources.Exceptions;
+using NorbeRex.SharedResources.Interfaces;
+
+namespace Configurator.AndroidMobile.RS232Monitor
+{
+    /// <summary>
+    /// Serial protocol for this family: reads in 16-byte blocks, flash images in 2048-byte pages,
+    /// other memory one byte per command.
+    /// </summary>
+    public class Lun23RsDevice : LunRs232DeviceBase
+    {
+        private AppParamsLun23 _deviceParameters;
+
+        private const byte ReadDataLength = 16;
+
+        /// <inheritdoc />
+        public override byte[] Read(int addrFrom, int configurationLength, Action<int> progress, DeviceType id, TypeConfigEnum typeConfig)
+        {
+            return Read(addrFrom, configurationLength, progress, id);
+        }
+
+        /// <summary>
+        /// addrFrom is a device address and result[0] maps to it. E.g. addrFrom 0x100 with length
+        /// 40 reads at 0x100, 0x110, 0x120 and copies 16, 16, 8 bytes.
+        /// </summary>
+        private byte[] Read(int addrFrom, int configurationLength, Action<int> progress, DeviceType id)
+        {
+            lock (_syncObject)
+            {
+                int index = addrFrom; //write position
+
+                var result = new byte[configurationLength];
+
+                var endAdress = configurationLength + addrFrom;
+
+                while (index < endAdress)
+                {
+                    try
+                    {
+                        int currentCount;
+                        if (index + ReadDataLength < endAdress) currentCount = ReadDataLength;
+                        else
+                            currentCount = endAdress - index;
+                        // Each reply must hold at least currentCount bytes; any failure, a short
+                        // reply included, is rethrown naming the address that failed.
+                        var data = ProcessRead(1, (uint)index);
+                        Array.Copy(data, 0, result, index - addrFrom, currentCount);
+                    }
+                    catch (Exception)
+                    {
+                        throw new DeviceNotConnectedException(string.Format(Language.CantReadAddress, index));
+                    }
+
+                    // Progress is relative to addrFrom and moves in steps of 16, so it can pass
+                    // configurationLength (40 reports 16, 32, 48).
+                    index += ReadDataLength;
+                    progress(index - addrFrom);
+                }
+                return result;
+            }
+        }
+
+        public override void Write(int addrFrom, byte[] configuration, Action<int> progress, int flashPageSize, DeviceType id, TypeConfigEnum typeConfig)
+        {
+            Write(addrFrom, configuration, progress, flashPageSize, id);
+        }
+
+        void Write(int addrFrom, byte[] configuration, Action<int> progress, int flashPageSize, DeviceType id)
+        {
+            lock (_syncObject)
+            {
+                uint index = 0; //position in data
+                // Only these three start addresses select page programming with command 9 followed
+                // by command 13; any other address is written one byte per command.
+                switch (addrFrom)
+                {
+                    case 0x08002000:
+                    case 0x0800A000:
+                    case 0x08008000:
+                        //write flash page postop
+                        var buffer = new byte[2048]; //flash page for lun 23
+                        // The buffer is reused, so the final short page carries leftover bytes
+                        // from the page before it past its tail.
+                        while (index < configuration.Length)
+                        {
+                            long size;
+                            if (index + 2048 < configuration.Length)
+                                size = 2048;
+                            else
+                                size = configuration.Length - index;
+                            Array.Copy(configuration, index, buffer, 0, size);
+                            // The page address is the offset into the image, not addrFrom.
+                            bool resultCmod = ProcessWrite(9, index, buffer);
+                            if (!resultCmod) throw new DeviceNotConnectedException(Language.WriteErrorRs232);
+
+                            index += 2048;
+                            progress((int)index);
+                        }
+                        // Command 13 is sent once, after the last page and with the last page
+                        // buffer; a failed page throws first, so it is never reached.
+                        ProcessWrite(13, 0, buffer);
+                        return;
+                    default:
+                        // Only data[0] is set per command; the other 15 bytes stay zero.
+                        var data = new byte[16];
+                        // Address 0x00000800 uses command 10, every other address command 7. Each
+                        // byte is its own round trip, so 1000 bytes means 1000 writes.
+                        int command = addrFrom == 0x00000800 ? 10 : 7;
+
+                        while (index < configuration.Length)
+                        {
+                            data[0] = configuration[index];
+                            bool result = ProcessWrite(command, index, data);
+                            if (!result) throw new DeviceNotConnectedException(Language.WriteErrorRs232);
+                            index += 1;
+                            progress((int)index);
+                        }
+                        return;
+                }
+            }
+        }
+
+        public override void SendResetCommand(DeviceType id)
+        {
+            // Reset always uses command 11, whatever the id.
+            ProcessWrite(11, 0);
+        }
+
+        public override uint ReadKey()
+        {
+            /*write request fo readin key*/
+            lock (_syncObject)
+            {
+                // Takes the reply's first four bytes in host byte order, which is little-endian on
+                // Android devices.
+                var response = ProcessRead(2, 0);
+                return BitConverter.ToUInt32(response, 0);
+            }
+        }
+
+        public override string GetIMEI()
+        {
+            lock (_syncObject)
+            {
+                var response = ProcessRead(4, 0);
+                // A null reply gives an empty string. A non-null reply shorter than 15 bytes
+                // throws.
+                return response == null ? string.Empty : Encoding.UTF8.GetString(response, 0, 15);
+            }
+        }
+
+        public override IDeviceInfo GetDeviceInfo()
+        {
+            lock (_syncObject)
+            {
+                // The reply must fit AppParamsLun23 and hold at least 128 bytes, since bytes 126
+                // and 127 are read. A boot version of 255 falls back to the low byte of AppVer.
+                var configuration = ProcessRead(0, 0);
+                object o = _deviceParameters;
+                configuration.ByteArrayToStruct(ref o);
+                _deviceParameters = (AppParamsLun23)o;
+                if (configuration[126] == 255) configuration[126] = (byte)_deviceParameters.Overall.AppVer;
+                // Locked is 1 only when byte 127 is exactly 1; any other value reads as unlocked.
+                var deviceInfo = new DeviceInfo
+                {
+                    AppConfigurator = (int)_deviceParameters.Overall.CompAppConf,
+                    AppDeviceId = (DeviceType)_deviceParameters.Overall.AppId,
+                    AppVersion = _deviceParameters.Overall.AppVer.ToString(),
+                    BootParameters = new DeviceHeader
+                    {
+                        BootId = _deviceParameters.Overall.BootId,
+                        BootVersion = configuration[126],
+                        ParAppBoot = _deviceParameters.Overall.CompAppBoot,
+                        DeviceId = _deviceParameters.Overall.AppId
+                    },
+                    Locked = configuration[127] == 1 ? (byte)1 : (byte)0 //LockByte - если == 1, значит - закрыт
+                };
+                return deviceInfo;
+            }
+        }
+
+        /// <summary>
+        /// Only the first four characters are sent, each cut to its low 8 bits. A password shorter
+        /// than four characters throws IndexOutOfRangeException.
+        /// </summary>
+        public override uint GetPasswordInfo(char[] password, DeviceType id)
+        {
+            lock (_syncObject)
+            {
+                var data = new UnionDWB
+                {
+                    b0 = (byte)password[0],
+                    b1 = (byte)password[1],
+                    b2 = (byte)password[2],
+                    b3 = (byte)password[3]
+                };
+
+                var response = ProcessRead(3, data.dw);
+                // The password state is the sixth byte of the reply, so the reply must hold at
+                // least six bytes.
+                return response[5];
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Runtime.InteropServices;
+
+namespace Configurator.AndroidMobile.RS232Monitor.Union
+{
+    /// <summary>
+    /// The four bytes overlap dw. Which byte is low follows platform byte order; on little-endian
+    /// hardware b0 is the low byte.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public struct UnionDWB
+    {
+        [FieldOffset(0)]
+        public byte b0;
+        [FieldOffset(1)]
+        public byte b1;
+        [FieldOffset(2)]
+        public byte b2;
+        [FieldOffset(3)]
+        public byte b3;
+        [FieldOffset(0)]
+        public uint dw;
+    }
+}

@@ -1,0 +1,13 @@
+namespace NorbeRex.Lun29C_4G.Model.Enums
+{
+    /// <summary>
+    /// Implicit values 0 to 2 by declaration order.
+    /// </summary>
+    public enum PcnWorkMode
+    {
+        Phoenix,
+        Web,
+        SMS
+
+    }
+}

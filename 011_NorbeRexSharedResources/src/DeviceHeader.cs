@@ -1,0 +1,20 @@
+namespace NorbeRex.SharedResources
+{
+    /// <summary>
+    /// Boot header fields. The string member means this struct is not a fixed-size blittable
+    /// layout.
+    /// </summary>
+    public struct DeviceHeader
+    {
+        public byte Processor;
+        public int DeviceId;
+        public int BootId;
+        public int BootVersion;
+        public int VerSecF;
+        public string Name;
+        public int Revision;
+        public int Modification;
+        public int KeyId;
+        public int ParAppBoot;
+    }
+}

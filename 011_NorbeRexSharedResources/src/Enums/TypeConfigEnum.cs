@@ -1,0 +1,14 @@
+namespace NorbeRex.SharedResources.Enums
+{
+    /// <summary>
+    /// The kind of memory area a buffer belongs to.
+    /// </summary>
+    public enum TypeConfigEnum
+    {
+        MainConfig,
+        UsersConfig,
+        FirmWare,
+        Journal,
+        None
+    }
+}
