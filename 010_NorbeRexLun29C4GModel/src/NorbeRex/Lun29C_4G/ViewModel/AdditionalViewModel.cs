@@ -5,7 +5,7 @@ using System.Text;
 using NorbeRex.CommonViewModel;
 using NorbeRex.CommonViewModel.Interfaces;
 using NorbeRex.Lun29C_4G.Model;
-using NorbeRex.Shared.Language;
+using Languages;
 using NorbeRex.SharedResources.Extensions;
 
 namespace NorbeRex.Lun29C_4G.ViewModel

@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using NorbeRex.SharedResources;
+using NorbeRex.SharedResources.Enums;
+using Xunit;
+
+namespace Configurator.Tests
+{
+    public class SharedResourcesTests
+    {
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        struct Header
+        {
+            public ushort Id;
+            public ushort Version;
+            public uint Size;
+        }
+
+        [Fact]
+        public void ByteArrayToStruct_PadsShortInputWithOnesAndTruncatesLongInput()
+        {
+            object header = new Header();
+            new byte[] { 0x86, 0x00, 0x05 }.ByteArrayToStruct(ref header);
+            var padded = (Header)header;
+            Assert.Equal(0x86, padded.Id);
+            Assert.Equal(0xFF05, padded.Version);
+            Assert.Equal(uint.MaxValue, padded.Size);
+
+            header = new Header();
+            new byte[] { 1, 0, 2, 0, 3, 0, 0, 0, 9, 9 }.ByteArrayToStruct(ref header);
+            var cut = (Header)header;
+            Assert.Equal((1, 2, 3u), (cut.Id, cut.Version, cut.Size));
+        }
+
+        [Fact]
+        public void StructToByteArray_IsTheInverseOfByteArrayToStruct()
+        {
+            var bytes = new Header { Id = 0xA6, Version = 7, Size = 0x1234 }.StructToByteArray();
+            Assert.Equal(8, bytes.Length);
+            object back = new Header();
+            bytes.ByteArrayToStruct(ref back);
+            Assert.Equal(0x1234u, ((Header)back).Size);
+        }
+
+        [Fact]
+        public void CleanBootCodes_KeepTheirNameForTheFirmwareCheck()
+        {
+            // The firmware check tells a device in boot state by "CleanBoot" in its type's name and
+            // finds its application code by dropping that word.
+            var cleanBoot = Enum.GetNames(typeof(DeviceType)).Where(n => n.EndsWith("CleanBoot"));
+            foreach (var name in cleanBoot)
+            {
+                var code = (DeviceType)Enum.Parse(typeof(DeviceType), name);
+                Assert.Equal(name, code.ToString());
+            }
+            Assert.Equal(DeviceType.Lun11M3, (DeviceType)Enum.Parse(typeof(DeviceType), DeviceType.Lun11M3CleanBoot.ToString().Replace("CleanBoot", "")));
+        }
+
+        [Fact]
+        public void DeviceNames_ThatTheAppCompares_ShareOneCode()
+        {
+            // Page table key, default-file entry, serializer check and the panel's own report.
+            Assert.All(new[] { DeviceType.LUN_11_MOD3, DeviceType.Lun11M3_A, DeviceType.Lun11m3 }, d => Assert.Equal(DeviceType.Lun11M3, d));
+            Assert.All(new[] { DeviceType.PRO_2G, DeviceType.Lun27C_A, DeviceType.Lun25C }, d => Assert.Equal(DeviceType.Lun27C, d));
+            Assert.All(new[] { DeviceType.LUN_25_MOD2, DeviceType.Lun25M2_A, DeviceType.Lun25RsModM2 }, d => Assert.Equal(DeviceType.Lun25M2, d));
+            Assert.All(new[] { DeviceType.Lun29C_A_4G, DeviceType.Lun29C4g }, d => Assert.Equal(DeviceType.Lun29C_4G, d));
+            Assert.NotEqual(DeviceType.Lun11M3_A, DeviceType.Lun11M3_I);
+        }
+    }
+}
