@@ -9,7 +9,6 @@ using Android.Widget;
 using Languages;
 using System.Linq.Expressions;
 using NorbeRex.CommonViewModel;
-using NorbeRex.SharedResources.Helpers;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;
 using Configurator.AndroidMobile.Fragments;

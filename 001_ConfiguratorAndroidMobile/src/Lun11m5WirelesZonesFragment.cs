@@ -20,7 +20,6 @@ using NorbeRex.Lun11Mod5.ViewModel;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Adapters;
 using Configurator.AndroidMobile.Constants;
-using Configurator.CommonViewModels;
 using Configurator.AndroidMobile.Interfaces;
 using Configurator.AndroidMobile.Fragments;
 

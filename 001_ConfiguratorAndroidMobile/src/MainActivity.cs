@@ -38,7 +38,6 @@ namespace Configurator.AndroidMobile
     using NorbeRex.SharedResources.Enums;
     using NorbeRex.SharedResources.Interfaces;
     using NorbeRex.SharedResources;
-    using NorbeRex.SharedResources.Dictionaries;
     using Hoho.Android.UsbSerial.Driver;
     using Hoho.Android.UsbSerial.Extensions;
     using Plugin.Clipboard;

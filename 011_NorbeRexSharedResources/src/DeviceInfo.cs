@@ -10,6 +10,10 @@ namespace NorbeRex.SharedResources
     {
         public DeviceType AppDeviceId { get; set; }
 
+        public DeviceType RealAppId { get; set; }
+
+        public DeviceType RealBootId { get; set; }
+
         public string AppVersion { get; set; }
 
 

@@ -7,7 +7,6 @@ using Android.Widget;
 using Configurator.AndroidMobile.Adapters.Expandable;
 using Configurator.AndroidMobile.Adapters.Expandable.Lun11.Mod3;
 using Configurator.AndroidMobile.Helpers;
-using Configurator.CommonViewModel.Models;
 using NorbeRex.Lun11Mod3.ViewModel;
 using SimpleTimer.Droid.Helpers;
 using System.Linq;

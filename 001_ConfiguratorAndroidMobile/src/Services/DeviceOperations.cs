@@ -11,7 +11,7 @@ using Configurator.AndroidMobile.USBDevice;
 using Configurator.CommonViewModel;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Exceptions;
-using NorbeRex.SharedResources.GenericEventArgs;
+using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Interfaces;
 
 namespace Configurator.AndroidMobile.Services

@@ -11,6 +11,20 @@ namespace NorbeRex.SharedResources.Enums
         EraseJournal,
         WriteMainConfig,
         WriteKeysConfig,
-        CompareConfigs
+        CompareConfigs,
+        Write,
+        ReadAll,
+        Upload,
+        DownloadApp,
+        Format,
+        READ_INFO_FROM_DEVICE,
+        READ_CORE_SETTINGS_FROM_DEVICE,
+        READ_JOURNAL_FROM_DEVICE,
+        ERASE_JOURNAL,
+        ERASE_STATISTICS,
+        ON_CHIP_READ,
+        ON_CHIP_SEND,
+        PCN_Read,
+        PCN_Write
     }
 }

@@ -9,6 +9,11 @@ namespace NorbeRex.SharedResources.Enums
         UsersConfig,
         FirmWare,
         Journal,
-        None
+        None,
+        DirectConfig,
+        SpecialConfig,
+        Boot,
+        core,
+        context
     }
 }

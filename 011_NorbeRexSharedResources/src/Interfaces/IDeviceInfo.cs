@@ -12,6 +12,10 @@ namespace NorbeRex.SharedResources.Interfaces
         /// </summary>
         DeviceType AppDeviceId { get; }
 
+        DeviceType RealAppId { get; }
+
+        DeviceType RealBootId { get; }
+
         /// <summary>
         /// App version
         /// </summary>
