@@ -194,7 +194,7 @@ namespace Configurator.AndroidMobile
             // expression gives the same sum, so the columns line up with the data rows in
             // CreateBaseData.
             var l2 = UIHelper.CreateHeaderRow(MainActivity.Context, 2.0f + 3.0f + 2.0f);
-            UIHelper.CreateHeaderTextCell(MainActivity.Context, l2, Language.GroupNum + Environment.NewLine + Language.OutputNum, 2);	
+            UIHelper.CreateHeaderTextCell(MainActivity.Context, l2, Language.GroupNum + System.Environment.NewLine + Language.OutputNum, 2);	
             UIHelper.CreateHeaderTextCell(MainActivity.Context, l2, Language.OutputType, 4);
             UIHelper.CreateHeaderTextCell(MainActivity.Context, l2, string.Empty, 1);
             _headerLayout.AddView(l2);

@@ -204,7 +204,7 @@ namespace Configurator.AndroidMobile
             UIHelper.CreateHeaderTextCell(
                     MainActivity.Context,
                     row,
-                    Language.GroupNum + Environment.NewLine + Language.OutputNum,
+                    Language.GroupNum + System.Environment.NewLine + Language.OutputNum,
                     2.0f);
 
             UIHelper.CreateHeaderTextCell(

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.OS;
+using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Helpers;

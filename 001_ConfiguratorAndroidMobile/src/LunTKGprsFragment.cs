@@ -1,4 +1,5 @@
 using Android.OS;
+using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Constants;

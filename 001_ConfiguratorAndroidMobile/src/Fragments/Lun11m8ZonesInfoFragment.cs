@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.OS;
+using Android.Text;
 using Android.Views;
 using Android.Content;
 using Android.Graphics;
