@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Enums;
+using NorbeRex.SharedResources.Extensions;
 using Xunit;
 
 namespace Configurator.Tests
@@ -41,6 +42,18 @@ namespace Configurator.Tests
             object back = new Header();
             bytes.ByteArrayToStruct(ref back);
             Assert.Equal(0x1234u, ((Header)back).Size);
+        }
+
+        [Fact]
+        public void PanelCodesAndAddresses_AreStoredAsThePanelReadsThem()
+        {
+            // A short code is padded with 0xFF, which reads back as no digit.
+            Assert.Equal(0xFFFF3231u, "12".StrToUInt32New());
+            Assert.Equal("1234", "1234".StrToUInt32New().ToNumString());
+            // An unset address (all zeros or all ones) shows as an empty field.
+            Assert.Equal("192.0.2.7", new byte[] { 192, 0, 2, 7 }.GetIPStringNew());
+            Assert.Equal(string.Empty, new byte[] { 255, 255, 255, 255 }.GetIPStringNew());
+            Assert.Equal(string.Empty, new byte[] { 0, 0, 0, 0 }.GetIPStringNew());
         }
 
         [Fact]
