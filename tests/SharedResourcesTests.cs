@@ -57,17 +57,17 @@ namespace Configurator.Tests
         }
 
         [Fact]
-        public void CleanBootCodes_KeepTheirNameForTheFirmwareCheck()
+        public void PanelCodes_ReadAsTheNamesThatTheFirmwareCheckLooksFor()
         {
-            // The firmware check tells a device in boot state by "CleanBoot" in its type's name and
-            // finds its application code by dropping that word.
-            var cleanBoot = Enum.GetNames(typeof(DeviceType)).Where(n => n.EndsWith("CleanBoot"));
-            foreach (var name in cleanBoot)
-            {
-                var code = (DeviceType)Enum.Parse(typeof(DeviceType), name);
-                Assert.Equal(name, code.ToString());
-            }
-            Assert.Equal(DeviceType.Lun11M3, (DeviceType)Enum.Parse(typeof(DeviceType), DeviceType.Lun11M3CleanBoot.ToString().Replace("CleanBoot", "")));
+            // The firmware check finds a panel's files by the name of its code and tells a device in
+            // boot state by "CleanBoot" in that name.
+            foreach (var name in Enum.GetNames(typeof(DeviceType)).Where(n => n.EndsWith("CleanBoot")))
+                Assert.Equal(name, Enum.Parse(typeof(DeviceType), name).ToString());
+            var codes = new[] { DeviceType.Lun11M3, DeviceType.Lun11M4, DeviceType.Lun11M5, DeviceType.Lun11M6, DeviceType.Lun11M8,
+                DeviceType.Lun25, DeviceType.Lun25M2, DeviceType.Lun27C, DeviceType.Lun29C, DeviceType.Lun29C_4G, DeviceType.LunTK,
+                DeviceType.Lun29C_UC200, DeviceType.Lun25m2_UC200 };
+            Assert.Equal("Lun11M3 Lun11M4 Lun11M5 Lun11M6 Lun11M8 Lun25 Lun25M2 Lun27C Lun29C Lun29C_4G LunTK Lun29C_UC200 Lun25m2_UC200",
+                string.Join(" ", codes));
         }
 
         [Fact]
