@@ -128,9 +128,10 @@ namespace Android.Widget
             return true;
         }
 
-        public class ItemSelectedEventArgs : EventArgs
+        /// <summary>What ItemSelected and ItemClick tell: the list, the row's view, its position and id.</summary>
+        public abstract class ItemEventArgs : EventArgs
         {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            protected ItemEventArgs(AdapterView parent, View view, int position, long id)
             {
                 Parent = parent;
                 View = view;
@@ -144,20 +145,14 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public class ItemClickEventArgs : EventArgs
+        public class ItemSelectedEventArgs : ItemEventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
+        }
 
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
+        public class ItemClickEventArgs : ItemEventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
     }
 
