@@ -110,11 +110,11 @@ namespace Configurator.AndroidMobile
 			// button by that index, so the order here must stay.
 			View NetworkTypeView = UIHelper.CreateRadioGroup(MainActivity.Context, Orientation.Horizontal, new List<RadioButtonItem>
 			{
-				new RadioButtonItem("VPN", model.NetworkType, bounds: true, GravityFlags.Left, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
+				new RadioButtonItem("VPN", model.NetworkType, true, GravityFlags.Left, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
 				{
 					model.NetworkType = e.IsChecked;
 				}),
-				new RadioButtonItem("Internet", model.NetworkType2, bounds: true, GravityFlags.Left, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
+				new RadioButtonItem("Internet", model.NetworkType2, true, GravityFlags.Left, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
 				{
 					model.NetworkType2 = e.IsChecked;
 				})

@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Configurator.AndroidMobile.Lun11Mod3;
-using Configurator.AndroidMobile.Lun11Mod5;
-using Configurator.AndroidMobile.Lun11Mod8;
-using Configurator.AndroidMobile.Lun25;
-using Configurator.AndroidMobile.Lun25Mod2;
-using Configurator.AndroidMobile.Lun27C;
-using Configurator.AndroidMobile.Lun29C;
-using Configurator.AndroidMobile.Lun29C_4G;
-using Configurator.AndroidMobile.LunTK;
 using NorbeRex.SharedResources.Enums;
 
 namespace Configurator.AndroidMobile.Dictionary
@@ -29,7 +20,7 @@ namespace Configurator.AndroidMobile.Dictionary
             // The name comparison ignores case because both sides go through ToLower, which uses
             // the current culture's rules. Several keys rely on this: the table has
             // "TK17ViewModel" for LUN_11_MOD3 but "Tk17ViewModel" for LUN_11_MOD5, and
-            // "PCNViewModel" for Lun25 but "PcnViewModel" for Lun29C. Apart from case, the name
+            // "MRV8ViewModel" for LUN_11_MOD3 but "Mrv8ViewModel" for the others. Apart from case, the name
             // must match exactly, with no trimming and no partial matching. A null className
             // throws NullReferenceException when ToLower is called on it. FirstOrDefault scans the
             // whole list in insertion order and stops at the first entry with both the same device
@@ -76,11 +67,6 @@ namespace Configurator.AndroidMobile.Dictionary
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "WirelessOutputsViewModel", typeof(Lun11m3WirelessOutputsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "KeyboardsViewModel", typeof(Lun11m3KeyboardsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "LindsViewModel", typeof(Lun11m3LindsFragment)));
-            // This model uses the key "NewPcnViewModel", while LUN_11_MOD5 and LUN_11_MOD8 use
-            // "PcnViewModel". Because matching is exact apart from case, "PcnViewModel" finds
-            // nothing for LUN_11_MOD3, and "NewPcnViewModel" finds nothing for the other models.
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "NewPcnViewModel", typeof(Lun11m3PcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "SimViewModel", typeof(Lun11m3SimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "GprsViewModel", typeof(Lun11m3GprsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "VoiceViewModel", typeof(Lun11m3VoiceFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "LanComViewModel", typeof(Lun11m3LanComFragment)));
@@ -88,10 +74,8 @@ namespace Configurator.AndroidMobile.Dictionary
             // because case is ignored. A second entry that differs only in case would be a
             // duplicate, and the first one added would win.
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "TK17ViewModel", typeof(Lun11m3Tk17Fragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "SmssViewModel", typeof(Lun11m3SmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "DozorViewModel", typeof(Lun11m3DozorFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "DozorCameraViewModel", typeof(Lun11m3DozorCameraFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "SirensViewModel", typeof(Lun11m3SirensFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "FireViewModel", typeof(Lun11m3FireFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD3, "OutsViewModel", typeof(Lun11m3OutsFragment)));
             // "MRV8ViewModel" here and "Mrv8ViewModel" for the other LUN_11 models match the same
@@ -115,16 +99,12 @@ namespace Configurator.AndroidMobile.Dictionary
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "WirelessOutputsViewModel", typeof(Lun11m5WirelessOutputsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "KeyboardsViewModel", typeof(Lun11m5KeyboardsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "LindsViewModel", typeof(Lun11m5LindsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "PcnViewModel", typeof(Lun11m5PcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "SimViewModel", typeof(Lun11m5SimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "GprsViewModel", typeof(Lun11m5GprsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "VoiceViewModel", typeof(Lun11m5VoiceFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "LanComViewModel", typeof(Lun11m5LanComFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "Tk17ViewModel", typeof(Lun11m5Tk17Fragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "SmssViewModel", typeof(Lun11m5SmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "DozorViewModel", typeof(Lun11m5DozorFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "DozorCameraViewModel", typeof(Lun11m5DozorCameraFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "SirensViewModel", typeof(Lun11m5SirensFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "FireViewModel", typeof(Lun11m5FireFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "OutsViewModel", typeof(Lun11m5OutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD5, "Mrv8ViewModel", typeof(Lun11m5Mrv8Fragment)));
@@ -143,20 +123,10 @@ namespace Configurator.AndroidMobile.Dictionary
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "WirelesSirensViewModel", typeof(Lun11m8WirelesSirensFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "WirelessOutputsViewModel", typeof(Lun11m8WirelessOutputsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "KeyboardsViewModel", typeof(Lun11m8KeyboardsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "LindsViewModel", typeof(Lun11m8LindsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "PcnViewModel", typeof(Lun11m8PcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "SimViewModel", typeof(Lun11m8SimFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "GprsViewModel", typeof(Lun11m8GprsFragment)));
             // LUN_11_MOD8 has no VoiceViewModel entry, unlike MOD3 and MOD5, so a voice lookup for
             // this model returns null.
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "LanComViewModel", typeof(Lun11m8LanComFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "Tk17ViewModel", typeof(Lun11m8Tk17Fragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "SmssViewModel", typeof(Lun11m8SmsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "DozorViewModel", typeof(Lun11m8DozorFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "DozorCameraViewModel", typeof(Lun11m8DozorCameraFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "SirensViewModel", typeof(Lun11m8SirensFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "FireViewModel", typeof(Lun11m8FireFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "OutsViewModel", typeof(Lun11m8OutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "Mrv8ViewModel", typeof(Lun11m8Mrv8Fragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "FtpSettingsViewModel", typeof(Lun11m8FtpSettingsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_11_MOD8, "AdditionalViewModel", typeof(Lun11m8AdditionalFragment)));
@@ -168,35 +138,18 @@ namespace Configurator.AndroidMobile.Dictionary
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "CentralViewModel", typeof(Lun27CCentralFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "PasswordsViewModel", typeof(Lun27CPasswordsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "ZonesViewModel", typeof(Lun27CZonesFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "PcnViewModel", typeof(Lun27CPcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "SimViewModel", typeof(Lun27CSimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "GprsViewModel", typeof(Lun27CGprsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "VoiceViewModel", typeof(Lun27CVoiceFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "WifiViewModel", typeof(Lun27CWifiFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "SmssViewModel", typeof(Lun27CSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "OutsViewModel", typeof(Lun27COutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "FtpSettingsViewModel", typeof(Lun27CFtpSettingsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "TextsSmsViewModel", typeof(Lun27CTextSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.PRO_2G, "AdditionalViewModel", typeof(Lun27CAdditionalFragment)));
 
             #endregion
             #region Lun25
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "GroupsViewModel", typeof(Lun25GroupsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "StageGroupsViewModel", typeof(Lun25StageGroupsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "ZonesViewModel", typeof(Lun25ZonesFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "WirelessSystemViewModel", typeof(Lun25WirelesSystemFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "WirelesZonesViewModel", typeof(Lun25WirelesZonesFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "WirelesSirensViewModel", typeof(Lun25WirelesSirensFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "WirelessOutputsViewModel", typeof(Lun25WirelesOutputsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "LindsViewModel", typeof(Lun25LindsFragment)));
-            // "PCNViewModel" and "PcnViewModel" are one key to the lookup, because case is
-            // ignored.
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "PCNViewModel", typeof(Lun25PcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "SimViewModel", typeof(Lun25SimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "GprsViewModel", typeof(Lun25GprsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "VoiceViewModel", typeof(Lun25VoiceFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "WifiViewModel", typeof(Lun25WifiFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "SmssViewModel", typeof(Lun25SmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "FireViewModel", typeof(Lun25FireFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "OutsViewModel", typeof(Lun25OutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun25, "FtpSettingsViewModel", typeof(Lun25FtpSettingsFragment)));
@@ -205,40 +158,26 @@ namespace Configurator.AndroidMobile.Dictionary
             #endregion
             #region Lun25Mod2
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "GroupsViewModel", typeof(Lun25m2GroupsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "StageGroupsViewModel", typeof(Lun25m2StageGroupsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "KeysPasswordsViewModel", typeof(Lun25m2KeysPasswordsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "ZonesViewModel", typeof(Lun25m2ZonesFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "WirelessSystemViewModel", typeof(Lun25m2WirelesSystemFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "WirelesZonesViewModel", typeof(Lun25m2WirelesZonesFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "WirelesSirensViewModel", typeof(Lun25m2WirelesSirensFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "WirelessOutputsViewModel", typeof(Lun25m2WirelesOutputsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "LindsViewModel", typeof(Lun25m2LindsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "PCNViewModel", typeof(Lun25m2PcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "SimViewModel", typeof(Lun25m2SimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "GprsViewModel", typeof(Lun25m2GprsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "VoiceViewModel", typeof(Lun25m2VoiceFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "WifiViewModel", typeof(Lun25m2WifiFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "SmssViewModel", typeof(Lun25m2SmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "FireViewModel", typeof(Lun25m2FireFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "OutsViewModel", typeof(Lun25m2OutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "FtpSettingsViewModel", typeof(Lun25m2FtpSettingsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "TextsSmsViewModel", typeof(Lun25m2TextsSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LUN_25_MOD2, "AdditionalViewModel", typeof(Lun25m2AdditionalFragment)));
 
             #endregion
             #region Lun29C
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "CentralViewModel", typeof(Lun29CCentralFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "PasswordsViewModel", typeof(Lun29CPasswordsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "ZonesViewModel", typeof(Lun29CZonesFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "PcnViewModel", typeof(Lun29CPcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "SimViewModel", typeof(Lun29CSimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "GprsViewModel", typeof(Lun29CGprsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "VoiceViewModel", typeof(Lun29CVoiceFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "WifiViewModel", typeof(Lun29CWifiFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "SmssViewModel", typeof(Lun29CSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "OutsViewModel", typeof(Lun29COutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "FtpSettingsViewModel", typeof(Lun29CFtpSettingsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "TextsSmsViewModel", typeof(Lun29CTextSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C, "AdditionalViewModel", typeof(Lun29CAdditionalFragment)));
 
             #endregion
@@ -247,13 +186,7 @@ namespace Configurator.AndroidMobile.Dictionary
             // Lun29C entries, so any section it lacks (such as VoiceViewModel) returns null.
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "CentralViewModel", typeof(Lun29C4GCentralFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "PasswordsViewModel", typeof(Lun29C4GPasswordsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "ZonesViewModel", typeof(Lun29C4GZonesFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "PcnViewModel", typeof(Lun29C4GPcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "SimViewModel", typeof(Lun29C4GSimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "GprsViewModel", typeof(Lun29C4GGprsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "WifiViewModel", typeof(Lun29C4GWifiFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "SmssViewModel", typeof(Lun29C4GSmsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "OutsViewModel", typeof(Lun29C4GOutsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "FtpSettingsViewModel", typeof(Lun29C4GFtpSettingsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "TextsSmsViewModel", typeof(Lun29C4GTextSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.Lun29C_4G, "AdditionalViewModel", typeof(Lun29C4GAdditionalFragment)));
@@ -262,12 +195,7 @@ namespace Configurator.AndroidMobile.Dictionary
             #region LunTK
             // LunTK has only communication and general sections. Zones, groups, sirens and other
             // sections return null for this model.
-            activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "PcnViewModel", typeof(LunTKPcnFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "SimViewModel", typeof(LunTKSimFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "GprsViewModel", typeof(LunTKGprsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "VoiceViewModel", typeof(LunTKVoiceFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "SmssViewModel", typeof(LunTKSmsFragment)));
-            activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "TextsSmsViewModel", typeof(LunTKTextsSmsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "FtpSettingsViewModel", typeof(LunTKFtpSettingsFragment)));
             activities.Add(new ActivityViewModelItem(DeviceType.LunTK, "AdditionalViewModel", typeof(LunTKAdditionalFragment)));
 

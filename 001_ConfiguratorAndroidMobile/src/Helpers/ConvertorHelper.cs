@@ -10,13 +10,13 @@ using System.Text.RegularExpressions;
 
 namespace Configurator.AndroidMobile.Helpers
 {
-    class ConvertorHelper
+    static class ConvertorHelper
     {
         /// <summary>
         /// Returns 0 when the text is null, empty, not a number or outside 0..4294967295, so 0
         /// cannot be told apart from a failed parse.
         /// </summary>
-        public static uint StringToUInt(string value)
+        public static uint StringToUInt(this string value)
         {
             uint result = 0;
             uint.TryParse(value, out result);
@@ -27,7 +27,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// <summary>
         /// Returns 0 for any text that does not parse or lies outside 0..65535.
         /// </summary>
-        public static ushort StringToUShort(string value)
+        public static ushort StringToUShort(this string value)
         {
             ushort result = 0;
             ushort.TryParse(value, out result);
@@ -39,7 +39,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// Returns 0 for any text that does not parse or lies outside 0..255, for example "256"
         /// gives 0.
         /// </summary>
-        public static byte StringToByte(string value)
+        public static byte StringToByte(this string value)
         {
             byte result = 0;
             byte.TryParse(value, out result);
@@ -198,7 +198,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// Keeps the last seven characters; input of six characters or fewer gives an empty string.
         /// Null input throws.
         /// </summary>
-        public static string ParseCrowIdFromQR(string inputData)
+        public static string ParseCrowIdFromQR(this string inputData)
         {
             if (inputData.Length > 6)
             {

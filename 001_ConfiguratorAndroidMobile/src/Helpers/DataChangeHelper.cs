@@ -1,5 +1,4 @@
 using Android.Widget;
-using Configurator.AndroidMobile.Utils;
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -13,7 +13,7 @@ namespace Configurator.AndroidMobile.Helpers
     /// Static validators for setup form fields. Each one sets or clears the EditText's Error so the
     /// field shows the message, and returns true only when the input is accepted.
     /// </summary>
-    class ValidateHelper
+    static class ValidateHelper
     {
         public static bool ValidateEmpty(View view)
         {
@@ -68,7 +68,7 @@ namespace Configurator.AndroidMobile.Helpers
             return num >= start && num <= end;
         }
 
-        public static bool ValidateInterval(View view, int start, int end)
+        public static bool ValidateInterval(this View view, int start, int end)
         {
             EditText edit = view as EditText;
             // A blank or non-numeric field fails here with the digits-only message, not the range
@@ -306,7 +306,7 @@ namespace Configurator.AndroidMobile.Helpers
             return false;
         }
 
-        public static bool ValidateCharacters(EditText view)
+        public static bool ValidateCharacters(this EditText view)
         {
             var text = view.Text;
             bool correctSymbols = false;                        
