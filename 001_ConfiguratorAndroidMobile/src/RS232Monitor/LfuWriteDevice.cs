@@ -103,5 +103,26 @@ namespace Configurator.AndroidMobile.RS232Monitor
                 return;
             }
         }
+
+        /// <summary>
+        /// A device taking firmware has no key reader.
+        /// </summary>
+        public override uint ReadKey()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override string GetIMEI()
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// A device taking firmware has no password, so it answers unlocked (1).
+        /// </summary>
+        public override uint GetPasswordInfo(char[] password, DeviceType id)
+        {
+            return 1;
+        }
     }
 }

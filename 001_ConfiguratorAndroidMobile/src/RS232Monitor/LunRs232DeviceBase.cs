@@ -7,7 +7,7 @@ namespace Configurator.AndroidMobile.RS232Monitor
   public abstract class LunRs232DeviceBase
   {
     public delegate byte[] ProcessRsRead(int lParam, UInt32 addr);
-    public delegate bool ProcessRsWrite(int param, UInt32 addr, byte[] data);
+    public delegate bool ProcessRsWrite(int param, UInt32 addr, byte[] data = null);
 
     /// <summary>
     /// Static, so every device instance shares the one lock, and a call on one device blocks all

@@ -306,7 +306,7 @@ namespace Configurator.AndroidMobile.USBDevice
 					BootId = deviceParameters.BootId,
 					BootVersion = deviceParameters.BootVersion,
 					ParAppBoot = deviceParameters.BootAppCompatibility,
-					DeviceId = (DeviceType)deviceParameters.AppId
+					DeviceId = deviceParameters.AppId
 				}
 			};
 			return info;

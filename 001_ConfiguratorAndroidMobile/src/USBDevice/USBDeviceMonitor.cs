@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Hardware.Usb;
 using Configurator.AndroidMobile.Dictionary;
 using Configurator.AndroidMobile.Interfaces;
-using Configurator.Lun11Mod3;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Exceptions;
 using NorbeRex.SharedResources.Interfaces;
