@@ -1,0 +1,29 @@
+namespace Configurator.CommonViewModel.Lun25
+{
+    /// <summary>
+    /// The firmware update server page of a Lun 25 family panel.
+    /// </summary>
+    public abstract class FtpSettingsViewModelBase : DecoratorViewModelBase
+    {
+        protected FtpSettingsViewModelBase(FtpSettings ftp) : base(ftp)
+        {
+        }
+
+        private FtpSettings Ftp => (FtpSettings)_model;
+
+        public string ServerName
+        {
+            get => Ftp.ServerName;
+            set => Ftp.ServerName = value;
+        }
+
+        /// <summary>
+        /// Set by name through DataChangeHelper.PortChange, which needs a ushort.
+        /// </summary>
+        public ushort Port
+        {
+            get => Ftp.Port;
+            set => Ftp.Port = value;
+        }
+    }
+}
