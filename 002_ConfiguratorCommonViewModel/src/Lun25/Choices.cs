@@ -53,6 +53,11 @@ namespace Configurator.CommonViewModel.Lun25
         };
 
         /// <summary>
+        /// A repeater is one of the zones, or none (index 0).
+        /// </summary>
+        public static List<string> RepeaterZones => new[] { Language.NotUsed }.Concat(Numbers(1, ZoneCount)).ToList();
+
+        /// <summary>
         /// The numbers from first to last as text, e.g. Numbers(1, 3) gives "1", "2", "3".
         /// </summary>
         public static List<string> Numbers(int first, int last)

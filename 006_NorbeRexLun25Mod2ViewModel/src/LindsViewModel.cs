@@ -1,0 +1,16 @@
+using System.Linq;
+using Configurator.CommonViewModel.Lun25;
+
+namespace NorbeRex.Lun25Mod2.ViewModel
+{
+    /// <summary>
+    /// The Lun 25 mod2 lind bus page; lind zones follow the wired and doubling zones in numbering.
+    /// </summary>
+    public class LindsViewModel : LindsViewModelBase<LindGroupViewModel>
+    {
+        public LindsViewModel(LindBusSettings bus)
+            : base(bus, bus.Linds.Select((lind, i) => new LindGroupViewModel(lind, 2 * Choices.ZoneCount + i * lind.Zones.Length + 1)))
+        {
+        }
+    }
+}
