@@ -51,8 +51,8 @@ public class Lun25GprsFragment : BaseFragment
         var enabled = UIHelper.CreateCheckbox(
             MainActivity.Context,
             Language.Use,
-            @checked: model.Enabled,
-            onChecked: (sender, e) => model.Enabled = e.IsChecked);
+            model.Enabled,
+            (sender, e) => model.Enabled = e.IsChecked);
 
         (enabled as CheckBox)!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
@@ -69,7 +69,7 @@ public class Lun25GprsFragment : BaseFragment
 
         // The model only takes the text when DomainNameValidate accepts it; otherwise the model
         // keeps its previous address while the box shows the rejected text.
-        row!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.FirstIP, 0.9f, InputTypes.ClassText, 0, onChanged: (sender, e) =>
+        row!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.FirstIP, 0.9f, InputTypes.ClassText, 0, (sender, e) =>
         {
             if (ValidateHelper.DomainNameValidate(sender as EditText))
                 model.FirstIP = e.Text.ToString();
@@ -79,7 +79,7 @@ public class Lun25GprsFragment : BaseFragment
         // created after the edit cell.
         row!.AddView(UIHelper.CreateCopyClipboardImgCell(MainActivity.Context, FirstIPView));
 
-        row!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.FirstPort, 0.9f, InputTypes.ClassText, 0, onChanged: (sender, e) =>
+        row!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.FirstPort, 0.9f, InputTypes.ClassText, 0, (sender, e) =>
         {
             DataChangeHelper.PortChangeString(sender as EditText, model, nameof(model.FirstPort));
         }, out View? FirstPortView));
@@ -96,7 +96,7 @@ public class Lun25GprsFragment : BaseFragment
         // second
         var rowsecond = UIHelper.CreateRow(MainActivity.Context);
 
-        rowsecond!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.SecondIP, 0.9f, InputTypes.ClassText, 0, onChanged: (sender, e) =>
+        rowsecond!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.SecondIP, 0.9f, InputTypes.ClassText, 0, (sender, e) =>
         {
             if (ValidateHelper.DomainNameValidate(sender as EditText))
                 model.SecondIP = e.Text.ToString();
@@ -106,7 +106,7 @@ public class Lun25GprsFragment : BaseFragment
 
         // Ports use a text input type and are passed through PortChangeString with the property
         // name, which decides whether and how the string reaches the model.
-        rowsecond!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.SecondPort, 0.9f, InputTypes.ClassText, 0, onChanged: (sender, e) =>
+        rowsecond!.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.SecondPort, 0.9f, InputTypes.ClassText, 0, (sender, e) =>
         {
             DataChangeHelper.PortChangeString(sender as EditText, model, nameof(model.SecondPort));
         }, out View? SecondPortView));
@@ -164,8 +164,9 @@ public class Lun25GprsFragment : BaseFragment
         this.mainLayout!.AddView(UIHelper.CreateDefaultEdit(
             MainActivity.Context, 
             model.CountAttempts.ToString(), 
-            contentType: InputTypes.ClassNumber, 
-            onChanged: (sender, e) =>
+            0,
+            InputTypes.ClassNumber, 
+            (sender, e) =>
             {
                 // Accepts only values from 1 to 255, so 0 or 256 leave CountAttempts unchanged.
                 // Interval and byte-conversion checks both run before StringToByte.
@@ -180,8 +181,9 @@ public class Lun25GprsFragment : BaseFragment
         this.mainLayout!.AddView(UIHelper.CreateDefaultEdit(
             MainActivity.Context, 
             model.ConfirmationTimeout.ToString(), 
-            contentType: InputTypes.ClassNumber, 
-            onChanged: (sender, e)=>{
+            0,
+            InputTypes.ClassNumber, 
+            (sender, e)=>{
 
                 // Same 1 to 255 rule as the attempt count: "30" stores 30 seconds, while "0" or an
                 // empty box keeps the previous timeout.
@@ -196,8 +198,8 @@ public class Lun25GprsFragment : BaseFragment
         this.mainLayout!.AddView(UIHelper.CreateCheckbox(
             MainActivity.Context, 
             Language.EnableRoaming, 
-            @checked:model.GPRSRoaming, 
-            onChecked:(sender,e) => model.GPRSRoaming = e.IsChecked));
+            model.GPRSRoaming, 
+            (sender,e) => model.GPRSRoaming = e.IsChecked));
 
         // RemoteUpdate
         this.mainLayout!.AddView(UIHelper.CreateText(MainActivity.Context, Language.RemoteUpdate));
@@ -227,8 +229,8 @@ public class Lun25GprsFragment : BaseFragment
         var sendtest = UIHelper.CreateCheckbox(
             MainActivity.Context, 
             Language.SendTestWhenSessionStarted, 
-            @checked: model.SendTestWhenSessionStarted, 
-            onChecked: (sender,e) => model.SendTestWhenSessionStarted  = e.IsChecked);
+            model.SendTestWhenSessionStarted, 
+            (sender,e) => model.SendTestWhenSessionStarted  = e.IsChecked);
 
         (sendtest as CheckBox)!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
@@ -246,8 +248,8 @@ public class Lun25GprsFragment : BaseFragment
         var spinner = UIHelper.CreateDefaultSpinner(
             MainActivity.Context, 
             Adapter, 
-            selected: model.OperatorName.IndexOf(model.SelectedOperatorName!),
-            onItemSelected: (sender, e) =>
+            model.OperatorName.IndexOf(model.SelectedOperatorName!),
+            (sender, e) =>
             {
                 // Skips the write when the spinner reports the position already selected, which it
                 // does when it is first laid out with the initial selection, so the model is not
@@ -264,7 +266,7 @@ public class Lun25GprsFragment : BaseFragment
         OperatorLayout!.AddView(UIHelper.CreateButton(
             MainActivity.Context,
             Language.Use,
-            onClick: (sender, e) =>
+            (sender, e) =>
             {
                 // Presets are matched by exact, case-sensitive name; if none matches, the button
                 // does nothing and no field changes.

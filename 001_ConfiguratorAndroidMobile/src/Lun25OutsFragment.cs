@@ -103,7 +103,7 @@ namespace Configurator.AndroidMobile
                 View group1Cb = null, group2Cb = null, keyfobCb = null, zoneView = null;
 
                 // Nr
-                row.AddView(UIHelper.CreateTextCell(MainActivity.Context, ConvertorHelper.OutNumberConverter(out_data.Number), 2));
+                row.AddView(UIHelper.CreateTextCell(MainActivity.Context, ConvertorHelper.OutNumberConverter(out_data.Number, string.Empty), 2));
 
                 // Type
                 SpinnerAdapter typeSpinnerAdapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, out_data.Types);

@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using Languages;
 using NorbeRex.Lun25Mod2.Model;
-using NorbeRex.Lun25Mod2.Repository;
 using NorbeRex.Lun25Mod2.ViewModel;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;

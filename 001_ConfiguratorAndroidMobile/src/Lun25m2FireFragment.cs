@@ -3,7 +3,6 @@ using Android.Text;
 using Android.Widget;
 using Languages;
 using NorbeRex.Lun25Mod2.Model;
-using NorbeRex.Lun25Mod2.Repository;
 using NorbeRex.Lun25Mod2.ViewModel;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;

@@ -35,7 +35,7 @@ namespace Configurator.AndroidMobile
                 // When currentViewModel is not an FtpSettingsViewModel, model stays null and
                 // nothing is added to the screen.
                 model = currentViewModel as FtpSettingsViewModel;
-                scrollLayout.Tag = "Lun25FtpSettingsFragment";
+                ul.Tag = "Lun25FtpSettingsFragment";
 
                 if (model != null)
                 {
@@ -53,18 +53,18 @@ namespace Configurator.AndroidMobile
 
         protected override void LoadDataFromModel()
         {
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.ServerUpdateIp));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.ServerUpdateIp));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.ServerName, 0, delegate (object sender, Android.Text.TextChangedEventArgs e)
+            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.ServerName, 0, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.ServerName = e.Text.ToString();
             }));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Port));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Port));
 
             // The port is shown as text and stored through DataChangeHelper, which gets the field
             // and the property name "Port".
-            scrollLayout.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.Port.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
+            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.Port.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 DataChangeHelper.PortChange(sender as EditText, model, "Port");
             }));

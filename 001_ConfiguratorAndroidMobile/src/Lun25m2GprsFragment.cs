@@ -37,7 +37,7 @@ namespace Configurator.AndroidMobile
             {
                 // A model of another type leaves model null, which skips building the screen.
                 model = currentViewModel as GprsViewModel;
-                scrollLayout.Tag = "Lun25m2GprsFragment";
+                ul.Tag = "Lun25m2GprsFragment";
 
                 if (model != null)
                 {
@@ -59,14 +59,14 @@ namespace Configurator.AndroidMobile
                 model.Enabled = e.IsChecked;
             }, false);
             (useCheckBox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            scrollLayout.AddView(useCheckBox);
+            ul.AddView(useCheckBox);
 
             LinearLayout Layout0 = UIHelper.CreateRow(MainActivity.Context, 2F);
 
             Layout0.AddView(UIHelper.CreateTextCell(MainActivity.Context, Language.FirstIP, 1F));
             Layout0.AddView(UIHelper.CreateTextCell(MainActivity.Context, Language.Port, 1F));
 
-            scrollLayout.AddView(Layout0);
+            ul.AddView(Layout0);
 
 
             LinearLayout Layout1 = UIHelper.CreateRow(MainActivity.Context, 2F);
@@ -92,7 +92,7 @@ namespace Configurator.AndroidMobile
             }, out View FirstPortView));
             Layout1.AddView(UIHelper.CreateCopyClipboardImgCell(MainActivity.Context, FirstPortView, 0.1F));
 
-            scrollLayout.AddView(Layout1);
+            ul.AddView(Layout1);
 
 
             LinearLayout Layout = UIHelper.CreateRow(MainActivity.Context, 2F);
@@ -100,7 +100,7 @@ namespace Configurator.AndroidMobile
             Layout.AddView(UIHelper.CreateTextCell(MainActivity.Context, Language.SecondIP, 1F));
             Layout.AddView(UIHelper.CreateTextCell(MainActivity.Context, Language.Port, 1F));
 
-            scrollLayout.AddView(Layout);
+            ul.AddView(Layout);
 
 
             LinearLayout Layout2 = UIHelper.CreateRow(MainActivity.Context, 2F);
@@ -120,10 +120,10 @@ namespace Configurator.AndroidMobile
             }, out View SecondPortView));
             Layout2.AddView(UIHelper.CreateCopyClipboardImgCell(MainActivity.Context, SecondPortView, 0.1F));
 
-            scrollLayout.AddView(Layout2);
+            ul.AddView(Layout2);
 
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.NetworkType));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.NetworkType));
 
             // Child order matters: the operator button below checks child 0 for VPN and child 1
             // for Internet.
@@ -148,9 +148,9 @@ namespace Configurator.AndroidMobile
                                                                 })
                                                             });
 
-            scrollLayout.AddView(networkTypeGroup);
+            ul.AddView(networkTypeGroup);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AccessPoint));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AccessPoint));
 
             // The lengths passed here (31 for access points, 15 for most names and passwords) go
             // to the edit helper; 0 is used for fields such as the main password.
@@ -158,27 +158,27 @@ namespace Configurator.AndroidMobile
             {
                 model.APN = e.Text.ToString();
             });
-            scrollLayout.AddView(APNView);
+            ul.AddView(APNView);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.UserName));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.UserName));
 
             var UserNameView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.UserName, 15, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.UserName = e.Text.ToString();
             });
-            scrollLayout.AddView(UserNameView);
+            ul.AddView(UserNameView);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Password));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Password));
 
             var PasswordView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.Password, 0, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.Password = e.Text.ToString();
             });
-            scrollLayout.AddView(PasswordView);
+            ul.AddView(PasswordView);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AttemptsNum));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AttemptsNum));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.CountAttempts.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
+            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.CountAttempts.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 // Both checks must pass, so only values from 1 to 255 that also convert to a byte
                 // are stored. For example, "0" or "300" leaves the old count in place.
@@ -189,9 +189,9 @@ namespace Configurator.AndroidMobile
                 }
             }));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.WaitingForConfirmation + ", " + Language.Seconds));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.WaitingForConfirmation + ", " + Language.Seconds));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.ConfirmationTimeout.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
+            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.ConfirmationTimeout.ToString(), 0, InputTypes.ClassNumber, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 // The same 1 to 255 range applies to the confirmation timeout in seconds.
                 if (ValidateHelper.ValidateInterval(sender as EditText, 1, 255)
@@ -201,45 +201,45 @@ namespace Configurator.AndroidMobile
                 }
             }));
 
-            scrollLayout.AddView(UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRoaming, model.GPRSRoaming, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
+            ul.AddView(UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRoaming, model.GPRSRoaming, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
             {
                 model.GPRSRoaming = e.IsChecked;
             }, false));
 
-            scrollLayout.AddView(UIHelper.CreateText(MainActivity.Context, Language.RemoteUpdate));
+            ul.AddView(UIHelper.CreateText(MainActivity.Context, Language.RemoteUpdate));
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AccessPoint));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.AccessPoint));
 
             var UpdateAPNView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.UpdateApn, 31, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.UpdateApn = e.Text.ToString();
             });
-            scrollLayout.AddView(UpdateAPNView);
+            ul.AddView(UpdateAPNView);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.UserName));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.UserName));
 
             var UpdateUserNameView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.UpdateUserName, 15, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.UpdateUserName = e.Text.ToString();
             });
-            scrollLayout.AddView(UpdateUserNameView);
+            ul.AddView(UpdateUserNameView);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Password));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.Password));
 
             var UpdatePassView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.UpdatePassword, 15, delegate (object sender, Android.Text.TextChangedEventArgs e)
             {
                 model.UpdatePassword = e.Text.ToString();
             });
-            scrollLayout.AddView(UpdatePassView);
+            ul.AddView(UpdatePassView);
 
             var sendTestWhenSessionStartedCheckBox = UIHelper.CreateCheckbox(MainActivity.Context, Language.SendTestWhenSessionStarted, model.SendTestWhenSessionStarted, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
             {
                 model.SendTestWhenSessionStarted = e.IsChecked;
             }, false);
             (sendTestWhenSessionStartedCheckBox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            scrollLayout.AddView(sendTestWhenSessionStartedCheckBox);
+            ul.AddView(sendTestWhenSessionStartedCheckBox);
 
-            scrollLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));
 
             var currentOperatorLayout = UIHelper.CreateLayout(MainActivity.Context, Orientation.Horizontal);
 
@@ -298,7 +298,7 @@ namespace Configurator.AndroidMobile
                 { }
             }));
 
-            scrollLayout.AddView(currentOperatorLayout);
+            ul.AddView(currentOperatorLayout);
 
             // The base call runs after all of this screen's views are added.
             base.LoadDataFromModel();

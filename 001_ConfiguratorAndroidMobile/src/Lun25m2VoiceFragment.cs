@@ -158,7 +158,7 @@ namespace Configurator.AndroidMobile
 
             // Copies the preset into the edit boxes rather than the model, so each value goes
             // through the same text-changed validation as typed input before reaching the model.
-            Button btn = UIHelper.CreateButton(MainActivity.Context, Language.Use, (sender, e) =>
+            Button btn = (Button)UIHelper.CreateButton(MainActivity.Context, Language.Use, (sender, e) =>
             {
                 // Exact, case-sensitive name match against the spinner's current choice; a
                 // selection with no matching preset does nothing.
