@@ -71,6 +71,7 @@ namespace Configurator.CommonViewModel
             switch (Type.GetTypeCode(type))
             {
                 case TypeCode.Boolean: w.Write((bool)value); return;
+                case TypeCode.Char: w.Write((ushort)(char)value); return;
                 case TypeCode.Byte: w.Write((byte)value); return;
                 case TypeCode.SByte: w.Write((sbyte)value); return;
                 case TypeCode.Int16: w.Write((short)value); return;
@@ -108,6 +109,7 @@ namespace Configurator.CommonViewModel
             switch (Type.GetTypeCode(raw))
             {
                 case TypeCode.Boolean: v = r.ReadBoolean(); break;
+                case TypeCode.Char: v = (char)r.ReadUInt16(); break;
                 case TypeCode.Byte: v = r.ReadByte(); break;
                 case TypeCode.SByte: v = r.ReadSByte(); break;
                 case TypeCode.Int16: v = r.ReadInt16(); break;

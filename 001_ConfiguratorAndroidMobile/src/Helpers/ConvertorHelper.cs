@@ -412,7 +412,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// Each tab, line feed or carriage return becomes one space, so "a\r\nb" gives "a  b"
         /// before the trim.
         /// </summary>
-        public static string RplaceHideSymbolsToSpace(string text)
+        public static string RplaceHideSymbolsToSpace(this string text)
                 => Regex.Replace(text, @"\t|\n|\r", " ").Trim();
     }
 }
