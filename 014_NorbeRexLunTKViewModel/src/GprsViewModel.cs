@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Configurator.CommonViewModel;
+using NorbeRex.LunTK.Model;
+using NorbeRex.SharedResources.Enums;
+
+namespace NorbeRex.LunTK.ViewModel
+{
+    /// <summary>
+    /// The mobile data link: servers, access point, retries, remote update access, and the
+    /// operators whose presets the page copies in.
+    /// </summary>
+    public class GprsViewModel : DecoratorViewModelBase
+    {
+        /// <summary>
+        /// The workspace's operator list, filled after the workspace is made.
+        /// </summary>
+        public readonly ObservableCollection<OperatorViewModel> m_Operators;
+
+        public GprsViewModel(LunTKConfiguration model, ObservableCollection<OperatorViewModel> operators)
+            : base(model)
+        {
+            m_Operators = operators;
+        }
+
+        private LunTKConfiguration Config
+        {
+            get { return (LunTKConfiguration)_model; }
+        }
+
+        #region Operators
+
+        public List<string> OperatorName
+        {
+            get { return m_Operators.Select(o => o.Name).ToList(); }
+        }
+
+        public string SelectedOperatorName { get; set; }
+
+        #endregion
+
+        #region Settings
+
+        public bool Enabled
+        {
+            get { return HasGprsFlag(GPRSSettings.Enable); }
+            set { SetGprsFlag(GPRSSettings.Enable, value); }
+        }
+
+        public bool GPRSRoaming
+        {
+            get { return HasGprsFlag(GPRSSettings.Roaming); }
+            set { SetGprsFlag(GPRSSettings.Roaming, value); }
+        }
+
+        public string FirstIP
+        {
+            get { return Config.FirstIP; }
+            set { Config.FirstIP = value; }
+        }
+
+        /// <summary>
+        /// The page sets only text that is a port number.
+        /// </summary>
+        public string FirstPort
+        {
+            get { return Config.FirstPort.ToString(); }
+            set { Config.FirstPort = ushort.Parse(value); }
+        }
+
+        /// <summary>
+        /// Always true: the Lun TK takes a second server.
+        /// </summary>
+        public bool SecondIpPortEnabled
+        {
+            get { return true; }
+        }
+
+        public string SecondIP
+        {
+            get { return Config.SecondIP; }
+            set { Config.SecondIP = value; }
+        }
+
+        public string SecondPort
+        {
+            get { return Config.SecondPort.ToString(); }
+            set { Config.SecondPort = ushort.Parse(value); }
+        }
+
+        /// <summary>
+        /// VPN; NetworkType2 is Internet. Each setter sets the one stored choice, so the two
+        /// calls of a radio switch agree in either order.
+        /// </summary>
+        public bool NetworkType
+        {
+            get { return Config.NetworkType == 0; }
+            set { Config.NetworkType = (byte)(value ? 0 : 1); }
+        }
+
+        public bool NetworkType2
+        {
+            get { return Config.NetworkType == 1; }
+            set { Config.NetworkType = (byte)(value ? 1 : 0); }
+        }
+
+        public string APN
+        {
+            get { return Config.APN; }
+            set { Config.APN = value; }
+        }
+
+        public string UserName
+        {
+            get { return Config.UserName; }
+            set { Config.UserName = value; }
+        }
+
+        public string Password
+        {
+            get { return Config.Password; }
+            set { Config.Password = value; }
+        }
+
+        public byte CountAttempts
+        {
+            get { return Config.CountAttempts; }
+            set { Config.CountAttempts = value; }
+        }
+
+        public byte ConfirmationTimeout
+        {
+            get { return Config.ConfirmationTimeout; }
+            set { Config.ConfirmationTimeout = value; }
+        }
+
+        public string UpdateApn
+        {
+            get { return Config.UpdateApn; }
+            set { Config.UpdateApn = value; }
+        }
+
+        public string UpdateUserName
+        {
+            get { return Config.UpdateUserName; }
+            set { Config.UpdateUserName = value; }
+        }
+
+        public string UpdatePassword
+        {
+            get { return Config.UpdatePassword; }
+            set { Config.UpdatePassword = value; }
+        }
+
+        public bool SendTestWhenSessionStarted
+        {
+            get { return Config.SendTestWhenSessionStarted; }
+            set { Config.SendTestWhenSessionStarted = value; }
+        }
+
+        #endregion
+
+        private bool HasGprsFlag(GPRSSettings flag)
+        {
+            return ((GPRSSettings)Config.GprsSettings).HasFlag(flag);
+        }
+
+        private void SetGprsFlag(GPRSSettings flag, bool value)
+        {
+            var settings = (GPRSSettings)Config.GprsSettings;
+            Config.GprsSettings = (byte)(value ? settings | flag : settings & ~flag);
+        }
+    }
+}
