@@ -48,6 +48,12 @@ namespace Configurator.AndroidMobile
         protected bool isNeedReloadFragment = false;
 
         protected View v;
+
+        /// <summary>
+        /// Cell weights and field lengths that the pages' rows use.
+        /// </summary>
+        protected const float CELL_WEIGHT015 = 0.15f, CELL_WEIGHT05 = 0.5f, CELL_WEIGHT085 = 0.85f, CELL_WEIGHT15 = 1.5f, CELL_WEIGHT2 = 2f;
+        protected const int MAX_LEN02 = 2, MAX_LEN04 = 4, MAX_LEN06 = 6, MAX_LEN20 = 20;
         #endregion
 
         #region Methods

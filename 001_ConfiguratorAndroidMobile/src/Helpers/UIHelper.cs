@@ -151,8 +151,8 @@ namespace Configurator.AndroidMobile.Helpers
             return editView;
         }
 
-        public static View CreateCheckbox(Context context, string defaultText, bool defaultChecked, 
-            EventHandler<CompoundButton.CheckedChangeEventArgs> handler, bool isBlueText = false)
+        public static CheckBox CreateCheckbox(Context context, string defaultText, bool defaultChecked, 
+            EventHandler<CompoundButton.CheckedChangeEventArgs> handler, bool isBlueText = false, bool enabled = true)
         {
             CheckBox checkbox = new CheckBox(context);
             ((Android.App.Activity)MainActivity.Context).RunOnUiThread(() =>
@@ -163,6 +163,7 @@ namespace Configurator.AndroidMobile.Helpers
             checkbox.TextSize = Settings.GetInstance().TextSize;
             checkbox.CheckedChange += handler;           
             checkbox.LayoutParameters = DefaultLayoutParam;
+            checkbox.Enabled = enabled;
             // A checkbox with no label only wraps its box, so several of them can sit side by side
             // in weighted cells without stretching.
             if (string.IsNullOrEmpty(defaultText))
