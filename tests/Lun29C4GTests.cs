@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Configurator.CommonViewModel;
+using Languages;
+using NorbeRex.Lun29C_4G.Model;
+using NorbeRex.Lun29C_4G.ViewModel;
+using NorbeRex.SharedResources.Enums;
+using NorbeRex.SharedResources.Extensions;
+using Xunit;
+
+namespace Configurator.Tests
+{
+    public class Lun29C4GTests
+    {
+        static T Category<T>(Lun29C4GDeviceViewModel device) where T : ViewModelBase
+            => device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
+
+        /// <summary>
+        /// The configuration file as MainController writes it.
+        /// </summary>
+        static string Xml(ConfigurationViewModel device)
+        {
+            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
+                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
+            var writer = new StringWriter();
+            serializer.Serialize(writer, device.Configuration);
+            return writer.ToString();
+        }
+
+        static Lun29C4GDeviceViewModel Edited()
+        {
+            var device = new Lun29C4GDeviceViewModel();
+            Category<CentralViewModel>(device).TypeCentral = "Web";
+            Category<CentralViewModel>(device).ZoneSmsText64 = "Garage";
+            Category<PasswordsViewModel>(device).GroupUserPass[7].UserPass = "123456";
+            Category<TextsSmsViewModel>(device).LstTextsSms[0].TextSmsMessage = "ARMED";
+            var additional = Category<AdditionalViewModel>(device);
+            additional.SntpIp = "pool.ntp.org";
+            additional.MasterPassword = "1234";
+            additional.SyncTimeCorrection = "-3";
+            return device;
+        }
+
+        [Fact]
+        public void MemoryImage_ReadIntoAFreshPlugIn_GivesTheSameConfiguration()
+        {
+            var device = Edited();
+            var blocks = device.Configurations().ToList();
+            Assert.Equal(new[] { 0x08071000, 0x08079000 }, blocks.Select(b => b.BaseAddress));
+
+            var read = new Lun29C4GDeviceViewModel();
+            read.LoadFromConfigurationDto(blocks.Select(b => (NorbeRex.SharedResources.Interfaces.IConfigurationDto)
+                new NorbeRex.SharedResources.ConfigurationDto(b.Buffer.ToArray(), b.BaseAddress, b.TypeConfig)), LocalOperation.Read);
+
+            Assert.Equal(Xml(device), Xml(read));
+            Assert.Equal("pool.ntp.org", Category<AdditionalViewModel>(read).SntpIp);
+        }
+
+        [Fact]
+        public void File_OpenedThroughTheFileConstructor_KeepsEveryValueAndEachPageHasItsSection()
+        {
+            var device = Edited();
+            var xml = Xml(device);
+            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
+                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
+
+            var opened = (Lun29C4GDeviceViewModel)Activator.CreateInstance(typeof(Lun29C4GDeviceViewModel), serializer.Deserialize(new StringReader(xml)), null);
+
+            Assert.Equal(xml, Xml(opened));
+            Assert.Equal(DeviceType.Lun29C_A_4G, opened.Id);
+            Assert.Equal(new[] { "CentralViewModel", "PasswordsViewModel", "GprsViewModel", "FtpSettingsViewModel", "TextsSmsViewModel", "AdditionalViewModel" },
+                opened.Categories.Select(c => c.CategoryViewModel.GetType().Name));
+            Assert.Equal("123456", Category<PasswordsViewModel>(opened).GroupUserPass[7].UserPass);
+        }
+
+        [Fact]
+        public void StationKindAndLineMode_DecideTheTimeSourcesTheAdditionalPageOffers()
+        {
+            var device = new Lun29C4GDeviceViewModel();
+            var central = Category<CentralViewModel>(device);
+            var additional = Category<AdditionalViewModel>(device);
+
+            Assert.Equal("Phoenix", central.TypeCentral);
+            Assert.Equal("Visible", central.VisiblePhoneLine);
+            Assert.Equal(Language.NotUsed, central.Mode9с);
+            Assert.True(additional.EnableBtPcn);
+            Assert.False(additional.EnableBtSntp);
+
+            central.Mode9с = Language.Intrusion;
+            // The page reads the password first, which sets the buttons' enabled states.
+            _ = additional.MasterPassword;
+            Assert.False(additional.EnableBtPcn);
+            Assert.True(additional.EnableBtSntp);
+
+            central.Mode9с = Language.NotUsed;
+            central.TypeCentral = "SMS";
+            Assert.Equal(2, ((Lun29C4GConfigurationProxy)device.Configuration).Configuration.WorkMode);
+            Assert.NotEqual("Visible", central.VisiblePhoneLine);
+            _ = additional.MasterPassword;
+            Assert.False(additional.EnableBtPcn);
+            Assert.True(additional.EnableBtSntp);
+        }
+
+        [Fact]
+        public void TimeSyncButtons_WriteTheFlagPairOnCheckOnly()
+        {
+            var device = new Lun29C4GDeviceViewModel();
+            var config = ((Lun29C4GConfigurationProxy)device.Configuration).Configuration;
+            var additional = Category<AdditionalViewModel>(device);
+            Assert.True(additional.BtNotUse);
+
+            additional.BtSntp = true;
+            additional.BtNotUse = false;
+            Assert.Equal((0, 0), (config.SntpDisable, config.TimeSyncEnable));
+            Assert.True(additional.BtSntp);
+
+            additional.BtPcn = true;
+            additional.BtSntp = false;
+            Assert.Equal((1, 1), (config.SntpDisable, config.TimeSyncEnable));
+
+            additional.MasterPassword = "1234";
+            Assert.Equal("1234".ToASCIIByteUIntNew(), config.MasterPassword);
+        }
+
+        [Fact]
+        public void Gprs_FlagsShareOneByteAndTheNetworkRadioAgreesInEitherOrder()
+        {
+            var device = new Lun29C4GDeviceViewModel();
+            var config = ((Lun29C4GConfigurationProxy)device.Configuration).Configuration;
+            var gprs = Category<GprsViewModel>(device);
+
+            gprs.GPRSRoaming = true;
+            gprs.Enabled = false;
+            Assert.Equal((byte)GPRSSettings.Roaming, config.GprsSettings);
+
+            gprs.NetworkType2 = true;
+            gprs.NetworkType = false;
+            Assert.Equal((false, true), (gprs.NetworkType, gprs.NetworkType2));
+            gprs.NetworkType2 = false;
+            gprs.NetworkType = true;
+            Assert.Equal(0, config.NetworkType);
+
+            gprs.FirstPort = "8080";
+            Assert.Equal(8080, config.FirstPort);
+
+            device.CreateOperatorViewModelList(new[] { new OperatorViewModel { Name = "Op" } });
+            Assert.Equal(new[] { "Op" }, gprs.OperatorName);
+        }
+    }
+}

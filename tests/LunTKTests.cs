@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Configurator.CommonViewModel;
+using NorbeRex.LunTK.Model;
+using NorbeRex.LunTK.ViewModel;
+using NorbeRex.SharedResources;
+using NorbeRex.SharedResources.Enums;
+using NorbeRex.SharedResources.Interfaces;
+using Xunit;
+
+namespace Configurator.Tests
+{
+    public class LunTKTests
+    {
+        static T Category<T>(LunTKDeviceViewModel device) where T : ViewModelBase
+            => device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
+
+        static XmlSerializer Serializer(ConfigurationViewModel device)
+            => new XmlSerializer(device.Configuration.GetType(), new[]
+                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
+
+        static string Xml(ConfigurationViewModel device)
+        {
+            var writer = new StringWriter();
+            Serializer(device).Serialize(writer, device.Configuration);
+            return writer.ToString();
+        }
+
+        static LunTKDeviceViewModel Edited()
+        {
+            var device = new LunTKDeviceViewModel();
+            var additional = Category<AdditionalViewModel>(device);
+            additional.MasterPassword = "4321";
+            additional.InternalCodeCid = 456;
+            additional.BtSntp = true;
+            additional.SntpIp = "time.example.org";
+            additional.MonthEndSelect = additional.MonthEndList[11];
+            Category<GprsViewModel>(device).APN = "internet";
+            Category<FtpSettingsViewModel>(device).Port = 2121;
+            return device;
+        }
+
+        [Fact]
+        public void MemoryImage_ReadIntoAFreshPlugIn_GivesTheSameConfiguration()
+        {
+            var device = Edited();
+            var block = Assert.Single(device.Configurations());
+
+            var read = new LunTKDeviceViewModel();
+            read.LoadFromConfigurationDto(new IConfigurationDto[] { new ConfigurationDto(block.Buffer.ToArray(), block.BaseAddress, block.TypeConfig) });
+
+            Assert.Equal(Xml(device), Xml(read));
+        }
+
+        [Fact]
+        public void File_OpenedThroughTheFileConstructor_KeepsEveryValueAndEachPageHasItsSection()
+        {
+            var device = Edited();
+            var xml = Xml(device);
+
+            var opened = (LunTKDeviceViewModel)Activator.CreateInstance(typeof(LunTKDeviceViewModel), Serializer(device).Deserialize(new StringReader(xml)), null);
+
+            Assert.Equal(xml, Xml(opened));
+            Assert.Equal(DeviceType.LunTK_A, opened.Id);
+            Assert.Equal(new[] { "GprsViewModel", "FtpSettingsViewModel", "AdditionalViewModel" },
+                opened.Categories.Select(c => c.CategoryViewModel.GetType().Name));
+        }
+
+        [Fact]
+        public void Additional_TimeSourceDaylightSavingAndCidReset()
+        {
+            var device = new LunTKDeviceViewModel();
+            var config = (LunTKConfiguration)device.Configuration;
+            var additional = Category<AdditionalViewModel>(device);
+            Assert.True(additional.BtNotUse);
+
+            additional.BtPcn = true;
+            additional.BtNotUse = false;
+            Assert.Equal((false, true, false), (additional.BtNotUse, additional.BtPcn, additional.BtSntp));
+
+            Assert.Equal(additional.MonthStartList[2], additional.MonthStartSelect);
+            additional.WeekStartSelect = "1";
+            additional.MonthStartSelect = additional.MonthStartList[0];
+            additional.DayStartSelect = additional.DayStartList[6];
+            Assert.Equal((1, 1, 6), (config.DstStartWeek, config.DstStartMonth, config.DstStartDay));
+
+            additional.InternalCodeCid = 999;
+            additional.ExternalCodeCid = 100;
+            additional.ResetCidCommand.Execute(null);
+            Assert.Equal((120, 120), (config.InternalCodeCid, config.ExternalCodeCid));
+        }
+    }
+}
