@@ -47,6 +47,11 @@ namespace Configurator.AndroidMobile
         protected LinearLayout ul;
         protected bool isNeedReloadFragment = false;
 
+        /// <summary>
+        /// The argument that is true until a page has built its views.
+        /// </summary>
+        protected const string resume = "resume";
+
         protected View v;
         #endregion
 

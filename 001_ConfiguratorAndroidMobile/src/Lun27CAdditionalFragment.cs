@@ -9,7 +9,6 @@ using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;
 using Languages;
-using NorbeRex.Helpers;
 using NorbeRex.Lun27C.ViewModel;
 using static Android.Widget.RadioGroup;
 

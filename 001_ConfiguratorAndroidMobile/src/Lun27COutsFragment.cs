@@ -146,8 +146,9 @@ namespace Configurator.AndroidMobile
             for (int n = 1; n <= col_cnt; n++)
             {
                 View checkbox;
-                satelRow.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, (bool)MainHelper.GetPropValue(out_data, "Group" + n), 1, (sender, e) => 
+                satelRow.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, (bool)MainHelper.GetPropValue(out_data, "Group" + n, out var groupProperty), 1, (sender, e) => 
                 {
+                    groupProperty.SetValue(out_data, e.IsChecked, null);
                 }, out checkbox));
                 checkbox.Enabled = (bool)MainHelper.GetPropValue(out_data, "IsGroupCheck" + n);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile.Adapters.Specification;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;

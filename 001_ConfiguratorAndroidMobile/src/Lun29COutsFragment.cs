@@ -155,6 +155,7 @@ namespace Configurator.AndroidMobile
                 bool outGroup = (bool)MainHelper.GetPropValue(out_data, "Group" + i, out outProperty);
                 row.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, outGroup, 1f, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
                 {
+                    outProperty.SetValue(out_data, e.IsChecked, null);
                 }, out checkbox));
                 // The IsGroupCheckN properties are also looked up by name, and they decide which
                 // group boxes can be changed.

@@ -317,7 +317,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static View CreateTextCell(Context context, string defaultText, float weight)
+        public static View CreateTextCell(Context context, string defaultText, float weight = 1)
         {
             View text = CreateText(context, defaultText);
             LinearLayout layout = CreateCellLayout(context, weight, text);
@@ -484,7 +484,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateRow(Context context, float weightSum)
+        public static LinearLayout CreateRow(Context context, float weightSum = 0)
         {
             LinearLayout layout = CreateLayout(context, Android.Widget.Orientation.Horizontal);
 

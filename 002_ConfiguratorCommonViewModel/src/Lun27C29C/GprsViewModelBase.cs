@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Configurator.CommonViewModel.Lun27C29C
+{
+    /// <summary>
+    /// The GPRS page, with the workspace's operators whose settings the page copies in.
+    /// </summary>
+    public abstract class GprsViewModelBase : DecoratorViewModelBase
+    {
+        /// <summary>
+        /// The workspace's operator list, filled after the workspace is made.
+        /// </summary>
+        public readonly ObservableCollection<OperatorViewModel> m_Operators;
+
+        protected GprsViewModelBase(GprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs)
+        {
+            m_Operators = operators;
+        }
+
+        private GprsSettings Gprs => (GprsSettings)_model;
+
+        public List<string> OperatorName => m_Operators.Select(o => o.Name).ToList();
+
+        public string SelectedOperatorName { get; set; }
+
+        public bool Enabled
+        {
+            get => Gprs.Enabled;
+            set => Gprs.Enabled = value;
+        }
+
+        public string FirstIP
+        {
+            get => Gprs.FirstIP;
+            set => Gprs.FirstIP = value;
+        }
+
+        public string FirstPort
+        {
+            get => Gprs.FirstPort;
+            set => Gprs.FirstPort = value;
+        }
+
+        public string SecondIP
+        {
+            get => Gprs.SecondIP;
+            set => Gprs.SecondIP = value;
+        }
+
+        public string SecondPort
+        {
+            get => Gprs.SecondPort;
+            set => Gprs.SecondPort = value;
+        }
+
+        /// <summary>
+        /// The VPN button; as in a radio group only the button being checked writes.
+        /// </summary>
+        public bool NetworkType
+        {
+            get => Gprs.NetworkType == 0;
+            set { if (value) Gprs.NetworkType = 0; }
+        }
+
+        /// <summary>
+        /// The Internet button.
+        /// </summary>
+        public bool NetworkType2
+        {
+            get => Gprs.NetworkType == 1;
+            set { if (value) Gprs.NetworkType = 1; }
+        }
+
+        public string APN
+        {
+            get => Gprs.APN;
+            set => Gprs.APN = value;
+        }
+
+        public string UserName
+        {
+            get => Gprs.UserName;
+            set => Gprs.UserName = value;
+        }
+
+        public string Password
+        {
+            get => Gprs.Password;
+            set => Gprs.Password = value;
+        }
+
+        public byte CountAttempts
+        {
+            get => Gprs.CountAttempts;
+            set => Gprs.CountAttempts = value;
+        }
+
+        public byte ConfirmationTimeout
+        {
+            get => Gprs.ConfirmationTimeout;
+            set => Gprs.ConfirmationTimeout = value;
+        }
+
+        public bool GPRSRoaming
+        {
+            get => Gprs.GPRSRoaming;
+            set => Gprs.GPRSRoaming = value;
+        }
+
+        public string UpdateApn
+        {
+            get => Gprs.UpdateApn;
+            set => Gprs.UpdateApn = value;
+        }
+
+        public string UpdateUserName
+        {
+            get => Gprs.UpdateUserName;
+            set => Gprs.UpdateUserName = value;
+        }
+
+        public string UpdatePassword
+        {
+            get => Gprs.UpdatePassword;
+            set => Gprs.UpdatePassword = value;
+        }
+
+        public bool SendTestWhenSessionStarted
+        {
+            get => Gprs.SendTestWhenSessionStarted;
+            set => Gprs.SendTestWhenSessionStarted = value;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Configurator.CommonViewModel.Lun27C29C;
+
+namespace NorbeRex.Lun27C.CustomObjects
+{
+    /// <summary>
+    /// An output of a Spectra panel connected to a Lun 27C.
+    /// </summary>
+    public class OutViewModelSpectraParadox : OutViewModelSpectraParadoxBase
+    {
+        public OutViewModelSpectraParadox(SpectraOutSettings output, int number, OutSettings[] outs) : base(output, number, outs)
+        {
+        }
+    }
+}

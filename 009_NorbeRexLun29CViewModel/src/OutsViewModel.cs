@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
+using Configurator.CommonViewModel.Lun27C29C;
+using NorbeRex.Lun29C.Model;
+
+namespace NorbeRex.Lun29C.ViewModel
+{
+    /// <summary>
+    /// The Lun 29C outputs page: its own outputs and the control panel's.
+    /// </summary>
+    public class OutsViewModel : OutsViewModelBase
+    {
+        public OutsViewModel(OutsSettings outs, OutExitSettings[] exits, CentralSettings central) : base(outs, central)
+        {
+            Outs = outs.Outs.Select((o, i) => new OutViewModel(o, exits[i], i + 1)).ToList();
+            OutsSpectraParadox = outs.SpectraOuts.Select((o, i) => new OutViewModelSpectraParadox(o, i + 1, outs.Outs)).ToList();
+        }
+
+        public List<OutViewModel> Outs { get; }
+
+        public List<OutViewModelSpectraParadox> OutsSpectraParadox { get; }
+    }
+}
