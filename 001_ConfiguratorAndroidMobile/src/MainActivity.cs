@@ -304,14 +304,14 @@ namespace Configurator.AndroidMobile
                     writeConfigFragment.Show(this.SupportFragmentManager, WriteConfigFragment.TAG);
                     break;
                 case Resource.Id.action_open_config:
-                    this.OpenFileDialog(Constants.Action.SelectDefaultConfigFileDialog);
+                    this.OpenFileDialog(MainConstants.SELECT_DEFAULT_CONFIG_FILE_DIALOG_TAG);
                     break;
                 case Resource.Id.action_open_user_config:
                     // Up to API 29 the app's own file picker is used. From API 30 the system
                     // document picker returns a URI to OnActivityResult.
                     if ((int)Android.OS.Build.VERSION.SdkInt <= 29)
                     {
-                        this.OpenFileDialog(Constants.Action.SelectUserConfigFileDialog);
+                        this.OpenFileDialog(MainConstants.SELECT_USER_CONFIG_FILE_DIALOG_TAG);
                     }
                     else
                     {
@@ -408,10 +408,10 @@ namespace Configurator.AndroidMobile
             }
             switch (tag)
             {
-                case Constants.Action.SelectDefaultConfigFileDialog:
+                case MainConstants.SELECT_DEFAULT_CONFIG_FILE_DIALOG_TAG:
                     this._mainController.OpenConfiguration(fileName, true);
                     break;
-                case Constants.Action.SelectUserConfigFileDialog:
+                case MainConstants.SELECT_USER_CONFIG_FILE_DIALOG_TAG:
                     this._mainController.OpenConfiguration(fileName, false);
                     break;
                 default:

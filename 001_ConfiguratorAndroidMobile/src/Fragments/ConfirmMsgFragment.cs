@@ -33,7 +33,7 @@ namespace Configurator.AndroidMobile.Fragments
             return;
         }
 
-        public ConfirmMsgFragment(Context context, List<string> messages, object data)
+        public ConfirmMsgFragment(Context context, List<string> messages, object data = null)
         {
             _context = context;
             _messages = messages;

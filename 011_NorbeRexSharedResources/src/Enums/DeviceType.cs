@@ -222,7 +222,7 @@ namespace NorbeRex.SharedResources.Enums
         Lun11M5_I = 0x107,
         Lun29C_UC200_I = 0x114,
         Lun25RsModMData = 0x121,
-        OHRANA = 0x103,
+        OHRANA = RD,
         FlowmeterTmN2ond = 0x14E,
         Lun23_boot = 0x16B,
         BaseBLE = 0x141,
