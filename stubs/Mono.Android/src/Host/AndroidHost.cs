@@ -59,6 +59,18 @@ namespace Android.Host
             set => storageRoot = value;
         }
 
+        private static string filesRoot;
+
+        /// <summary>
+        /// Folder that stands for the app's private files, which the app finds as
+        /// Environment.SpecialFolder.ApplicationData (.NET reads that from XDG_CONFIG_HOME here; Start sets it).
+        /// </summary>
+        public static string FilesRoot
+        {
+            get => filesRoot ?? Path.Combine(AppRoot, "files");
+            set => filesRoot = value;
+        }
+
         /// <summary>The API level that Build.VERSION.SdkInt answers (default 30, Android 11).</summary>
         public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.R;
 
@@ -177,6 +189,7 @@ namespace Android.Host
         public static Activity Start(Type activityType, Intent intent = null)
         {
             AppAssembly ??= activityType.Assembly;
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(FilesRoot).FullName);
             Run(() =>
             {
                 var i = intent ?? new Intent();
