@@ -38,6 +38,8 @@ namespace Configurator.Tests
         public void Dispose()
         {
             AndroidHost.Reset();
+            AndroidHost.AppRoot = AndroidHost.StorageRoot = AndroidHost.FilesRoot = null;
+            AndroidHost.SdkInt = BuildVersionCodes.R;
             Directory.Delete(phone, true);
         }
 
