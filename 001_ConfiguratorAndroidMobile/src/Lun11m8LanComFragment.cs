@@ -7,7 +7,6 @@ namespace Configurator.AndroidMobile
     using Android.Text.Method;
     using Android.Views;
     using Android.Widget;
-    using Base;
     using Configurator.CommonViewModel;
     using Constants;
     using Helpers;

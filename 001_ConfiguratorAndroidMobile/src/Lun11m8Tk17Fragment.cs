@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Adapters;
 using Configurator.AndroidMobile.Constants;
-using Configurator.AndroidMobile.Extensions;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;
 using Configurator.CommonViewModel;

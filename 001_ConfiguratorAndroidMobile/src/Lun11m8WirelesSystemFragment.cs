@@ -5,10 +5,8 @@ using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Adapters;
 using Configurator.AndroidMobile.Constants;
-using Configurator.AndroidMobile.Enums;
 using Configurator.AndroidMobile.Helpers;
 using NorbeRex.Lun11Mod8.ViewModel;
-using NorbeRex.Lun11Mod8.Models;
 using Languages;
 
 namespace Configurator.AndroidMobile

@@ -5,7 +5,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Adapters;
-using Configurator.AndroidMobile.Enums;
 using Configurator.AndroidMobile.Helpers;
 using NorbeRex.Lun11Mod8.ViewModel;
 using System.Timers;
@@ -15,7 +14,6 @@ using Configurator.AndroidMobile.Model;
 using Languages;
 using Configurator.AndroidMobile.Interfaces;
 using Configurator.AndroidMobile.Fragments;
-using NorbeRex.Lun11Mod8.Models;
 
 namespace Configurator.AndroidMobile
 {

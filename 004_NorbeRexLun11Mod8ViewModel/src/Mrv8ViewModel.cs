@@ -1,0 +1,34 @@
+using Configurator.CommonViewModel.Lun11;
+
+namespace NorbeRex.Lun11Mod8.ViewModel
+{
+    /// <summary>
+    /// The MRV-8 output module.
+    /// </summary>
+    public class Mrv8ViewModel : Lun11Mrv8ViewModel<MrvOutViewModel>
+    {
+        public Mrv8ViewModel(Lun11Configuration configuration)
+            : base(configuration, (output, number) => new MrvOutViewModel(output, number))
+        {
+        }
+    }
+
+    public class OutViewModel : Lun11OutViewModel
+    {
+        public OutViewModel(Lun11Out output, int number)
+            : base(output, number)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An MRV-8 output.
+    /// </summary>
+    public class MrvOutViewModel : OutViewModel
+    {
+        public MrvOutViewModel(Lun11Out output, int number)
+            : base(output, number)
+        {
+        }
+    }
+}
