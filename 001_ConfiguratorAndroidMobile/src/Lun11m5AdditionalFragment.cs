@@ -12,7 +12,7 @@ using Configurator.AndroidMobile.Model;
 namespace Configurator.AndroidMobile
 {
     /// <summary>
-    /// Screen for the unit's extra options. All controls are built in code into llMain and write
+    /// Screen for the unit's extra options. All controls are built in code into ul and write
     /// straight back to AdditionalViewModel as the user edits them.
     /// </summary>
     public class Lun11m5AdditionalFragment : BaseFragment
@@ -29,7 +29,7 @@ namespace Configurator.AndroidMobile
         {
             // fix many times onResume in nested fragments issue
             base.OnResume();
-            // OnResume can run many times for nested fragments, and each load adds views to llMain
+            // OnResume can run many times for nested fragments, and each load adds views to ul
             // again. A missing "resume" flag counts as true, so only the first call gets past this
             // check.
             if (!Arguments.GetBoolean("resume", true))
@@ -46,7 +46,7 @@ namespace Configurator.AndroidMobile
                 // If the current view model is not an AdditionalViewModel, model stays null and no
                 // controls are built.
                 model = currentViewModel as AdditionalViewModel;
-                llMain.Tag = "Lun11m5AdditionalFragment";
+                ul.Tag = "Lun11m5AdditionalFragment";
 
                 if (model != null)
                 {
@@ -74,10 +74,10 @@ namespace Configurator.AndroidMobile
             });
 
             ((CheckBox)cbAllowRemote).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(cbAllowRemote);
+            ul.AddView(cbAllowRemote);
 
             // Пароль установщика
-            llMain.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.PasswordInstaller));
+            ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.PasswordInstaller));
             var installerPassword = UIHelper.CreateDefaultEdit(MainActivity.Context,
                 ((AdditionalViewModel)model).MasterPassword, 4, InputTypes.ClassNumber, (object sender, TextChangedEventArgs e) =>
             {
@@ -86,7 +86,7 @@ namespace Configurator.AndroidMobile
                 if (ValidateHelper.ValidateLengthWithEmpty((EditText)sender, 4))
                     ((AdditionalViewModel)model).MasterPassword = e.Text.ToString();
                 });
-            llMain.AddView(installerPassword);
+            ul.AddView(installerPassword);
 
             // Включить конфигурирование через кабель mini-USB
             var cbUsbRemote = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.EnableRemoteConfigUSB, ((AdditionalViewModel)model).EnableRemoteConfigUSB,
@@ -95,14 +95,14 @@ namespace Configurator.AndroidMobile
                 ((AdditionalViewModel)model).EnableRemoteConfigUSB = e.IsChecked;
             });
             ((CheckBox)cbUsbRemote).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(cbUsbRemote);
+            ul.AddView(cbUsbRemote);
 
             var cbPhotoOnAlarmBtn = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.SendImageOnAlarmButton, model.SendImageOnAlarmButton, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
             {
                 model.SendImageOnAlarmButton = e.IsChecked;
             });
             ((CheckBox)cbPhotoOnAlarmBtn).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(cbPhotoOnAlarmBtn);
+            ul.AddView(cbPhotoOnAlarmBtn);
 
             var cbRemotePhoto = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.EnableRemotePhoto, ((AdditionalViewModel)model).EnableRemotePhoto,
             (object sender, CompoundButton.CheckedChangeEventArgs e) =>
@@ -110,7 +110,7 @@ namespace Configurator.AndroidMobile
                 ((AdditionalViewModel)model).EnableRemotePhoto = e.IsChecked;
             });
             ((CheckBox)cbRemotePhoto).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(cbRemotePhoto);
+            ul.AddView(cbRemotePhoto);
 
             // The siren checkbox is created before the jamming checkbox because the jamming
             // handler captures sirenCb to show or hide it.
@@ -127,12 +127,12 @@ namespace Configurator.AndroidMobile
                 sirenCb.Visibility = e.IsChecked ? ViewStates.Visible : ViewStates.Gone;
             });
             ((CheckBox)cbJammingGSM).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(cbJammingGSM);
+            ul.AddView(cbJammingGSM);
             // Set the starting visibility here as well, because the change handler runs only when
             // the user toggles the checkbox.
             sirenCb.Visibility = ((AdditionalViewModel)model).GSMJammingDetEnable ? ViewStates.Visible : ViewStates.Gone;
             ((CheckBox)sirenCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            llMain.AddView(sirenCb);
+            ul.AddView(sirenCb);
 
             var rlReactivationDelay = UIHelper.CreateRow(MainActivity.Context, 4);
             rlReactivationDelay.AddView(UIHelper.CreateTextCell(MainActivity.Context, Languages.Language.ZonesDelayReactivation + ", " + Languages.Language.Seconds, 3));
@@ -144,8 +144,8 @@ namespace Configurator.AndroidMobile
                     if (ValidateHelper.ValidateInterval((View)sender, 0, 250))
                         ((AdditionalViewModel)model).ReactivateZonesDelay = ConvertorHelper.StringToByte(e.Text.ToString());
                 }));
-            llMain.AddView(rlReactivationDelay);
-            llMain.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));
+            ul.AddView(rlReactivationDelay);
+            ul.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));
 
             // Число сохраняемых тревог
             View alarmLimitEdit = null;
@@ -177,14 +177,14 @@ namespace Configurator.AndroidMobile
             numLayout.AddView(alarmLimitEdit);
             var limitCell = UIHelper.CreateCellLayout(MainActivity.Context, 1, numLayout);
             rlMaxAlarms.AddView(limitCell);
-            llMain.AddView(rlMaxAlarms);
-            llMain.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));
+            ul.AddView(rlMaxAlarms);
+            ul.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));
 
             // The time sync block is built last so its two option layouts sit at the bottom of
-            // llMain.
+            // ul.
             CreateTimeSyncUI();
 
-            // The base call runs after all controls have been added to llMain.
+            // The base call runs after all controls have been added to ul.
             base.LoadDataFromModel();
         }
         //Синхронизация времени
@@ -192,7 +192,7 @@ namespace Configurator.AndroidMobile
         {
             var btTitle = UIHelper.CreateRow(MainActivity.Context, 1);
             btTitle.AddView(UIHelper.CreateTextCell(MainActivity.Context, Languages.Language.AddTimeSynchr));
-            llMain.AddView(btTitle);
+            ul.AddView(btTitle);
             cmsLayout = UIHelper.CreateLayout(MainActivity.Context, Android.Widget.Orientation.Vertical);
             sntpLayout = UIHelper.CreateLayout(MainActivity.Context, Android.Widget.Orientation.Vertical);
 
@@ -221,7 +221,7 @@ namespace Configurator.AndroidMobile
             }));
             var radioGroup = UIHelper.CreateRadioGroup(MainActivity.Context, Android.Widget.Orientation.Horizontal, buttonItems);
             ((RadioGroup)radioGroup).SetGravity(GravityFlags.CenterHorizontal);
-            llMain.AddView(radioGroup);
+            ul.AddView(radioGroup);
 
             cmsLayout.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.TimeZoneOffsetCCP));
 
@@ -270,8 +270,8 @@ namespace Configurator.AndroidMobile
             // monitoring station panel wins, and if neither is set, both panels are hidden.
             CheckTimeSyncVisibility(model.BtPcn ? Languages.Language.CCP : (model.BtSntp ? "SNTP" : string.Empty));
 
-            llMain.AddView(cmsLayout);
-            llMain.AddView(sntpLayout);
+            ul.AddView(cmsLayout);
+            ul.AddView(sntpLayout);
         }
 
         private void CheckTimeSyncVisibility(string checkedBtnName)

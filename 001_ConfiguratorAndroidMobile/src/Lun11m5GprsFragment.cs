@@ -199,7 +199,7 @@ namespace Configurator.AndroidMobile
 				MainActivity.Context,
 				model.CountAttempts.ToString(),
 				0,
-				inputTypes: Android.Text.InputTypes.ClassNumber,
+				Android.Text.InputTypes.ClassNumber,
 				(sender, e) =>
 				{
 					// Only text that converts to a byte reaches the model, so counts outside
@@ -216,7 +216,7 @@ namespace Configurator.AndroidMobile
 				MainActivity.Context,
 				model.ConfirmationTimeout.ToString(),
 				0,
-				inputTypes: Android.Text.InputTypes.ClassNumber,
+				Android.Text.InputTypes.ClassNumber,
 				(sender, e) =>
 				{
 					if (ValidateHelper.StrToByteConvertValidate(sender as EditText))

@@ -127,7 +127,7 @@ namespace Configurator.AndroidMobile
 					group.EntryDelay.ToString(),
 					2,
 					Android.Text.InputTypes.ClassNumber,
-					inputLength: 0,
+					0,
 					(sender, e) =>
 					{
 						// Delays outside 0..300 are kept only on screen; the model keeps its last
@@ -143,7 +143,7 @@ namespace Configurator.AndroidMobile
 					group.ExitDelay.ToString(),
 					2,
 					Android.Text.InputTypes.ClassNumber,
-					inputLength: 0,
+					0,
 					(sender, e) =>
 					{
 						if (ValidateHelper.ValidateInterval(sender as View, GROUPS_ENTRANCE_EXIT_MIN, GROUPS_ENTRANCE_EXIT_MAX))

@@ -214,10 +214,10 @@ namespace Configurator.AndroidMobile
                 // they are added to the row afterwards in column order.
                 View bypassCheckbox = UIHelper.CreateCheckbox(MainActivity.Context, string.Empty, zone.ArmReadyBypass, (s, e) => {
                     zone.ArmReadyBypass = e.IsChecked;
-                }, showBackgroundColor: false);
+                }, false);
                 View silentCheckbox = UIHelper.CreateCheckbox(MainActivity.Context, string.Empty, zone.Silent, (s, e) => {
                     zone.Silent = e.IsChecked;
-                }, showBackgroundColor: false);
+                }, false);
                 
                 SpinnerAdapter adapterType = UIHelper.GetSpinnerAdapter(MainActivity.Context, zone.Types);
                 SpinnerAdapter adapterLineType = UIHelper.GetSpinnerAdapter(MainActivity.Context, zone.Lines);

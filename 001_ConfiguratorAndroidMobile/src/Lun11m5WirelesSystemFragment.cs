@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Languages;
 using System.Linq.Expressions;
-using NorbeRex.CommonViewModel;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;
 using Configurator.AndroidMobile.Fragments;

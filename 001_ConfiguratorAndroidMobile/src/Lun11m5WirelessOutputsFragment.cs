@@ -11,7 +11,6 @@ using NorbeRex.Lun11Mod5.ViewModel;
 using System.Linq.Expressions;
 using System.Reflection;
 using Android.Text;
-using NorbeRex.CommonViewModel;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Model;
 using Android.Graphics;

@@ -10,7 +10,6 @@ using Configurator.AndroidMobile.Interfaces;
 using Configurator.AndroidMobile.Model;
 using Configurator.CommonViewModel;
 using Languages;
-using NorbeRex.Lun11Mod5.Services;
 using NorbeRex.Lun11Mod5.ViewModel;
 
 namespace Configurator.AndroidMobile
@@ -103,7 +102,7 @@ namespace Configurator.AndroidMobile
 
         void CreateBaseHeader()
         {
-            LinearLayout headerRow = UIHelper.CreateHeaderRow(MainActivity.Context, fontSize: 13);
+            LinearLayout headerRow = UIHelper.CreateHeaderRow(MainActivity.Context, 13);
             // The header cell weights must match the weights of the row cells in CreateBaseData,
             // or the columns drift out of line.
             UIHelper.CreateHeaderTextCell(MainActivity.Context, headerRow, Language.No_, 0.5f);
@@ -118,7 +117,7 @@ namespace Configurator.AndroidMobile
 
         void CreateAdditionalHeader()
         {
-            LinearLayout headerRow1 = UIHelper.CreateHeaderRow(MainActivity.Context, fontSize: 11);
+            LinearLayout headerRow1 = UIHelper.CreateHeaderRow(MainActivity.Context, 11);
             // These weights must match those used in CreateAdditionalData.
             UIHelper.CreateHeaderTextCell(MainActivity.Context, headerRow1, Language.No_, 0.5f);
             UIHelper.CreateHeaderTextCell(MainActivity.Context, headerRow1, Language.TimeToPush, 2);
@@ -132,7 +131,7 @@ namespace Configurator.AndroidMobile
         {
             foreach (OwnZoneViewModel zone in model.Zones)
             {
-                LinearLayout row = UIHelper.CreateRow(MainActivity.Context, fontSize: 13);
+                LinearLayout row = UIHelper.CreateRow(MainActivity.Context, 13);
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, zone.Number.ToString(), 0.5f));
                 View bypassCheckbox = UIHelper.CreateCheckbox(MainActivity.Context, string.Empty,  zone.ArmReadyBypass, (sender, e) => { zone.ArmReadyBypass = e.IsChecked; });
                 View silentCheckbox = UIHelper.CreateCheckbox(MainActivity.Context, string.Empty,  zone.Silent, (sender, e) => { zone.Silent = e.IsChecked; });
@@ -205,7 +204,7 @@ namespace Configurator.AndroidMobile
         {
             foreach (OwnZoneViewModel zone in model.Zones)
             {
-                LinearLayout row = UIHelper.CreateRow(MainActivity.Context, fontSize: 11);
+                LinearLayout row = UIHelper.CreateRow(MainActivity.Context, 11);
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, zone.Number.ToString(), 0.5f));
                 View timeToPushView;
                 // A zone with no push time shows "00:00:00" so the cell is never blank.

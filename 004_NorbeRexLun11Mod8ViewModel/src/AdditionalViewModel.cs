@@ -6,8 +6,8 @@ using NorbeRex.Lun11Mod8.Model;
 namespace NorbeRex.Lun11Mod8.ViewModel
 {
     /// <summary>
-    /// Additional settings of the mod8: remote access, installer password, secret key, zone
-    /// reactivation delay, alarm limit and the address bus type, besides the Lun 11 ones.
+    /// Additional settings of the mod8: the secret key and the address bus type, besides the Lun 11
+    /// ones.
     /// </summary>
     public class AdditionalViewModel : Lun11AdditionalViewModel
     {
@@ -19,11 +19,6 @@ namespace NorbeRex.Lun11Mod8.ViewModel
             _mod8 = configuration;
         }
 
-        public bool EnableRemoteConfig { get { return _mod8.EnableRemoteConfig; } set { _mod8.EnableRemoteConfig = value; } }
-        public bool EnableRemoteConfigUSB { get { return _mod8.EnableRemoteConfigUSB; } set { _mod8.EnableRemoteConfigUSB = value; } }
-        public bool EnableRemotePhoto { get { return _mod8.EnableRemotePhoto; } set { _mod8.EnableRemotePhoto = value; } }
-        public string MasterPassword { get { return _mod8.MasterPassword; } set { _mod8.MasterPassword = value; } }
-
         /// <summary>
         /// 16 hex digits; empty text is key 0.
         /// </summary>
@@ -32,10 +27,6 @@ namespace NorbeRex.Lun11Mod8.ViewModel
             get { return _mod8.SecureKeySecret == 0 ? string.Empty : _mod8.SecureKeySecret.ToString("X16"); }
             set { _mod8.SecureKeySecret = string.IsNullOrEmpty(value) ? 0 : ulong.Parse(value, NumberStyles.AllowHexSpecifier); }
         }
-
-        public byte ReactivateZonesDelay { get { return _mod8.ReactivateZonesDelay; } set { _mod8.ReactivateZonesDelay = value; } }
-        public bool UseAlarmLimit { get { return _mod8.UseAlarmLimit; } set { _mod8.UseAlarmLimit = value; } }
-        public ushort AlarmNumber { get { return _mod8.AlarmNumber; } set { _mod8.AlarmNumber = value; } }
 
         /// <summary>
         /// Address bus types by stored code; extenders, keyboards and the vandal-proof reader need

@@ -317,7 +317,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static View CreateTextCell(Context context, string defaultText, float weight)
+        public static View CreateTextCell(Context context, string defaultText, float weight = 1)
         {
             View text = CreateText(context, defaultText);
             LinearLayout layout = CreateCellLayout(context, weight, text);
@@ -375,7 +375,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// When tapped, copies the current text of the edit at that moment, not its text at
         /// creation. The edit must be a TextView.
         /// </summary>
-        public static View CreateCopyClipboardImgCell(Context context, View edit,  float weight)
+        public static View CreateCopyClipboardImgCell(Context context, View edit,  float weight = 0.1f)
         {
             View image = CreateImage(context, Resource.Drawable.ic_clipboard, delegate (object e, EventArgs sender)
             {
@@ -430,7 +430,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation)
+        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation = Android.Widget.Orientation.Horizontal)
         {
             LinearLayout layout = new LinearLayout(context);
             layout.LayoutParameters = DefaultLayoutParam;
@@ -484,7 +484,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateRow(Context context, float weightSum)
+        public static LinearLayout CreateRow(Context context, float weightSum = 0)
         {
             LinearLayout layout = CreateLayout(context, Android.Widget.Orientation.Horizontal);
 

@@ -144,9 +144,10 @@ namespace Configurator.CommonViewModel.Lun11
     }
 
     /// <summary>
-    /// Additional settings: the image on alarm button and the clock's additional synchronisation,
-    /// from the CCP or an SNTP server (one choice; unchecking a button that is not the current
-    /// choice changes nothing).
+    /// Additional settings: remote access, installer password, zone reactivation delay, alarm
+    /// limit, the image on alarm button and the clock's additional synchronisation, from the CCP
+    /// or an SNTP server (one choice; unchecking a button that is not the current choice changes
+    /// nothing).
     /// </summary>
     public class Lun11AdditionalViewModel : ViewModelBase
     {
@@ -156,6 +157,14 @@ namespace Configurator.CommonViewModel.Lun11
         {
             _configuration = configuration;
         }
+
+        public bool EnableRemoteConfig { get { return _configuration.EnableRemoteConfig; } set { _configuration.EnableRemoteConfig = value; } }
+        public bool EnableRemoteConfigUSB { get { return _configuration.EnableRemoteConfigUSB; } set { _configuration.EnableRemoteConfigUSB = value; } }
+        public bool EnableRemotePhoto { get { return _configuration.EnableRemotePhoto; } set { _configuration.EnableRemotePhoto = value; } }
+        public string MasterPassword { get { return _configuration.MasterPassword; } set { _configuration.MasterPassword = value; } }
+        public byte ReactivateZonesDelay { get { return _configuration.ReactivateZonesDelay; } set { _configuration.ReactivateZonesDelay = value; } }
+        public bool UseAlarmLimit { get { return _configuration.UseAlarmLimit; } set { _configuration.UseAlarmLimit = value; } }
+        public ushort AlarmNumber { get { return _configuration.AlarmNumber; } set { _configuration.AlarmNumber = value; } }
 
         public bool SendImageOnAlarmButton
         {

@@ -41,6 +41,14 @@ namespace Configurator.CommonViewModel.Lun11
         public Lun11Out[] Mrv8Outs = New<Lun11Out>(Mrv8OutCount);
         public Lun11LanCom LanCom = new Lun11LanCom();
         public Lun11Tk17 Tk17 = new Lun11Tk17();
+        public bool EnableRemoteConfig;
+        public bool EnableRemoteConfigUSB;
+        public bool EnableRemotePhoto;
+        [MaxLength(4)]
+        public string MasterPassword = string.Empty;
+        public byte ReactivateZonesDelay;
+        public bool UseAlarmLimit;
+        public ushort AlarmNumber = 20;
         public bool SendImageOnAlarmButton;
         /// <summary>
         /// Additional time synchronisation: 0 none, 1 CCP, 2 SNTP.
