@@ -21,10 +21,8 @@ namespace Configurator.CommonViewModel.Lun11
 
         public const int ZoneEntryExit = 1;
         public const int ZoneInstant = 2;
-        public const int Zone24Hours = 3;
         public const int ZoneFire = 4;
         public const int ZoneFireSecondAlarm = 5;
-        public const int ZonePanic = 6;
         public const int ZoneGrif = 7;
         public const int ZoneRepeater = 8;
 

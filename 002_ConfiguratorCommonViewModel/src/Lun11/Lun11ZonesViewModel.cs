@@ -35,7 +35,6 @@ namespace Configurator.CommonViewModel.Lun11
                     Silent = false;
                 if (!IsArmReadyBypass)
                     ArmReadyBypass = false;
-                OnPropertyChanged("Type");
             }
         }
 
