@@ -431,7 +431,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation)
+        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation = Android.Widget.Orientation.Horizontal)
         {
             LinearLayout layout = new LinearLayout(context);
             layout.LayoutParameters = DefaultLayoutParam;
