@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Configurator.CommonViewModel;
+using Languages;
+using NorbeRex.Lun11Mod3.Model;
+using NorbeRex.SharedResources;
+using NorbeRex.SharedResources.Enums;
+using NorbeRex.SharedResources.Interfaces;
+
+namespace NorbeRex.Lun11Mod3.ViewModel
+{
+	/// <summary>
+	/// The Lun 11 mod3 plug-in: its configuration, one category per page and the configuration as
+	/// the panel's memory holds it (one block at BaseAddress, keys included).
+	/// </summary>
+	public class Lun11M3DeviceViewModel : ConfigurationViewModel
+	{
+		public const int BaseAddress = 0;
+
+		private readonly Lun11M3ConfigurationProxy _proxy;
+
+		/// <summary>
+		/// The plug-in scan's instance, with the default configuration.
+		/// </summary>
+		public Lun11M3DeviceViewModel()
+			: this(new Lun11M3Configuration(), null)
+		{
+		}
+
+		/// <summary>
+		/// configuration: a Lun11M3Configuration read from a file.
+		/// </summary>
+		public Lun11M3DeviceViewModel(object configuration, IConnectedDevice device)
+			: base("Lun 11 mod3")
+		{
+			Id = DeviceType.Lun11M3;
+			_proxy = new Lun11M3ConfigurationProxy((Lun11M3Configuration)configuration, new Lun11M3AdditionalConfiguration());
+			Lun11M3Configuration config = _proxy.Configuration;
+			Categories = new ReadOnlyCollection<HierarchicalCommandViewModel>(new List<HierarchicalCommandViewModel>
+			{
+				new HierarchicalCommandViewModel("Groups", new GroupsViewModel(config)),
+				new HierarchicalCommandViewModel(Language.AutoArming, new StageGroupsViewModel(config)),
+				new HierarchicalCommandViewModel(Language.Zones, new ZonesViewModel(config)),
+				new HierarchicalCommandViewModel("Extenders", new ExtendersViewModel(config)),
+				new HierarchicalCommandViewModel("Keyboards", new KeyboardsViewModel(config)),
+				new HierarchicalCommandViewModel("Linds", new LindsViewModel(config)),
+				new HierarchicalCommandViewModel(Language.ControlPanelOutputs, new OutsViewModel(config)),
+				new HierarchicalCommandViewModel("MRV-8", new MRV8ViewModel(config)),
+				new HierarchicalCommandViewModel(Language.FireDetection, new FireViewModel(config)),
+				new HierarchicalCommandViewModel("Wireless system", new WirelessSystemViewModel(_proxy)),
+				new HierarchicalCommandViewModel("Wireless zones", new WirelesZonesViewModel(_proxy)),
+				new HierarchicalCommandViewModel("Wireless sirens", new WirelesSirensViewModel(config)),
+				new HierarchicalCommandViewModel("Wireless outputs", new WirelessOutputsViewModel(config)),
+				new HierarchicalCommandViewModel("GPRS", new GprsViewModel(config, Operators)),
+				new HierarchicalCommandViewModel("Voice", new VoiceViewModel(config, Operators)),
+				new HierarchicalCommandViewModel("LAN", new LanComViewModel(config, Operators)),
+				new HierarchicalCommandViewModel("TK-17", new TK17ViewModel(config, Operators)),
+				new HierarchicalCommandViewModel("Dozor", new DozorViewModel(config)),
+				new HierarchicalCommandViewModel("Dozor camera", new DozorCameraViewModel(config)),
+				new HierarchicalCommandViewModel(Language.RemoteUpdate, new FtpSettingsViewModel(config)),
+				new HierarchicalCommandViewModel(Language.Additional, new AdditionalViewModel(config))
+			});
+		}
+
+		public ReadOnlyCollection<HierarchicalCommandViewModel> Categories { get; }
+
+		public override object Configuration
+		{
+			get { return _proxy.Configuration; }
+			protected set { }
+		}
+
+		public override object ConfigurationProxy
+		{
+			get { return _proxy; }
+			protected set { }
+		}
+
+		public override object ConfigurationAdditional
+		{
+			get { return _proxy.AdditionalConfiguration; }
+			protected set { }
+		}
+
+		public override object ConfigurationGroupPasswords
+		{
+			get { return _proxy.AdditionalConfiguration.GroupPasswords; }
+			protected set { }
+		}
+
+		public override IEnumerable<IConfigurationDto> Configurations()
+		{
+			return new List<IConfigurationDto>
+			{
+				new ConfigurationDto(ConfigurationImage.ToBytes(_proxy.Configuration), BaseAddress, TypeConfigEnum.MainConfig)
+			};
+		}
+
+		/// <summary>
+		/// Reads the block into the configuration in place, so the view models keep their objects,
+		/// and lets them read it again.
+		/// </summary>
+		public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations)
+		{
+			ConfigurationImage.FromBytes(configurations.First().Buffer, _proxy.Configuration);
+			Update();
+		}
+
+		public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations, LocalOperation operation)
+		{
+			LoadFromConfigurationDto(configurations);
+		}
+
+		/// <summary>
+		/// The keys are in the main block.
+		/// </summary>
+		public override void LoadFromKeysConfigurationDto(IEnumerable<IConfigurationDto> configurations)
+		{
+			LoadFromConfigurationDto(configurations);
+		}
+
+		/// <summary>
+		/// param: the category view model to read the configuration again.
+		/// </summary>
+		public override void UpdateCategory(object param)
+		{
+			(param as ViewModelBase)?.Update();
+		}
+
+		public override void Update()
+		{
+			foreach (var category in Categories)
+				category.Update();
+		}
+	}
+}

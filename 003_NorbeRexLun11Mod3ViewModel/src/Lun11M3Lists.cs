@@ -1,0 +1,232 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Languages;
+using NorbeRex.Lun11Mod3.Model;
+using NorbeRex.Lun11Mod3.Model.Enums;
+
+namespace NorbeRex.Lun11Mod3.ViewModel
+{
+	/// <summary>
+	/// The choices the pages offer, each list indexed by the code the configuration stores, the
+	/// receiver rules the wireless pages share, and bit helpers.
+	/// </summary>
+	internal static class Lun11M3Lists
+	{
+		public const int ZoneNotUsed = 0;
+		public const int ZoneEntryExit = 1;
+		public const int ZoneInstant = 2;
+		public const int ZoneFire = 4;
+		public const int ZoneFireSecondAlarm = 5;
+		public const int ZoneGrif = 7;
+		public const int ZoneGas = 8;
+
+		/// <summary>
+		/// Wired zone types; own zones add the gas detector (ZoneGas).
+		/// </summary>
+		public static readonly List<string> ZoneTypes = new List<string>
+		{
+			Language.NotUsed, "Entry/exit", Language.Instant, "24 hours", "Fire", Language.FireSecondAlarm, "Panic", "Grif"
+		};
+
+		public static readonly List<string> OwnZoneTypes = ZoneTypes.Concat(new[] { "Gas" }).ToList();
+
+		public static readonly List<string> LineTypes = new List<string> { "NC", "NO", "NC + EOL", "NO + EOL", Language.DoublingZones };
+
+		public const byte WirelessFire = 4;
+		public const byte WirelessFireSecondAlarm = 5;
+		public const byte WirelessKeyboard = 7;
+		public const byte WirelessRc60 = 8;
+		public const byte WirelessRepeater = 9;
+		public const byte WirelessNotUsed = 15;
+
+		/// <summary>
+		/// Wireless zone types by the code in bits 0-3 of ZoneTypeAndSilentAndKeyFob. Type 6 is the
+		/// emergency button, 13 the Protection and Security receiver's own zone.
+		/// </summary>
+		public static readonly Dictionary<byte, string> WirelessZoneTypes = new Dictionary<byte, string>
+		{
+			{WirelessNotUsed, Language.NotUsed}, {ZoneEntryExit, "Entry/exit"}, {ZoneInstant, Language.Instant}, {3, "24 hours"},
+			{WirelessFire, "Fire"}, {WirelessFireSecondAlarm, Language.FireSecondAlarm}, {6, "Panic"},
+			{WirelessKeyboard, Language.ZoneKeyboard}, {WirelessRc60, Language.RC_60}, {WirelessRepeater, Language.Repeater1},
+			{13, Language.ProtectionAndSecurity}
+		};
+
+		public const int OutSiren = 1;
+		public const int OutZoneRepeater = 4;
+		public const int OutForbiddenZones = 5;
+
+		public static readonly List<string> OutTypes = new List<string>
+		{
+			Language.NotUsed, "Siren", "Lamp", "Groups armed", "Zone repeater", "Forbidden zones", Language.OutputsRemoteControl
+		};
+
+		/// <summary>
+		/// Group types by GroupsType.
+		/// </summary>
+		public static readonly List<string> GroupTypes = new List<string>
+		{
+			Language.NotUsed, "Perimeter", "Internal", "Fire", "24 hours", Language.WirelesReciver_Crow
+		};
+
+		/// <summary>
+		/// Receiver names by the stored receiver type, as WirelesZonesViewModel lists them.
+		/// </summary>
+		public static readonly List<string> ReceiverNames = new List<string>
+		{
+			Language.WirelesZones_Unused, Language.WirelesReciver_ViSonic, Language.WirelesReciver_Ajax,
+			Language.WirelesReciver_Astra, Language.WirelesReciver_Rielta, Language.WirelesReciver_Roiscok,
+			Language.WirelesReciver_R433Visonic, Language.WirelesReciver_Crow, Language.WirelesReciver_Р433МJablotron,
+			Language.WirelesReceiver_AstraRIM, Language.WirelesReciver_AjaxMRR101, Language.WirelesReciver_RieltaRK,
+			Language.WirelesReciver_RieltaRK + " New", Language.WirelesReceiver_AstraRIM + " New",
+			Language.ProtectionAndSecurity, "LunAir"
+		};
+
+		public static readonly List<string> Groups1To16 = Range(1, Lun11M3Configuration.GroupCount);
+
+		public static readonly List<string> PanelZoneNumbers = NotUseAnd(1, Lun11M3Configuration.PanelZoneCount);
+
+		public static List<string> Range(int from, int to)
+		{
+			return Enumerable.Range(from, to - from + 1).Select(x => x.ToString(CultureInfo.InvariantCulture)).ToList();
+		}
+
+		/// <summary>
+		/// "Not used" followed by the numbers from..to.
+		/// </summary>
+		public static List<string> NotUseAnd(int from, int to)
+		{
+			var list = Range(from, to);
+			list.Insert(0, Language.NotUse);
+			return list;
+		}
+
+		/// <summary>
+		/// The name at code, or empty text for a code past the list.
+		/// </summary>
+		public static string Name(List<string> list, int code)
+		{
+			return code >= 0 && code < list.Count ? list[code] : string.Empty;
+		}
+
+		/// <summary>
+		/// The code of a name; a name not in the list keeps the current code.
+		/// </summary>
+		public static byte Code(List<string> list, string name, byte current)
+		{
+			int index = list.IndexOf(name);
+			return index < 0 ? current : (byte)index;
+		}
+
+		/// <summary>
+		/// A zone or zone index (0xFF: none) as the one-based number text, or "not used".
+		/// </summary>
+		public static string ZoneName(byte index, int first)
+		{
+			return index == byte.MaxValue ? Language.NotUse : (first + index).ToString(CultureInfo.InvariantCulture);
+		}
+
+		public static byte ZoneIndex(string name, int first)
+		{
+			int number;
+			return int.TryParse(name, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? (byte)(number - first) : byte.MaxValue;
+		}
+
+		public static bool Bit(uint value, int bit)
+		{
+			return (value & (1u << bit)) != 0;
+		}
+
+		public static byte SetBit(byte value, int bit, bool on)
+		{
+			return (byte)(on ? value | (1 << bit) : value & ~(1 << bit));
+		}
+
+		public static ushort SetBit(ushort value, int bit, bool on)
+		{
+			return (ushort)(on ? value | (1 << bit) : value & ~(1 << bit));
+		}
+
+		/// <summary>
+		/// Count of the clear bits from bit 0 up to the first set one: the items in use.
+		/// </summary>
+		public static int LeadingClearBits(ushort mask)
+		{
+			int count = 0;
+			while (count < 16 && !Bit(mask, count))
+				count++;
+			return count;
+		}
+
+		/// <summary>
+		/// A mask with the first count bits clear.
+		/// </summary>
+		public static ushort ClearBitsMask(int count)
+		{
+			return (ushort)(ushort.MaxValue << count);
+		}
+
+		/// <summary>
+		/// Hex text of an identifier; 0 and uint.MaxValue (none) give empty text.
+		/// </summary>
+		public static string HexId(uint id)
+		{
+			return id == uint.MaxValue || id == 0 ? string.Empty : id.ToString("X");
+		}
+
+		/// <summary>
+		/// An identifier from hex text; empty text clears it to uint.MaxValue.
+		/// </summary>
+		public static uint ParseHexId(string text)
+		{
+			return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.Parse(text, NumberStyles.AllowHexSpecifier);
+		}
+
+		public static string ReceiverText(Lun11M3Configuration configuration)
+		{
+			return Language.TransmitterType + ": " + Name(ReceiverNames, configuration.WirelessZonesRecieverType);
+		}
+
+		public static bool IsCrow(Lun11M3Configuration configuration)
+		{
+			return configuration.WirelessZonesRecieverType == (byte)Resources.Crow;
+		}
+
+		/// <summary>
+		/// Wireless sirens and outputs work with the Crow receiver and the LunR family; the
+		/// receiver setter clears them for the others.
+		/// </summary>
+		public static bool HasSirens(Lun11M3Configuration configuration)
+		{
+			byte type = configuration.WirelessZonesRecieverType;
+			return type == (byte)Resources.Crow || type == (byte)Resources.PironR2
+				|| type == (byte)Resources.Pro4kOhrDuo || type == (byte)Resources.Lun14v5;
+		}
+
+		/// <summary>
+		/// The receivers whose devices can go through a radio repeater (the repeater column).
+		/// </summary>
+		public static bool HasRepeaters(Lun11M3Configuration configuration)
+		{
+			byte type = configuration.WirelessZonesRecieverType;
+			return type == (byte)Resources.LumAir || type == (byte)Resources.PironR2 || type == 9
+				|| type == (byte)Resources.AstraRimNew || type == (byte)Resources.Lun14v5
+				|| type == (byte)Resources.Pro4kOhrDuo;
+		}
+
+		/// <summary>
+		/// "Not used" and the numbers of the wireless zones in use that are radio repeaters.
+		/// </summary>
+		public static List<string> RepeaterNumbers(Lun11M3Configuration configuration)
+		{
+			var list = new List<string> { Language.NotUse };
+			for (byte i = 0; i < configuration.WirelessZones.Length; i++)
+			{
+				byte flags = configuration.WirelessZones[i].ZoneTypeAndSilentAndKeyFob;
+				if ((flags & 0x80) == 0 && (flags & 0x0F) == WirelessRepeater)
+					list.Add(ZoneName(i, Lun11M3Configuration.FirstWirelessZone));
+			}
+			return list;
+		}
+	}
+}
