@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Adapters;
-using Configurator.AndroidMobile.Components;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using Languages;

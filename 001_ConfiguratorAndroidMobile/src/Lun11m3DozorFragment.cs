@@ -1,6 +1,5 @@
 using System;
 using Android.OS;
-using Configurator.AndroidMobile.Components;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using Languages;

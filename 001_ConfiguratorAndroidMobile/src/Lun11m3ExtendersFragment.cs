@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Android.Views;
-using Configurator.AndroidMobile.Components;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Fragments;
 using Configurator.AndroidMobile.Helpers;

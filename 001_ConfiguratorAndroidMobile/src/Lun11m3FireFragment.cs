@@ -2,7 +2,6 @@ using System;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile.Components;
 using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using Languages;

@@ -66,7 +66,7 @@ namespace Configurator.AndroidMobile
         {
             // The bus status text is created before the rows because the Enabled checkbox handlers
             // refresh it through busTextView.
-            busTextView = UIHelper.CreateDefaultText(MainActivity.Context);
+            busTextView = UIHelper.CreateDefaultText(MainActivity.Context, string.Empty);
             UpdateBusTextView();
             mainNonScrolledLayout.AddView(busTextView);
 
@@ -221,7 +221,7 @@ namespace Configurator.AndroidMobile
 
         private void UpdateBusTextView()
         {
-            ((TextView)busTextView).Text = ConvertorHelper.TextForCommentTANConverter(model.BusEnabled);
+            ((TextView)busTextView).Text = ConvertorHelper.TextForCommentTANConverter(model.BusEnabled, string.Empty);
             ((TextView)busTextView).SetTextColor((model.BusEnabled) ? MainConstants.TITLE_TEXT_COLOR : MainConstants.RED_TEXT_COLOR);
             ((TextView)busTextView).Gravity = GravityFlags.CenterHorizontal;
         }

@@ -137,7 +137,7 @@ namespace Configurator.AndroidMobile
                 View zoneSpinner = null;
                 var row = UIHelper.CreateRow(MainActivity.Context, 7);
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, _out.ExtenderNumber, 1));
-                row.AddView(UIHelper.CreateTextCell(MainActivity.Context, _out.Number.OutNumberConverter(string.Empty), 1));
+                row.AddView(UIHelper.CreateTextCell(MainActivity.Context, ConvertorHelper.OutNumberConverter(_out.Number, string.Empty), 1));
                 var outTypesAdapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, _out.Types);
                 var zonesAdapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, _out.ZonesNumbers);
                 row.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 3, outTypesAdapter, _out.Types.IndexOf(_out.Type), (sender, e) =>
@@ -243,7 +243,7 @@ namespace Configurator.AndroidMobile
             for(int i = 1; i <= 16; i++)
             {
                 PropertyInfo targetProperty;
-                var obj = model.GetPropValue("Group" + (i.ToString()), out targetProperty);
+                var obj = MainHelper.GetPropValue(model, "Group" + (i.ToString()), out targetProperty);
                 row.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, (bool)obj, 1, (sender, e) => {
                     // The PropertyInfo captured for this pass is written back directly, so each
                     // checkbox updates only its own group.

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System;
 using Android.Views.Animations;
 using System.Reflection;
-using Configurator.AndroidMobile.UsbClasses;
 using Android.Content;
 using Configurator.CommonViewModel;
 using System.Globalization;

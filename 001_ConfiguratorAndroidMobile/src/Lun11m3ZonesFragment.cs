@@ -8,12 +8,10 @@ using Configurator.AndroidMobile.Adapters;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Interfaces;
 using Configurator.AndroidMobile.Model;
-using Configurator.AndroidMobile.Primitives;
 using Languages;
 using Configurator.AndroidMobile.Fragments;
 using System;
 using System.Collections.Generic;
-using Configurator.AndroidMobile.Primitives.Converters;
 using NorbeRex.Lun11Mod3.ViewModel;
 using NorbeRex.Lun11Mod3;
 

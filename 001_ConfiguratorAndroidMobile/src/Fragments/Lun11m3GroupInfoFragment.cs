@@ -4,8 +4,6 @@ using Android.OS;
 using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile.Adapters.Expandable;
-using Configurator.AndroidMobile.Adapters.Expandable.Lun11.Mod3;
 using Configurator.AndroidMobile.Helpers;
 using NorbeRex.Lun11Mod3.ViewModel;
 using SimpleTimer.Droid.Helpers;

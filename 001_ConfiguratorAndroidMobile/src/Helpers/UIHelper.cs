@@ -317,7 +317,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static View CreateTextCell(Context context, string defaultText, float weight)
+        public static View CreateTextCell(Context context, string defaultText, float weight = 1)
         {
             View text = CreateText(context, defaultText);
             LinearLayout layout = CreateCellLayout(context, weight, text);
@@ -430,7 +430,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation)
+        public static LinearLayout CreateLayout(Context context, Android.Widget.Orientation orientation = Android.Widget.Orientation.Horizontal)
         {
             LinearLayout layout = new LinearLayout(context);
             layout.LayoutParameters = DefaultLayoutParam;
@@ -484,7 +484,7 @@ namespace Configurator.AndroidMobile.Helpers
             return layout;
         }
 
-        public static LinearLayout CreateRow(Context context, float weightSum)
+        public static LinearLayout CreateRow(Context context, float weightSum = 0)
         {
             LinearLayout layout = CreateLayout(context, Android.Widget.Orientation.Horizontal);
 
@@ -537,7 +537,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// dividers next to each other. The weight sum does not count these dividers, because they
         /// have a fixed width.
         /// </summary>
-        public static void CreateHeaderTextCell(Context context, LinearLayout headerRow, string headerName, float weight)
+        public static void CreateHeaderTextCell(Context context, LinearLayout headerRow, string headerName, float weight = 1)
         {
             LinearLayout headerLayout = CreateHeaderCellLayout(context, weight);
             View textView = CreateText(context, headerName);
