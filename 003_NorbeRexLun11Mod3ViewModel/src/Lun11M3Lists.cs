@@ -215,6 +215,15 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		}
 
 		/// <summary>
+		/// The wireless zone's bit in EnableWirelesZones is set.
+		/// </summary>
+		public static bool IsWirelessZoneInUse(Lun11M3Configuration configuration, int index)
+		{
+			ushort[] mask = configuration.EnableWirelesZones;
+			return mask != null && index / 16 < mask.Length && Bit(mask[index / 16], index % 16);
+		}
+
+		/// <summary>
 		/// "Not used" and the numbers of the wireless zones in use that are radio repeaters.
 		/// </summary>
 		public static List<string> RepeaterNumbers(Lun11M3Configuration configuration)
@@ -222,8 +231,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			var list = new List<string> { Language.NotUse };
 			for (byte i = 0; i < configuration.WirelessZones.Length; i++)
 			{
-				byte flags = configuration.WirelessZones[i].ZoneTypeAndSilentAndKeyFob;
-				if ((flags & 0x80) == 0 && (flags & 0x0F) == WirelessRepeater)
+				if (IsWirelessZoneInUse(configuration, i) && (configuration.WirelessZones[i].ZoneTypeAndSilentAndKeyFob & 0x0F) == WirelessRepeater)
 					list.Add(ZoneName(i, Lun11M3Configuration.FirstWirelessZone));
 			}
 			return list;

@@ -214,7 +214,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 				var list = new List<string> { Languages.Language.NotUse };
 				for (byte i = 0; i < Configuration.WirelessZones.Length; i++)
 				{
-					if (i != _index && (Configuration.WirelessZones[i].ZoneTypeAndSilentAndKeyFob & 0x80) == 0)
+					if (i != _index && Lun11M3Lists.IsWirelessZoneInUse(Configuration, i))
 						list.Add(Lun11M3Lists.ZoneName(i, Lun11M3Configuration.FirstWirelessZone));
 				}
 				return list;
@@ -236,7 +236,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// </summary>
 		public bool TerminalDescription
 		{
-			get { return Configuration.WirelessZones.Where((z, i) => i != _index && (z.ZoneTypeAndSilentAndKeyFob & 0x80) == 0).Any(z => z.Terminal == _index); }
+			get { return Configuration.WirelessZones.Where((z, i) => i != _index && Lun11M3Lists.IsWirelessZoneInUse(Configuration, i)).Any(z => z.Terminal == _index); }
 		}
 
 		public bool IsTerminalEnabled

@@ -15,7 +15,7 @@ namespace NorbeRex.Lun11Mod3.Model
 		public byte Group;
 		/// <summary>
 		/// Bits 0-3 zone type (15: not used), bit 4 silent, bit 5 additional zone, bit 6 key fob,
-		/// bit 7 zone past the wireless zone count.
+		/// bit 7 set by WirelesZonesViewModel on the zones past the wireless zone count.
 		/// </summary>
 		public byte ZoneTypeAndSilentAndKeyFob = 0x81;
 		/// <summary>
