@@ -127,7 +127,7 @@ namespace Configurator.Tests
 
             zones[0].TerminalZoneNumber = "146";
             Assert.Equal((true, false, true), (zones[1].TerminalDescription, zones[1].IsTerminalEnabled, zones[0].IsInverseEnabled));
-            Assert.Equal(new[] { Language.NotUse, "146", "147" }, zones[0].TerminalZonesNumbers);
+            Assert.Equal(new[] { Language.NotUse, "146", "147" }, zones[0].TerminalZonesNumbers.Take(3));
 
             system.ReciverType = Language.WirelesReciver_Crow;
             Assert.Contains(Language.ZoneKeyboard, page.WirelesZones[0].Types);

@@ -205,7 +205,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		}
 
 		/// <summary>
-		/// "Not used" and the other wireless zones in use.
+		/// "Not used" and the other wireless zones.
 		/// </summary>
 		public List<string> TerminalZonesNumbers
 		{
@@ -214,7 +214,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 				var list = new List<string> { Languages.Language.NotUse };
 				for (byte i = 0; i < Configuration.WirelessZones.Length; i++)
 				{
-					if (i != _index && Lun11M3Lists.IsWirelessZoneInUse(Configuration, i))
+					if (i != _index)
 						list.Add(Lun11M3Lists.ZoneName(i, Lun11M3Configuration.FirstWirelessZone));
 				}
 				return list;
