@@ -538,7 +538,7 @@ namespace Configurator.AndroidMobile.Helpers
         /// dividers next to each other. The weight sum does not count these dividers, because they
         /// have a fixed width.
         /// </summary>
-        public static void CreateHeaderTextCell(Context context, LinearLayout headerRow, string headerName, float weight)
+        public static void CreateHeaderTextCell(Context context, LinearLayout headerRow, string headerName, float weight = 1)
         {
             LinearLayout headerLayout = CreateHeaderCellLayout(context, weight);
             View textView = CreateText(context, headerName);
