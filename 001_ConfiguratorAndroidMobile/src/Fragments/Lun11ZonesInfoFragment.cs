@@ -359,8 +359,7 @@ namespace Configurator.AndroidMobile.Fragments
         }
 
         /// <summary>
-        /// This is the result from NumTimePickerFragment. The picker reaches this only if the
-        /// attached context implements INumTimePicker.
+        /// This is the result from NumTimePickerFragment, which this dialog opened.
         /// </summary>
         public void OnNumTimePickerResult(object sender, View senderView, TimeSpan timespan)
         {

@@ -6,13 +6,14 @@ using Android.Widget;
 using Configurator.AndroidMobile.Helpers;
 using Configurator.AndroidMobile.Interfaces;
 using System;
+using System.Linq;
 using Dialog = Android.App.Dialog;
 
 namespace Configurator.AndroidMobile.Fragments
 {
     /// <summary>
     /// Picker for hours, minutes and seconds. It returns the result through INumTimePicker on the
-    /// attached context.
+    /// attached context or on the screen that opened it.
     /// </summary>
     public class NumTimePickerFragment : DialogFragment
     {
@@ -40,19 +41,14 @@ namespace Configurator.AndroidMobile.Fragments
         }
 
         /// <summary>
-        /// A context that does not implement the interface leaves _listener null. Pressing OK then
-        /// only closes the dialog.
+        /// The listener is the attached context where it implements the interface, else the screen
+        /// that opened the picker: the last fragment shown that implements it. With neither,
+        /// pressing OK only closes the dialog.
         /// </summary>
         public override void OnAttach(Android.Content.Context context)
         {
             base.OnAttach(context);
-            try
-            {
-                _listener = (INumTimePicker)context;
-            }
-            catch (Exception)
-            {
-            }
+            _listener = context as INumTimePicker ?? FragmentManager?.Fragments.OfType<INumTimePicker>().LastOrDefault(f => f != this);
         }
 
         /// <summary>
