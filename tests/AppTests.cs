@@ -15,33 +15,16 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    /// <summary>Tests that run the app on the Android host stand-in: one app at a time.</summary>
-    [CollectionDefinition("AndroidHost", DisableParallelization = true)]
-    public class AndroidHostCollection
-    {
-    }
-
     /// <summary>
     /// The app's jobs (issue 7), each driven from MainActivity through the Android host as a user
     /// would, then the rules they rest on.
     /// </summary>
     [Collection("AndroidHost")]
-    public class AppTests : IDisposable
+    public class AppTests : AppDriver
     {
         // The bundled default configuration the tests open, as the file list names it, and its file.
         private const string DefaultName = "Lun 25 mod2";
         private const string DefaultFile = "Lun25M2Default.xlf";
-
-        private readonly string phone = Directory.CreateTempSubdirectory("phone").FullName;
-        private MainActivity main;
-
-        public void Dispose()
-        {
-            AndroidHost.Reset();
-            AndroidHost.AppRoot = AndroidHost.StorageRoot = AndroidHost.FilesRoot = null;
-            AndroidHost.SdkInt = BuildVersionCodes.R;
-            Directory.Delete(phone, true);
-        }
 
         #region Jobs
 
@@ -287,66 +270,7 @@ namespace Configurator.Tests
 
         #region Helpers
 
-        private string UserConfigs => Path.Combine(phone, "storage", "Documents", "ConfiguratorLun11", "UserConfig");
-
-        /// <summary>Installs the app (manifest, resources, assets) into the test's own folder.</summary>
-        private void Install()
-        {
-            var app = Path.Combine(phone, "app");
-            if (Directory.Exists(app)) return;
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"), Path.Combine(Directory.CreateDirectory(app).FullName, "AndroidManifest.xml"));
-            foreach (var folder in new[] { "Resources", "Assets" })
-                foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, folder), "*", SearchOption.AllDirectories))
-                {
-                    var target = Path.Combine(app, Path.GetRelativePath(AppContext.BaseDirectory, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(file, target);
-                }
-        }
-
-        /// <summary>
-        /// Starts the app as a new process does: the app's static state is new; the host (settings,
-        /// records) is reset unless resetHost is false.
-        /// </summary>
-        private void Start(BuildVersionCodes api = BuildVersionCodes.R, string storage = null, bool resetHost = true, bool closeWarning = true)
-        {
-            if (resetHost) AndroidHost.Reset();
-            var workspace = typeof(MainActivity).Assembly.GetType("Configurator.AndroidMobile.Helpers.Workspace");
-            foreach (var field in workspace.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-
-            Install();
-            AndroidHost.AppRoot = Path.Combine(phone, "app");
-            AndroidHost.StorageRoot = storage ?? Path.Combine(phone, "storage");
-            AndroidHost.FilesRoot = Path.Combine(phone, "files");
-            AndroidHost.SdkInt = api;
-            main = (MainActivity)AndroidHost.StartLauncher(typeof(MainActivity).Assembly);
-            Assert.NotNull(main);
-            if (closeWarning && AndroidHost.OpenDialogs.Count > 0) Tap("OK");
-        }
-
-        private static object Workspace(string field) =>
-            typeof(MainActivity).Assembly.GetType("Configurator.AndroidMobile.Helpers.Workspace").GetField(field).GetValue(null);
-
-        private void OpenDefault()
-        {
-            AndroidHost.TapMenu(Resource.Id.action_open_config);
-            Choose(DefaultName);
-        }
-
-        /// <summary>Taps a row of the open file list.</summary>
-        private static void Choose(string name)
-        {
-            var list = AndroidHost.Find<ListView>();
-            AndroidHost.Select(list, list.Children.ToList().FindIndex(row => ((TextView)row).Text == name));
-        }
-
-        private void SaveAs(string name)
-        {
-            AndroidHost.TapMenu(Resource.Id.action_save_config_to_disk);
-            AndroidHost.Type(AndroidHost.Find<EditText>(e => e.Id == Resource.Id.set_name_text), name);
-            Tap("OK");
-        }
+        private void OpenDefault() => OpenDefault(DefaultName);
 
         /// <summary>The update server on the Remote update page.</summary>
         private string Server()
@@ -360,36 +284,6 @@ namespace Configurator.Tests
             Tap(Language.RemoteUpdate);
             AndroidHost.Type(Fields(Page().View)[0], server);
         }
-
-        private static void Tap(string text) => AndroidHost.Tap(AndroidHost.FindByText(text) ?? throw new InvalidOperationException("Nothing shows \"" + text + "\"."));
-
-        /// <summary>The page shown in the detail area.</summary>
-        private Fragment Page() => AndroidHost.Run(() => main.SupportFragmentManager.Fragments.LastOrDefault(f => f.Id == Resource.Id.fragment_container));
-
-        private List<string> TreeTexts() => Texts(main.FindViewById(Resource.Id.categoriesList));
-
-        private static List<string> DialogTexts() => AndroidHost.OpenDialogs.SelectMany(d => Texts(d.Window.DecorView)).ToList();
-
-        private static List<string> Texts(View root) => Shown<TextView>(root).Where(t => !(t is EditText) && !(t is Button)).Select(t => t.Text).ToList();
-
-        /// <summary>The first field after the label with this text.</summary>
-        private static EditText FieldAfter(View root, string label) =>
-            Shown<TextView>(root).SkipWhile(t => t is EditText || t.Text != label).OfType<EditText>().First();
-
-        private static List<EditText> Fields(View root) => Shown<EditText>(root);
-
-        private static List<T> Shown<T>(View root) where T : View => AndroidHost.Run(() =>
-        {
-            var found = new List<T>();
-            void Walk(View v)
-            {
-                if (v.Visibility != ViewStates.Visible) return;
-                if (v is T t) found.Add(t);
-                if (v is ViewGroup g) foreach (var c in g.Children) Walk(c);
-            }
-            Walk(root);
-            return found;
-        });
 
         #endregion
     }
