@@ -22,6 +22,7 @@ namespace Launcher
   select n item         choose in a spinner (or a list) by the item's text or position
   menu m                tap a menu item, by number (m3) or title
   pick file             answer the file picker with a file; `pick` alone cancels it
+  scan code             hold a barcode with this text before the camera
   back                  the back key
   show                  print the screen again
   help                  this list
@@ -106,6 +107,9 @@ namespace Launcher
                 case "pick":
                     if (rest == "") AndroidHost.CancelPicker();
                     else AndroidHost.AnswerPicker(rest);
+                    return true;
+                case "scan":
+                    AndroidHost.ShowBarcode(rest);
                     return true;
                 case "back":
                     AndroidHost.Back();
