@@ -10,7 +10,7 @@ namespace Configurator.AndroidMobile.Fragments
 {
     /// <summary>
     /// Dialog that shows a table a page built: an optional title, the header row and the data rows
-    /// below it, with a close button. On close the listener (the one set, else the page that
+    /// (if any) below it, with a close button. On close the listener (the one set, else the page that
     /// implements ITableFragmentListener) gets OnTableFragmentClose with the view that opened it.
     /// </summary>
     public class TableFragment : DialogFragment
@@ -68,7 +68,10 @@ namespace Configurator.AndroidMobile.Fragments
                 mainLayout.AddView(_header);
             }
             var scrollView = UIHelper.CreateScrollView(MainActivity.Context, UIHelper.DefaultMatchParentFrameLayoutParam);
-            scrollView.AddView(_data);
+            if (_data != null)
+            {
+                scrollView.AddView(_data);
+            }
             mainLayout.AddView(scrollView);
 
             view.FindViewById<Button>(Resource.Id.closeButton).Click += (sender, e) => Dismiss();
