@@ -29,13 +29,14 @@ namespace NorbeRex.Lun29C.ViewModel
         {
             var config = (Lun29CConfiguration)configuration;
             ConfigurationAdditional = config.Additional;
+            // The part's nodes start disabled, and the tree opens no page of a disabled one.
             _categories = new List<HierarchicalCommandViewModel>
             {
-                new HierarchicalCommandViewModel(Language.Basic, new CentralViewModel(config.Central, config.PhoneLine)),
-                new HierarchicalCommandViewModel(Language.Network, new GprsViewModel(config.Gprs, Operators)),
-                new HierarchicalCommandViewModel(Language.OwnOutputs, new OutsViewModel(config.Outs, config.OutExits, config.Central)),
-                new HierarchicalCommandViewModel(Language.RemoteUpdate, new FtpSettingsViewModel(config.Ftp)),
-                new HierarchicalCommandViewModel(Language.Additional, new AdditionalViewModel(config.Additional, config.Speakerphone))
+                new HierarchicalCommandViewModel(Language.Basic, new CentralViewModel(config.Central, config.PhoneLine)) { IsEnabled = true },
+                new HierarchicalCommandViewModel(Language.Network, new GprsViewModel(config.Gprs, Operators)) { IsEnabled = true },
+                new HierarchicalCommandViewModel(Language.OwnOutputs, new OutsViewModel(config.Outs, config.OutExits, config.Central)) { IsEnabled = true },
+                new HierarchicalCommandViewModel(Language.RemoteUpdate, new FtpSettingsViewModel(config.Ftp)) { IsEnabled = true },
+                new HierarchicalCommandViewModel(Language.Additional, new AdditionalViewModel(config.Additional, config.Speakerphone)) { IsEnabled = true }
             };
         }
 

@@ -1,0 +1,66 @@
+using System.IO;
+using System.Linq;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using Configurator.AndroidMobile;
+using Languages;
+using Xunit;
+
+namespace Configurator.Tests
+{
+    /// <summary>
+    /// The Lun 29C job (issue 14), driven from MainActivity: the default's pages, edits, a refused
+    /// entry, and the file's trip.
+    /// </summary>
+    [Collection("AndroidHost")]
+    public class Lun29CAppTests : AppDriver
+    {
+        [Fact]
+        public void Default_EditedOnItsPages_SavedAndOpenedAgain()
+        {
+            Start();
+            OpenDefault("Lun 29C");
+            Assert.Equal(new[] { Language.Basic, Language.Network, Language.OwnOutputs, Language.RemoteUpdate, Language.Additional }, TreeTexts());
+
+            Tap(Language.Basic);
+            Select(Shown<Spinner>(Page().View)[0], "Contact ID");
+            Tap(Language.Additionally);
+            Select(DialogViews().OfType<Spinner>().Last(), Language.Intrusion);
+            var handshake = DialogViews().OfType<EditText>().First();
+            AndroidHost.Type(handshake, "60");
+            Assert.Equal(Language.ValueMustBeInTheRange + " 1 - 50", handshake.Error);
+            AndroidHost.Type(handshake, "20");
+            Tap("Close");
+            Tap(Language.Network);
+            Assert.IsType<Lun29CGprsFragment>(Page());
+            AndroidHost.Type(Fields(Page().View)[0], "192.0.2.29");
+
+            SaveAs("site29");
+            OpenDefault("Lun 29C");
+            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
+            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site29.xlf"));
+
+            Tap(Language.Basic);
+            Assert.Equal("Contact ID", Selected(Shown<Spinner>(Page().View)[0]));
+            Tap(Language.Additionally);
+            Assert.Equal(Language.Intrusion, Selected(DialogViews().OfType<Spinner>().Last()));
+            Assert.Equal("20", DialogViews().OfType<EditText>().First().Text);
+            Tap("Close");
+            Tap(Language.Network);
+            Assert.Equal("192.0.2.29", Fields(Page().View)[0].Text);
+            Assert.Empty(AndroidHost.Errors);
+        }
+
+        #region Helpers
+
+        private static void Select(Spinner spinner, string item) => AndroidHost.Select(spinner, spinner.Choices.ToList().IndexOf(item));
+
+        private static string Selected(Spinner spinner) => spinner.Choices[spinner.SelectedItemPosition];
+
+        private static System.Collections.Generic.List<View> DialogViews() =>
+            AndroidHost.OpenDialogs.SelectMany(d => Shown<View>(d.Window.DecorView)).ToList();
+
+        #endregion
+    }
+}
