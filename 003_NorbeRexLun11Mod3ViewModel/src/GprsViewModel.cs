@@ -27,19 +27,19 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public string FirstPort
 		{
 			get { return _gprs.FirstPort.ToString(CultureInfo.InvariantCulture); }
-			set { _gprs.FirstPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _gprs.FirstPort = Lun11M3Lists.Port(value, _gprs.FirstPort); }
 		}
 
 		public string SecondPort
 		{
 			get { return _gprs.SecondPort.ToString(CultureInfo.InvariantCulture); }
-			set { _gprs.SecondPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _gprs.SecondPort = Lun11M3Lists.Port(value, _gprs.SecondPort); }
 		}
 
 		public string ThirdPort
 		{
 			get { return _gprs.ThirdPort.ToString(CultureInfo.InvariantCulture); }
-			set { _gprs.ThirdPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _gprs.ThirdPort = Lun11M3Lists.Port(value, _gprs.ThirdPort); }
 		}
 
 		/// <summary>

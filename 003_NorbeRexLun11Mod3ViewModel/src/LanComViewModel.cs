@@ -88,19 +88,19 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public string FirstPort
 		{
 			get { return _lanCom.FirstPort.ToString(CultureInfo.InvariantCulture); }
-			set { _lanCom.FirstPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _lanCom.FirstPort = Lun11M3Lists.Port(value, _lanCom.FirstPort); }
 		}
 
 		public string SecondPort
 		{
 			get { return _lanCom.SecondPort.ToString(CultureInfo.InvariantCulture); }
-			set { _lanCom.SecondPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _lanCom.SecondPort = Lun11M3Lists.Port(value, _lanCom.SecondPort); }
 		}
 
 		public string VideoPort
 		{
 			get { return _lanCom.VideoPort.ToString(CultureInfo.InvariantCulture); }
-			set { _lanCom.VideoPort = ushort.Parse(value, CultureInfo.InvariantCulture); }
+			set { _lanCom.VideoPort = Lun11M3Lists.Port(value, _lanCom.VideoPort); }
 		}
 
 		/// <summary>

@@ -132,6 +132,16 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			return int.TryParse(name, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? (byte)(number - first) : byte.MaxValue;
 		}
 
+		/// <summary>
+		/// A port from its text; text that is no 16-bit number (the pages allow up to 99999)
+		/// keeps the current port.
+		/// </summary>
+		public static ushort Port(string text, ushort current)
+		{
+			ushort port;
+			return ushort.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out port) ? port : current;
+		}
+
 		public static bool Bit(uint value, int bit)
 		{
 			return (value & (1u << bit)) != 0;
@@ -180,6 +190,16 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public static uint ParseHexId(string text)
 		{
 			return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.Parse(text, NumberStyles.AllowHexSpecifier);
+		}
+
+		/// <summary>
+		/// An identifier from decimal text (a Crow number, typed or scanned); empty text clears it
+		/// to uint.MaxValue, text that is no number keeps the current one.
+		/// </summary>
+		public static uint ParseDecimalId(string text, uint current)
+		{
+			uint id;
+			return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out id) ? id : current;
 		}
 
 		public static string ReceiverText(Lun11M3Configuration configuration)

@@ -46,7 +46,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public string NewWirelesSirenId
 		{
 			get { return _sirens.wid[_index] == uint.MaxValue ? string.Empty : _sirens.wid[_index].ToString(CultureInfo.InvariantCulture); }
-			set { _sirens.wid[_index] = string.IsNullOrEmpty(value) ? uint.MaxValue : uint.Parse(value, CultureInfo.InvariantCulture); }
+			set { _sirens.wid[_index] = Lun11M3Lists.ParseDecimalId(value, _sirens.wid[_index]); }
 		}
 
 		/// <summary>

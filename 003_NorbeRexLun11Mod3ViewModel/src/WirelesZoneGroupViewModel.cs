@@ -180,7 +180,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			get { return Zone.SensorId == uint.MaxValue ? string.Empty : Zone.SensorId.ToString(CultureInfo.InvariantCulture); }
 			set
 			{
-				Zone.SensorId = string.IsNullOrEmpty(value) ? uint.MaxValue : uint.Parse(value, CultureInfo.InvariantCulture);
+				Zone.SensorId = Lun11M3Lists.ParseDecimalId(value, Zone.SensorId);
 				EventVerifyId?.Invoke(this, new GenericEventArgs<int>(_index));
 			}
 		}

@@ -1,10 +1,13 @@
 // Stand-in for Android's main thread and its Looper: one thread that the host owns, running a
 // queue of work in order. RunOnUiThread, Handler.Post and await continuations on the UI thread
-// run here.
+// run here. Tasks that the UI thread's work starts (Task.Factory.StartNew, and their await
+// continuations) run on the pool and count as its work until they end, as a page's rows that a
+// background task builds and posts back.
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Android.Host
 {
@@ -13,10 +16,12 @@ namespace Android.Host
         private readonly object sync = new object();
         private readonly Queue<Action> queue = new Queue<Action>();
         private readonly Thread thread;
+        private readonly BackgroundScheduler background;
         private int running;
 
         internal UiLoop()
         {
+            background = new BackgroundScheduler(this);
             thread = new Thread(Loop) { IsBackground = true, Name = "Android UI thread" };
             thread.Start();
         }
@@ -60,14 +65,17 @@ namespace Android.Host
             return result;
         }
 
-        /// <summary>Waits until the queue is empty and no work runs (or the timeout passes).</summary>
+        /// <summary>
+        /// Waits until the queue is empty and no work runs, on this thread or in the tasks it
+        /// started (or the timeout passes).
+        /// </summary>
         public bool WaitIdle(TimeSpan timeout)
         {
             if (IsCurrent) return true;
             var end = DateTime.UtcNow + timeout;
             lock (sync)
             {
-                while (queue.Count > 0 || running > 0)
+                while (queue.Count > 0 || running > 0 || background.Count > 0)
                 {
                     var left = end - DateTime.UtcNow;
                     if (left <= TimeSpan.Zero) return false;
@@ -89,8 +97,14 @@ namespace Android.Host
                     next = queue.Dequeue();
                     running++;
                 }
-                try { next(); }
-                catch (Exception e) { AndroidHost.ReportError(e); }
+                // Run as a task of the background scheduler, so that it is TaskScheduler.Current
+                // for the tasks this work starts.
+                var work = new Task(next);
+                try
+                {
+                    work.RunSynchronously(background);
+                    if (work.IsFaulted) AndroidHost.ReportError(work.Exception.InnerException);
+                }
                 finally
                 {
                     lock (sync)
@@ -100,6 +114,38 @@ namespace Android.Host
                     }
                 }
             }
+        }
+
+        /// <summary>Runs tasks on the pool and counts those queued or running.</summary>
+        private sealed class BackgroundScheduler : TaskScheduler
+        {
+            private readonly UiLoop loop;
+            private int count;
+
+            public BackgroundScheduler(UiLoop loop) { this.loop = loop; }
+
+            public int Count => count;
+
+            protected override void QueueTask(Task task)
+            {
+                lock (loop.sync) count++;
+                ThreadPool.UnsafeQueueUserWorkItem(_ =>
+                {
+                    try { TryExecuteTask(task); }
+                    finally
+                    {
+                        lock (loop.sync)
+                        {
+                            count--;
+                            Monitor.PulseAll(loop.sync);
+                        }
+                    }
+                }, null);
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => !taskWasPreviouslyQueued && TryExecuteTask(task);
+
+            protected override IEnumerable<Task> GetScheduledTasks() => null;
         }
 
         private sealed class UiSynchronizationContext : SynchronizationContext
