@@ -148,6 +148,9 @@ namespace Android.Views
         /// <summary>Applies a layout attribute that the inflater does not know in general.</summary>
         internal virtual void ApplyAttribute(string name, string value) { }
 
+        /// <summary>Called when the UI thread adds the view (or a parent of it) to a view group.</summary>
+        internal virtual void OnAddedOnUiThread() { }
+
         public override string ToString()
         {
             var name = Id > 0 ? Host.AppResources.TryNameOf(Id) : null;
@@ -197,6 +200,12 @@ namespace Android.Views
             child.LayoutParameters = lp ?? child.LayoutParameters ?? GenerateDefaultLayoutParams();
             child.Parent = this;
             if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
+            if (Host.AndroidHost.Ui.IsCurrent) child.OnAddedOnUiThread();
+        }
+
+        internal override void OnAddedOnUiThread()
+        {
+            foreach (var c in children.ToList()) c.OnAddedOnUiThread();
         }
 
         public virtual void RemoveView(View child)

@@ -193,6 +193,7 @@ namespace Android.Widget
         private int selected = InvalidPosition;
         private int notified = InvalidPosition;
         private bool checkPosted;
+        private bool checkOnAdd;
 
         public Spinner(Context context) : base(context) { }
 
@@ -245,6 +246,26 @@ namespace Android.Widget
         {
             RemoveAllViews();
             if (selected >= 0) AddView(Adapter.GetView(selected, null, this));
+            // A spinner built off the UI thread (rows that a background task builds) tells its
+            // selection once the UI thread adds it to the tree, as Android does on its first layout.
+            if (!AndroidHost.Ui.IsCurrent)
+            {
+                checkOnAdd = true;
+                return;
+            }
+            PostCheck();
+        }
+
+        internal override void OnAddedOnUiThread()
+        {
+            base.OnAddedOnUiThread();
+            if (!checkOnAdd) return;
+            checkOnAdd = false;
+            PostCheck();
+        }
+
+        private void PostCheck()
+        {
             if (checkPosted) return;
             checkPosted = true;
             AndroidHost.Ui.Post(() =>
