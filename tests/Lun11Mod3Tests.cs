@@ -184,6 +184,15 @@ namespace Configurator.Tests
             gprs.NetworkType2 = true;
             gprs.NetworkType = false;
             Assert.Equal((false, true), (gprs.NetworkType, gprs.NetworkType2));
+            // The pages pass ports up to 99999 and scanned Crow codes as they are.
+            gprs.FirstPort = "70000";
+            Assert.Equal("5000", gprs.FirstPort);
+            Page<WirelesSirensViewModel>(device).WirelesSirensCount = "1";
+            Page<WirelessSystemViewModel>(device).ReciverType = Language.WirelesReciver_Crow;
+            var siren = Page<WirelesSirensViewModel>(device).WirelesSirens.First();
+            siren.NewWirelesSirenId = "1234567";
+            siren.NewWirelesSirenId = "W123456";
+            Assert.Equal("1234567", siren.NewWirelesSirenId);
         }
 
         [Fact]
