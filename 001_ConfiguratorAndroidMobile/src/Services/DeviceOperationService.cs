@@ -47,6 +47,13 @@ namespace Configurator.AndroidMobile.Services
         bool _isUpdateFirmware = false;
         FirmwareProxy _firmware;
 
+        /// <summary>
+        /// The Lun panels, split by transport as MainActivity.OnSetPasswordListener splits them:
+        /// USB HID and the serial link.
+        /// </summary>
+        static readonly DeviceType[] _lunHidTypes = { DeviceType.Lun11M3, DeviceType.Lun11M3v2, DeviceType.Lun11M3v4, DeviceType.Lun11M3v5, DeviceType.Lun11M5N, DeviceType.Lun11M5Gsm, DeviceType.Lun11M5Gps, DeviceType.Lun11M5GsmGps, DeviceType.Lun11M8, DeviceType.Lun11M8v2, DeviceType.LunTk, DeviceType.LunMiniTk, DeviceType.Lun25C, DeviceType.Lun25Cv2, DeviceType.Lun25RsModM2, DeviceType.Lun25RsModMData };
+        static readonly DeviceType[] _lunSerialTypes = { DeviceType.Lun25Rs, DeviceType.Lun25RsModB };
+
         public bool OperationInProgress { get; set; }
         public ConfigurationViewModel _currentConf;
         public EventHandler<GenericEventArgs<bool>> EventWorkFinish;
@@ -671,7 +678,8 @@ namespace Configurator.AndroidMobile.Services
                     if (Workspace.connectedDeviceType == DeviceType.BlueTag ||
                         Workspace.connectedDeviceType == DeviceType.BlueTag_1L ||
                         Workspace.connectedDeviceType == DeviceType.NanoTag ||
-                        Workspace.connectedDeviceType == DeviceType.NanoTag_1
+                        Workspace.connectedDeviceType == DeviceType.NanoTag_1 ||
+                        _lunSerialTypes.Contains(Workspace.connectedDeviceType)
                         )
                     {
                         if (_currentOperation == LocalOperation.Read ||
@@ -856,7 +864,8 @@ namespace Configurator.AndroidMobile.Services
                         Workspace.connectedDeviceType == DeviceType.WT45 ||
                         Workspace.connectedDeviceType == DeviceType.WT45_2 ||
                         Workspace.connectedDeviceType == DeviceType.ADXL ||
-                        Workspace.connectedDeviceType == DeviceType.ADXL_3D)
+                        Workspace.connectedDeviceType == DeviceType.ADXL_3D ||
+                        _lunHidTypes.Contains(Workspace.connectedDeviceType))
                     {
                         if (_currentOperation == LocalOperation.Read ||
                             _currentOperation == LocalOperation.ReadAll)
@@ -969,7 +978,8 @@ namespace Configurator.AndroidMobile.Services
                     type == DeviceType.Ric ||
                     type == DeviceType.Ric_2||
                     type == DeviceType.WT45||
-                    type == DeviceType.WT45_2)
+                    type == DeviceType.WT45_2 ||
+                    _lunHidTypes.Contains(type))
                 {
                     if (_currentOperation == LocalOperation.Write ||
                         _currentOperation == LocalOperation.DownloadApp ||
@@ -979,7 +989,7 @@ namespace Configurator.AndroidMobile.Services
                         sendReset.Wait();
                         }
                 }
-                else if (type == DeviceType.BlueTag || type == DeviceType.NanoTag)
+                else if (type == DeviceType.BlueTag || type == DeviceType.NanoTag || _lunSerialTypes.Contains(type))
                 {
                     if (_currentOperation == LocalOperation.Write ||
                         _currentOperation == LocalOperation.DownloadApp ||

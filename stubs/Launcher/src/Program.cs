@@ -1,7 +1,7 @@
 // Stand-in for the phone that runs the app: installs the app (manifest, resources, assets) into a
 // folder of its own, starts the activity marked MainLauncher on the Android host stand-in with
 // Android's lifecycle, prints the screen after each action and takes a user's actions as typed
-// commands.
+// commands, plugging a simulated panel in and out among them.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,11 +10,16 @@ using Android.Host;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using NorbeRex.SharedResources.Enums;
+using Stubs.Panels;
 
 namespace Launcher
 {
     internal static class Program
     {
+        /// <summary>The panel last attached.</summary>
+        private static Panel panel;
+
         private const string Help =
 @"Commands (n is a view's number on the screen, or its exact text in quotes):
   tap n                 tap a view (a button, a field, a category, a row of a list)
@@ -22,6 +27,13 @@ namespace Launcher
   select n item         choose in a spinner (or a list) by the item's text or position
   menu m                tap a menu item, by number (m3) or title
   pick file             answer the file picker with a file; `pick` alone cancels it
+  attach hid [type app boot password pcn]
+                        plug in a Lun 11 family panel on USB HID (default: Lun11M3 12 3, no
+                        password, PCN lock 0); type is a device type name, app and boot versions
+  attach serial [type app boot password]
+                        plug in a Lun 25 panel behind the serial bridge (default: Lun25 5 2)
+  attach                plug the last panel in again (it keeps its memory)
+  detach                unplug the panel
   back                  the back key
   show                  print the screen again
   help                  this list
@@ -112,12 +124,42 @@ namespace Launcher
                     return true;
                 case "show":
                     return true;
-                // A simulated panel: `attach` and `detach` go here (AndroidHost.AttachUsb / DetachUsb
-                // with the panel stand-in), once the panels are written.
+                case "attach":
+                    var next = rest == "" ? panel : MakePanel(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    if (next == null) throw new ArgumentException("Name the panel: attach hid or attach serial.");
+                    if (panel?.Device != null) Execute("detach", "", screen);
+                    panel = next;
+                    panel.Attach();
+                    // The app finds a panel by its polls.
+                    System.Threading.Thread.Sleep(3000);
+                    return true;
+                case "detach":
+                    panel?.Detach();
+                    System.Threading.Thread.Sleep(1000);
+                    return true;
                 default:
                     Console.WriteLine(Help);
                     return false;
             }
+        }
+
+        /// <summary>
+        /// A panel from `hid|serial [type app boot password pcn]`: its application and boot ids
+        /// are the type's code and that of its CleanBoot name.
+        /// </summary>
+        private static Panel MakePanel(string[] a)
+        {
+            bool hid = a[0] == "hid";
+            if (!hid && a[0] != "serial") throw new ArgumentException("A panel is hid or serial.");
+            string type = a.Length > 1 ? a[1] : hid ? "Lun11M3" : "Lun25";
+            int appId = (int)Enum.Parse<DeviceType>(type);
+            int bootId = Enum.TryParse<DeviceType>(type + "CleanBoot", out var boot) ? (int)boot : appId;
+            int app = a.Length > 2 ? int.Parse(a[2]) : hid ? 12 : 5;
+            int bootVersion = a.Length > 3 ? int.Parse(a[3]) : hid ? 3 : 2;
+            string password = a.Length > 4 ? a[4] : null;
+            return hid
+                ? new HidPanel(appId, app, bootId, bootVersion, password: password, pcnLock: a.Length > 5 ? byte.Parse(a[5]) : (byte)0)
+                : new SerialPanel(appId, app, bootId, bootVersion, password: password);
         }
 
         /// <summary>The view named first in the text (a number, or a text in quotes); rest is what follows.</summary>
