@@ -199,7 +199,7 @@ namespace Configurator.Tests
         }
 
         [Fact]
-        public void LockedPanel_AsksThePassword_WrongIsRefused_CancelKeepsItLocked_RightUnlocksReading()
+        public void LockedPanel_AsksThePassword_WrongIsRefused_CancelKeepsItLocked_RightUnlocksReadingAndWriting()
         {
             var panel = new HidPanel(Lun11M3, 12, Lun11M3Boot, 3, password: "1379");
             StartApp();
@@ -221,7 +221,11 @@ namespace Configurator.Tests
 
             Assert.Equal(main.GetString(Resource.String.read_parameters_success), Finish());
             Assert.False(panel.Locked);
-            Assert.False((bool)Workspace("IsDeviceLock"));
+            AndroidHost.Type(PageFields()[0], "60");
+            AndroidHost.TapMenu(Resource.Id.action_write_config);
+            TapButton(Resource.Id.configMsg_btn_ok);
+            Assert.Equal(main.GetString(Resource.String.price_write_success), Finish());
+            Assert.Equal(60u, Groups(Held(panel))[0].EntryDelay);
         }
 
         [Fact]
