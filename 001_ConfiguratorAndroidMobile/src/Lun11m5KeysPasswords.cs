@@ -67,6 +67,9 @@ namespace Configurator.AndroidMobile
 
             View displayText = null;
             View displaySpinner = null;
+            // The first page is both the default shown and the value compared in the spinner
+            // handler.
+            string displayCnt = displayList.First().Name;
             View title = UIHelper.CreateText(MainActivity.Context, Language.DisplayForGroup);
             title.LayoutParameters = UIHelper.DefaultWrapContentLayoutParam;
             displayRow.AddView(title);
@@ -96,6 +99,8 @@ namespace Configurator.AndroidMobile
                             }
                             else
                             {
+                                // The page spinner's handler then sees page 1 as shown and loads nothing.
+                                displayCnt = displayList.First().Name;
                                 ((Spinner)displaySpinner).SetSelection(0);
                                 LoadData(0);
                             }
@@ -109,9 +114,6 @@ namespace Configurator.AndroidMobile
             displayText = UIHelper.CreateText(MainActivity.Context, Language.Display);
             displayText.LayoutParameters = UIHelper.DefaultWrapContentLayoutParam;
             displayRow.AddView(displayText);
-            // The first page is both the default shown and the value compared in the spinner
-            // handler.
-            string displayCnt = displayList.First().Name;
             SpinnerAdapter dAdapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, displayList.Select(d => d.Name).ToList());
             displaySpinner = UIHelper.CreateSpinner(MainActivity.Context, dAdapter, displayList.Select(d => d.Name).ToList().IndexOf(displayCnt),
                 (sender, e) =>

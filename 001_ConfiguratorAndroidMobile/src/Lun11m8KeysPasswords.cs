@@ -72,6 +72,9 @@ namespace Configurator.AndroidMobile
             topLayout.SetPadding(5, 5, 5, 5);
             View displayText = null;
             View displaySpinner = null;
+            // Holds the chosen block name, captured by the handler so that a selection of the
+            // current block is ignored.
+            string selectDisplayCnt = displayList.First().Name;
 
             View groupSpinner;
             View groupText = UIHelper.CreateText(MainActivity.Context, Language.DisplayForGroup);
@@ -109,6 +112,9 @@ namespace Configurator.AndroidMobile
                         }
                         else
                         {
+                            // The block spinner's handler then sees the first block as shown and
+                            // loads nothing.
+                            selectDisplayCnt = displayList.First().Name;
                             ((Spinner)displaySpinner).SetSelection(0);
                             LoadData(0);
                         }
@@ -128,9 +134,6 @@ namespace Configurator.AndroidMobile
             topLayout.AddView(displayText);
 
 
-            // Holds the chosen block name, captured by the handler so that a selection of the
-            // current block is ignored.
-            string selectDisplayCnt = displayList.First().Name;
             SpinnerAdapter displaySpinnerAdapter = UIHelper
                 .GetSpinnerAdapter(MainActivity.Context, displayList.Select(d => d.Name).ToList());
             displaySpinner = UIHelper.CreateSpinner(MainActivity.Context, displaySpinnerAdapter,
