@@ -77,7 +77,7 @@ namespace Configurator.Tests
 
             fresh.LoadFromConfigurationDto(blocks.Append(new ConfigurationDto(new byte[] { 1 }, 0x2000, TypeConfigEnum.MainConfig)));
 
-            Assert.Equal(DeviceViewModelBase.MainBaseAddress, Assert.Single(blocks).BaseAddress);
+            Assert.Equal(Choices.MainBaseAddress, Assert.Single(blocks).BaseAddress);
             Assert.Equal(Xml(device), Xml(fresh));
             Assert.Equal("Garage", Page<CentralViewModel>(fresh).ZoneSmsText64);
             Assert.Equal("63", Page<OutsViewModel>(fresh).OutsSpectraParadox[15].NumOffSpectra);

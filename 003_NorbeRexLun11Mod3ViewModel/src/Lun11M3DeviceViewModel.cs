@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
-using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Interfaces;
 
@@ -14,7 +12,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// The Lun 11 mod3 plug-in: its configuration, one category per page and the configuration as
 	/// the panel's memory holds it (one block at BaseAddress, keys included).
 	/// </summary>
-	public class Lun11M3DeviceViewModel : ConfigurationViewModel
+	public class Lun11M3DeviceViewModel : DeviceViewModelBase
 	{
 		public const int BaseAddress = 0;
 
@@ -32,10 +30,13 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// configuration: a Lun11M3Configuration read from a file.
 		/// </summary>
 		public Lun11M3DeviceViewModel(object configuration, IConnectedDevice device)
-			: base("Lun 11 mod3")
+			: base("Lun 11 mod3", DeviceType.Lun11M3, configuration)
 		{
-			Id = DeviceType.Lun11M3;
 			_proxy = new Lun11M3ConfigurationProxy((Lun11M3Configuration)configuration, new Lun11M3AdditionalConfiguration());
+			ConfigurationProxy = _proxy;
+			ConfigurationAdditional = _proxy.AdditionalConfiguration;
+			ConfigurationGroupPasswords = _proxy.AdditionalConfiguration.GroupPasswords;
+			AddBlock(BaseAddress, _proxy.Configuration);
 			Lun11M3Configuration config = _proxy.Configuration;
 			Categories = new ReadOnlyCollection<HierarchicalCommandViewModel>(new List<HierarchicalCommandViewModel>
 			{
@@ -64,61 +65,6 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		}
 
 		public ReadOnlyCollection<HierarchicalCommandViewModel> Categories { get; }
-
-		public override object Configuration
-		{
-			get { return _proxy.Configuration; }
-			protected set { }
-		}
-
-		public override object ConfigurationProxy
-		{
-			get { return _proxy; }
-			protected set { }
-		}
-
-		public override object ConfigurationAdditional
-		{
-			get { return _proxy.AdditionalConfiguration; }
-			protected set { }
-		}
-
-		public override object ConfigurationGroupPasswords
-		{
-			get { return _proxy.AdditionalConfiguration.GroupPasswords; }
-			protected set { }
-		}
-
-		public override IEnumerable<IConfigurationDto> Configurations()
-		{
-			return new List<IConfigurationDto>
-			{
-				new ConfigurationDto(ConfigurationImage.ToBytes(_proxy.Configuration), BaseAddress, TypeConfigEnum.MainConfig)
-			};
-		}
-
-		/// <summary>
-		/// Reads the block into the configuration in place, so the view models keep their objects,
-		/// and lets them read it again.
-		/// </summary>
-		public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-		{
-			ConfigurationImage.FromBytes(configurations.First().Buffer, _proxy.Configuration);
-			Update();
-		}
-
-		public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations, LocalOperation operation)
-		{
-			LoadFromConfigurationDto(configurations);
-		}
-
-		/// <summary>
-		/// The keys are in the main block.
-		/// </summary>
-		public override void LoadFromKeysConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-		{
-			LoadFromConfigurationDto(configurations);
-		}
 
 		/// <summary>
 		/// param: the category view model to read the configuration again.

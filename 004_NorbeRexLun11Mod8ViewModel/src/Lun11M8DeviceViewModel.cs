@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun11Mod8.Model;
-using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Interfaces;
 
@@ -13,11 +11,10 @@ namespace NorbeRex.Lun11Mod8.ViewModel
     /// The Lun 11 mod8 plug-in: its configuration, the panel's memory image of it (one block at
     /// address 0) and the category tree of its pages.
     /// </summary>
-    public class Lun11M8DeviceViewModel : ConfigurationViewModel
+    public class Lun11M8DeviceViewModel : DeviceViewModelBase
     {
         const int BaseAddress = 0;
 
-        Lun11M8Configuration _configuration;
         readonly List<HierarchicalCommandViewModel> _categories;
 
         /// <summary>
@@ -29,14 +26,10 @@ namespace NorbeRex.Lun11Mod8.ViewModel
         }
 
         public Lun11M8DeviceViewModel(object configuration, IConnectedDevice device)
-            : base("Lun 11 mod8")
+            : base("Lun 11 mod8", DeviceType.Lun11M8, configuration)
         {
-            Id = DeviceType.Lun11M8;
-            _configuration = (Lun11M8Configuration)configuration;
-            ConfigurationProxy = new object();
-            ConfigurationAdditional = new object();
-            ConfigurationGroupPasswords = new object();
-            var c = _configuration;
+            AddBlock(BaseAddress, configuration);
+            var c = (Lun11M8Configuration)configuration;
             _categories = new List<HierarchicalCommandViewModel>
             {
                 new HierarchicalCommandViewModel("Groups", new GroupsViewModel(c)),
@@ -57,49 +50,9 @@ namespace NorbeRex.Lun11Mod8.ViewModel
             };
         }
 
-        public override object Configuration
-        {
-            get { return _configuration; }
-            protected set { _configuration = (Lun11M8Configuration)value; }
-        }
-
-        public override object ConfigurationProxy { get; protected set; }
-        public override object ConfigurationAdditional { get; protected set; }
-        public override object ConfigurationGroupPasswords { get; protected set; }
-
         public IEnumerable<HierarchicalCommandViewModel> Categories
         {
             get { return _categories; }
-        }
-
-        public override IEnumerable<IConfigurationDto> Configurations()
-        {
-            return new List<IConfigurationDto>
-            {
-                new ConfigurationDto(ConfigurationImage.ToBytes(_configuration), BaseAddress, TypeConfigEnum.MainConfig)
-            };
-        }
-
-        /// <summary>
-        /// Reads the memory image into the configuration and shows it on the pages.
-        /// </summary>
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-            ConfigurationImage.FromBytes(configurations.First().Buffer, _configuration);
-            Update();
-        }
-
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations, LocalOperation operation)
-        {
-            LoadFromConfigurationDto(configurations);
-        }
-
-        /// <summary>
-        /// The keys are part of the one memory block.
-        /// </summary>
-        public override void LoadFromKeysConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-            LoadFromConfigurationDto(configurations);
         }
 
         public override void UpdateCategory(object param)

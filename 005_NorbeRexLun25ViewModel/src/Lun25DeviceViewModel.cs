@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun25.Model;
-using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Interfaces;
 
@@ -12,7 +11,7 @@ namespace NorbeRex.Lun25.ViewModel
     /// The Lun 25 plug-in: its configuration, the view models of its pages and the configuration
     /// as the panel's memory holds it.
     /// </summary>
-    public class Lun25DeviceViewModel : ConfigurationViewModel
+    public class Lun25DeviceViewModel : DeviceViewModelBase
     {
         /// <summary>
         /// The panel keeps the whole configuration in one block from this address.
@@ -31,11 +30,10 @@ namespace NorbeRex.Lun25.ViewModel
         /// <summary>
         /// A workspace over a configuration read from a file.
         /// </summary>
-        public Lun25DeviceViewModel(object configuration, IConnectedDevice device) : base("Lun 25")
+        public Lun25DeviceViewModel(object configuration, IConnectedDevice device) : base("Lun 25", DeviceType.Lun25, configuration)
         {
+            AddBlock(MainBaseAddress, configuration);
             var config = (Lun25Configuration)configuration;
-            Id = DeviceType.Lun25;
-            Configuration = config;
             ConfigurationAdditional = config.Additional;
             _categories = new List<HierarchicalCommandViewModel>
             {
@@ -55,52 +53,5 @@ namespace NorbeRex.Lun25.ViewModel
         /// One node per page ActivityViewModelDict gives this panel.
         /// </summary>
         public IEnumerable<HierarchicalCommandViewModel> Categories => _categories;
-
-        public override object Configuration { get; protected set; }
-        public override object ConfigurationProxy { get; protected set; } = new object();
-        public override object ConfigurationAdditional { get; protected set; }
-        public override object ConfigurationGroupPasswords { get; protected set; } = new object();
-
-        public override IEnumerable<IConfigurationDto> Configurations()
-        {
-            return new List<IConfigurationDto>
-            {
-                new ConfigurationDto(ConfigurationImage.ToBytes(Configuration), MainBaseAddress, TypeConfigEnum.MainConfig)
-            };
-        }
-
-        /// <summary>
-        /// Reads the block at MainBaseAddress into the configuration in place, so the pages'
-        /// view models show the new values; other blocks are not this panel's.
-        /// </summary>
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-            foreach (var configuration in configurations)
-            {
-                if (configuration.BaseAddress == MainBaseAddress)
-                    ConfigurationImage.FromBytes(configuration.Buffer, Configuration);
-            }
-        }
-
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations, LocalOperation operation)
-        {
-            LoadFromConfigurationDto(configurations);
-        }
-
-        /// <summary>
-        /// The keys are part of the one block.
-        /// </summary>
-        public override void LoadFromKeysConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-            LoadFromConfigurationDto(configurations);
-        }
-
-        /// <summary>
-        /// Keeps the category the user chose.
-        /// </summary>
-        public override void UpdateCategory(object param)
-        {
-            _currentCategory = param;
-        }
     }
 }

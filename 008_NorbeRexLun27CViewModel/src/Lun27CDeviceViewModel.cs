@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun27C29C;
 using Languages;
 using NorbeRex.Lun27C.Model;
@@ -27,6 +28,7 @@ namespace NorbeRex.Lun27C.ViewModel
         public Lun27CDeviceViewModel(object configuration, IConnectedDevice device)
             : base("Lun 27C", DeviceType.Lun27C, configuration)
         {
+            AddBlock(Choices.MainBaseAddress, configuration);
             var config = (Lun27CConfiguration)configuration;
             ConfigurationAdditional = config.Additional;
             ConfigurationGroupPasswords = config.Passwords;

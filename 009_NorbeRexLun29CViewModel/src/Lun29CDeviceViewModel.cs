@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun27C29C;
 using Languages;
 using NorbeRex.Lun29C.Model;
@@ -27,6 +28,7 @@ namespace NorbeRex.Lun29C.ViewModel
         public Lun29CDeviceViewModel(object configuration, IConnectedDevice device)
             : base("Lun 29C", DeviceType.Lun29C, configuration)
         {
+            AddBlock(Choices.MainBaseAddress, configuration);
             var config = (Lun29CConfiguration)configuration;
             ConfigurationAdditional = config.Additional;
             // The part's nodes start disabled, and the tree opens no page of a disabled one.

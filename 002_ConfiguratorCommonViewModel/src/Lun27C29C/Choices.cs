@@ -10,6 +10,11 @@ namespace Configurator.CommonViewModel.Lun27C29C
     /// </summary>
     public static class Choices
     {
+        /// <summary>
+        /// The panel keeps the whole configuration in one block from this address.
+        /// </summary>
+        public const int MainBaseAddress = 0x08070000;
+
         public const int GroupCount = 8;
         public const int ZoneCount = 64;
         public const int OutCount = 2;

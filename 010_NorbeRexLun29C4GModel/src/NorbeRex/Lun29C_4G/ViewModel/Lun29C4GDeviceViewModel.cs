@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun29C_4G.Model.Consts;
-using NorbeRex.SharedResources;
 using NorbeRex.SharedResources.Enums;
 using NorbeRex.SharedResources.Interfaces;
 
@@ -12,7 +11,7 @@ namespace NorbeRex.Lun29C_4G.ViewModel
     /// The Lun 29C-4G plug-in: its configuration (a Lun29C4GConfigurationProxy, which is also what
     /// its file holds), the panel's two memory blocks, and the sections of its pages.
     /// </summary>
-    public class Lun29C4GDeviceViewModel : ConfigurationViewModel
+    public class Lun29C4GDeviceViewModel : DeviceViewModelBase
     {
         private readonly Lun29C4GConfigurationProxy _proxy;
         private readonly List<HierarchicalCommandViewModel> _categories;
@@ -31,12 +30,12 @@ namespace NorbeRex.Lun29C_4G.ViewModel
         /// A configuration read from a file.
         /// </summary>
         public Lun29C4GDeviceViewModel(object configuration, IConnectedDevice device)
-            : base("Lun 29C-4G")
+            : base("Lun 29C-4G", DeviceType.Lun29C_4G, configuration)
         {
-            Id = DeviceType.Lun29C_4G;
             _proxy = (Lun29C4GConfigurationProxy)configuration;
-            Configuration = _proxy;
             ConfigurationProxy = _proxy;
+            AddBlock(Lun29C4GConsts.MainBaseAddress, _proxy.Configuration);
+            AddBlock(Lun29C4GConsts.AdditionalBaseAddress, _proxy.ConfigurationAdditional);
             ConfigurationAdditional = _proxy.ConfigurationAdditional;
             ConfigurationGroupPasswords = _proxy.Configuration.GroupPasswords;
 
@@ -55,62 +54,12 @@ namespace NorbeRex.Lun29C_4G.ViewModel
 
         #region Properties
 
-        public override object Configuration { get; protected set; }
-        public override object ConfigurationProxy { get; protected set; }
-        public override object ConfigurationAdditional { get; protected set; }
-        public override object ConfigurationGroupPasswords { get; protected set; }
-
         /// <summary>
         /// One node for each page.
         /// </summary>
         public IEnumerable<HierarchicalCommandViewModel> Categories
         {
             get { return _categories; }
-        }
-
-        #endregion
-
-        #region Memory image
-
-        public override IEnumerable<IConfigurationDto> Configurations()
-        {
-            return new List<IConfigurationDto>
-            {
-                new ConfigurationDto(ConfigurationImage.ToBytes(_proxy.Configuration), Lun29C4GConsts.MainBaseAddress, TypeConfigEnum.MainConfig),
-                new ConfigurationDto(ConfigurationImage.ToBytes(_proxy.ConfigurationAdditional), Lun29C4GConsts.AdditionalBaseAddress, TypeConfigEnum.MainConfig)
-            };
-        }
-
-        /// <summary>
-        /// Reads each block into the configuration in place, so the view models show the new
-        /// values.
-        /// </summary>
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-            foreach (var dto in configurations)
-            {
-                if (dto.BaseAddress == Lun29C4GConsts.MainBaseAddress)
-                    ConfigurationImage.FromBytes(dto.Buffer, _proxy.Configuration);
-                else if (dto.BaseAddress == Lun29C4GConsts.AdditionalBaseAddress)
-                    ConfigurationImage.FromBytes(dto.Buffer, _proxy.ConfigurationAdditional);
-            }
-        }
-
-        public override void LoadFromConfigurationDto(IEnumerable<IConfigurationDto> configurations, LocalOperation operation)
-        {
-            LoadFromConfigurationDto(configurations);
-        }
-
-        /// <summary>
-        /// The panel holds no keys.
-        /// </summary>
-        public override void LoadFromKeysConfigurationDto(IEnumerable<IConfigurationDto> configurations)
-        {
-        }
-
-        public override void UpdateCategory(object param)
-        {
-            _currentCategory = param;
         }
 
         #endregion
