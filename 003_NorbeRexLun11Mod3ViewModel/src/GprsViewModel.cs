@@ -9,12 +9,12 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// The mobile data channel. NetworkType (VPN) and NetworkType2 (Internet) are the two radio
 	/// buttons of one setting; ports are text, checked by the page.
 	/// </summary>
-	public class GprsViewModel : OperatorsViewModel
+	public class GprsViewModel : OperatorChoiceViewModelBase
 	{
 		private readonly Lun11M3Gprs _gprs;
 
 		public GprsViewModel(Lun11M3Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-			: base(operators)
+			: base(configuration, operators)
 		{
 			_gprs = configuration.Gprs;
 		}

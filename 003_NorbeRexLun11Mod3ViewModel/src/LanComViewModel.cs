@@ -11,7 +11,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// The LAN/Wi-Fi channel. In LAN mode (WiFiON) the page hides the Wi-Fi connector, access point
 	/// and password rows; with DHCP it hides the fixed address rows.
 	/// </summary>
-	public class LanComViewModel : OperatorsViewModel
+	public class LanComViewModel : OperatorChoiceViewModelBase
 	{
 		private static readonly List<string> _workModes = new List<string> { "LAN", "Wi-Fi" };
 		private static readonly List<string> _connectors = new List<string> { Language.Connector + " 1", Language.Connector + " 2" };
@@ -21,7 +21,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		private readonly Lun11M3WifiConfig _wifi;
 
 		public LanComViewModel(Lun11M3Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-			: base(operators)
+			: base(configuration, operators)
 		{
 			_configuration = configuration;
 			_lanCom = configuration.LanCom;

@@ -8,13 +8,13 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// The telephone line communicator. DTMFDial and PulseDial are the two radio buttons of the
 	/// dial mode.
 	/// </summary>
-	public class TK17ViewModel : OperatorsViewModel
+	public class TK17ViewModel : OperatorChoiceViewModelBase
 	{
 		private readonly Lun11M3Configuration _configuration;
 		private readonly Lun11M3Tk17 _tk17;
 
 		public TK17ViewModel(Lun11M3Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-			: base(operators)
+			: base(configuration, operators)
 		{
 			_configuration = configuration;
 			_tk17 = configuration.Tk17;

@@ -7,12 +7,12 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// <summary>
 	/// The voice channel.
 	/// </summary>
-	public class VoiceViewModel : OperatorsViewModel
+	public class VoiceViewModel : OperatorChoiceViewModelBase
 	{
 		private readonly Lun11M3Voice _voice;
 
 		public VoiceViewModel(Lun11M3Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-			: base(operators)
+			: base(configuration, operators)
 		{
 			_voice = configuration.Voice;
 		}

@@ -8,12 +8,12 @@ namespace NorbeRex.Lun11Mod5.ViewModel
     /// <summary>
     /// The GPRS channel; VPN and Internet are one choice.
     /// </summary>
-    public class GprsViewModel : Lun11OperatorsViewModel
+    public class GprsViewModel : OperatorChoiceViewModelBase
     {
         readonly Lun11M5Gprs _gprs;
 
         public GprsViewModel(Lun11M5Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-            : base(operators)
+            : base(configuration, operators)
         {
             _gprs = configuration.Gprs;
         }
@@ -60,12 +60,12 @@ namespace NorbeRex.Lun11Mod5.ViewModel
     /// <summary>
     /// The voice channel.
     /// </summary>
-    public class VoiceViewModel : Lun11OperatorsViewModel
+    public class VoiceViewModel : OperatorChoiceViewModelBase
     {
         readonly Lun11M5Voice _voice;
 
         public VoiceViewModel(Lun11M5Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-            : base(operators)
+            : base(configuration, operators)
         {
             _voice = configuration.Voice;
         }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using Configurator.CommonViewModel;
 using NorbeRex.LunTK.Model;
 using NorbeRex.SharedResources.Enums;
@@ -11,34 +9,17 @@ namespace NorbeRex.LunTK.ViewModel
     /// The mobile data link: servers, access point, retries, remote update access, and the
     /// operators whose presets the page copies in.
     /// </summary>
-    public class GprsViewModel : DecoratorViewModelBase
+    public class GprsViewModel : OperatorChoiceViewModelBase
     {
-        /// <summary>
-        /// The workspace's operator list, filled after the workspace is made.
-        /// </summary>
-        public readonly ObservableCollection<OperatorViewModel> m_Operators;
-
         public GprsViewModel(LunTKConfiguration model, ObservableCollection<OperatorViewModel> operators)
-            : base(model)
+            : base(model, operators)
         {
-            m_Operators = operators;
         }
 
         private LunTKConfiguration Config
         {
             get { return (LunTKConfiguration)_model; }
         }
-
-        #region Operators
-
-        public List<string> OperatorName
-        {
-            get { return m_Operators.Select(o => o.Name).ToList(); }
-        }
-
-        public string SelectedOperatorName { get; set; }
-
-        #endregion
 
         #region Settings
 

@@ -7,37 +7,16 @@ using Languages;
 namespace Configurator.CommonViewModel.Lun11
 {
     /// <summary>
-    /// A page that can fill its addresses from an operator of the operator list (the
-    /// configuration workspace's Operators, so a reloaded list shows here too).
-    /// </summary>
-    public abstract class Lun11OperatorsViewModel : ViewModelBase
-    {
-        protected Lun11OperatorsViewModel(ObservableCollection<OperatorViewModel> operators)
-        {
-            m_Operators = operators;
-        }
-
-        public ObservableCollection<OperatorViewModel> m_Operators { get; }
-
-        public List<string> OperatorName
-        {
-            get { return m_Operators.Select(o => o.Name).ToList(); }
-        }
-
-        public string SelectedOperatorName { get; set; }
-    }
-
-    /// <summary>
     /// The LAN/Wi-Fi channel. In LAN mode (WiFiON) the page hides the Wi-Fi connector and access
     /// point rows.
     /// </summary>
-    public class Lun11LanComViewModel : Lun11OperatorsViewModel
+    public class Lun11LanComViewModel : OperatorChoiceViewModelBase
     {
         readonly Lun11Configuration _configuration;
         readonly Lun11LanCom _lanCom;
 
         public Lun11LanComViewModel(Lun11Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-            : base(operators)
+            : base(configuration, operators)
         {
             _configuration = configuration;
             _lanCom = configuration.LanCom;
@@ -88,13 +67,13 @@ namespace Configurator.CommonViewModel.Lun11
     /// <summary>
     /// The telephone line channel (TK-17); tone and pulse dialing are one choice.
     /// </summary>
-    public class Lun11Tk17ViewModel : Lun11OperatorsViewModel
+    public class Lun11Tk17ViewModel : OperatorChoiceViewModelBase
     {
         readonly Lun11Configuration _configuration;
         readonly Lun11Tk17 _tk17;
 
         public Lun11Tk17ViewModel(Lun11Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-            : base(operators)
+            : base(configuration, operators)
         {
             _configuration = configuration;
             _tk17 = configuration.Tk17;

@@ -1,29 +1,17 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 
 namespace Configurator.CommonViewModel.Lun27C29C
 {
     /// <summary>
     /// The GPRS page, with the workspace's operators whose settings the page copies in.
     /// </summary>
-    public abstract class GprsViewModelBase : DecoratorViewModelBase
+    public abstract class GprsViewModelBase : OperatorChoiceViewModelBase
     {
-        /// <summary>
-        /// The workspace's operator list, filled after the workspace is made.
-        /// </summary>
-        public readonly ObservableCollection<OperatorViewModel> m_Operators;
-
-        protected GprsViewModelBase(GprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs)
+        protected GprsViewModelBase(GprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs, operators)
         {
-            m_Operators = operators;
         }
 
         private GprsSettings Gprs => (GprsSettings)_model;
-
-        public List<string> OperatorName => m_Operators.Select(o => o.Name).ToList();
-
-        public string SelectedOperatorName { get; set; }
 
         public bool Enabled
         {

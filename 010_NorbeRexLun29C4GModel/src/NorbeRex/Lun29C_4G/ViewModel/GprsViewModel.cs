@@ -1,7 +1,6 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using Configurator.CommonViewModel;
+using NorbeRex.Lun29C_4G.Model;
 using NorbeRex.SharedResources.Enums;
 
 namespace NorbeRex.Lun29C_4G.ViewModel
@@ -10,29 +9,17 @@ namespace NorbeRex.Lun29C_4G.ViewModel
     /// The mobile data link: servers, access point, retries, remote update access, and the
     /// operators whose presets the page copies in.
     /// </summary>
-    public class GprsViewModel : Lun29C4GViewModelBase
+    public class GprsViewModel : OperatorChoiceViewModelBase
     {
-        /// <summary>
-        /// The workspace's operator list, filled after the workspace is made.
-        /// </summary>
-        public readonly ObservableCollection<OperatorViewModel> m_Operators;
-
         public GprsViewModel(BaseLun29C4GConfigurationProxy model, ObservableCollection<OperatorViewModel> operators)
-            : base(model)
+            : base(model, operators)
         {
-            m_Operators = operators;
         }
 
-        #region Operators
-
-        public List<string> OperatorName
+        private Lun29C4GConfiguration Config
         {
-            get { return m_Operators.Select(o => o.Name).ToList(); }
+            get { return ((Lun29C4GConfigurationProxy)_model).Configuration; }
         }
-
-        public string SelectedOperatorName { get; set; }
-
-        #endregion
 
         #region Settings
 

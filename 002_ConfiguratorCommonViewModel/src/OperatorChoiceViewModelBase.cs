@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-namespace Configurator.CommonViewModel.Lun25
+namespace Configurator.CommonViewModel
 {
     /// <summary>
     /// A page that fills its fields from one of the operator presets.
