@@ -1,4 +1,4 @@
-using Configurator.CommonViewModel.Lun25;
+using Configurator.CommonViewModel;
 
 namespace NorbeRex.Lun25Mod2.ViewModel
 {

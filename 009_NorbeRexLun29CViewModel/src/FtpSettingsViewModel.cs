@@ -1,4 +1,4 @@
-using Configurator.CommonViewModel.Lun27C29C;
+using Configurator.CommonViewModel;
 
 namespace NorbeRex.Lun29C.ViewModel
 {

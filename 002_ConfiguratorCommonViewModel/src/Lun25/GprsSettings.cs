@@ -5,35 +5,35 @@ namespace Configurator.CommonViewModel.Lun25
     /// <summary>
     /// The GPRS channel to the monitoring station and the remote update access.
     /// </summary>
-    public class GprsSettings
+    public class GprsSettings : IGprsSettings
     {
-        public bool Enabled;
+        public bool Enabled { get; set; }
         [MaxLength(32)]
-        public string FirstIP = string.Empty;
+        public string FirstIP { get; set; } = string.Empty;
         [MaxLength(5)]
-        public string FirstPort = string.Empty;
+        public string FirstPort { get; set; } = string.Empty;
         [MaxLength(32)]
-        public string SecondIP = string.Empty;
+        public string SecondIP { get; set; } = string.Empty;
         [MaxLength(5)]
-        public string SecondPort = string.Empty;
+        public string SecondPort { get; set; } = string.Empty;
         /// <summary>
         /// 0 VPN, 1 Internet.
         /// </summary>
-        public byte NetworkType;
+        public byte NetworkType { get; set; }
         [MaxLength(31)]
-        public string APN = string.Empty;
+        public string APN { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UserName = string.Empty;
-        public string Password = string.Empty;
-        public byte CountAttempts = 3;
-        public byte ConfirmationTimeout = 30;
-        public bool GPRSRoaming;
+        public string UserName { get; set; } = string.Empty;
+        public string Password { get; set; } = string.Empty;
+        public byte CountAttempts { get; set; } = 3;
+        public byte ConfirmationTimeout { get; set; } = 30;
+        public bool GPRSRoaming { get; set; }
         [MaxLength(31)]
-        public string UpdateApn = string.Empty;
+        public string UpdateApn { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UpdateUserName = string.Empty;
+        public string UpdateUserName { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UpdatePassword = string.Empty;
-        public bool SendTestWhenSessionStarted;
+        public string UpdatePassword { get; set; } = string.Empty;
+        public bool SendTestWhenSessionStarted { get; set; }
     }
 }

@@ -6,31 +6,31 @@ namespace Configurator.CommonViewModel.Lun27C29C
     /// The mobile data link; NetworkType 0 is VPN, 1 Internet. Ports are kept as the page enters
     /// them.
     /// </summary>
-    public class GprsSettings
+    public class GprsSettings : IGprsSettings
     {
-        public bool Enabled;
-        public string FirstIP = string.Empty;
+        public bool Enabled { get; set; }
+        public string FirstIP { get; set; } = string.Empty;
         [MaxLength(5)]
-        public string FirstPort = string.Empty;
-        public string SecondIP = string.Empty;
+        public string FirstPort { get; set; } = string.Empty;
+        public string SecondIP { get; set; } = string.Empty;
         [MaxLength(5)]
-        public string SecondPort = string.Empty;
-        public byte NetworkType;
+        public string SecondPort { get; set; } = string.Empty;
+        public byte NetworkType { get; set; }
         [MaxLength(31)]
-        public string APN = string.Empty;
+        public string APN { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UserName = string.Empty;
+        public string UserName { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string Password = string.Empty;
-        public byte CountAttempts = 3;
-        public byte ConfirmationTimeout = 30;
-        public bool GPRSRoaming;
+        public string Password { get; set; } = string.Empty;
+        public byte CountAttempts { get; set; } = 3;
+        public byte ConfirmationTimeout { get; set; } = 30;
+        public bool GPRSRoaming { get; set; }
         [MaxLength(31)]
-        public string UpdateApn = string.Empty;
+        public string UpdateApn { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UpdateUserName = string.Empty;
+        public string UpdateUserName { get; set; } = string.Empty;
         [MaxLength(15)]
-        public string UpdatePassword = string.Empty;
-        public bool SendTestWhenSessionStarted;
+        public string UpdatePassword { get; set; } = string.Empty;
+        public bool SendTestWhenSessionStarted { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun25;
 
 namespace NorbeRex.Lun25Mod2.Model

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun27C29C;
 
 namespace NorbeRex.Lun29C.Model

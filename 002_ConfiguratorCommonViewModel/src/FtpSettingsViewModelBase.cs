@@ -1,7 +1,7 @@
-namespace Configurator.CommonViewModel.Lun25
+namespace Configurator.CommonViewModel
 {
     /// <summary>
-    /// The firmware update server page of a Lun 25 family panel.
+    /// The firmware update server page of a Lun 25 family panel, a Lun 27C or a Lun 29C.
     /// </summary>
     public abstract class FtpSettingsViewModelBase : DecoratorViewModelBase
     {

@@ -1,10 +1,13 @@
-namespace Configurator.CommonViewModel.Lun27C29C
+using System.ComponentModel.DataAnnotations;
+
+namespace Configurator.CommonViewModel
 {
     /// <summary>
-    /// The server the firmware is updated from.
+    /// The firmware update server.
     /// </summary>
     public class FtpSettings
     {
+        [MaxLength(32)]
         public string ServerName = string.Empty;
         public ushort Port = 21;
     }

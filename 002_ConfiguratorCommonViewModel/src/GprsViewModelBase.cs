@@ -1,17 +1,18 @@
 using System.Collections.ObjectModel;
 
-namespace Configurator.CommonViewModel.Lun27C29C
+namespace Configurator.CommonViewModel
 {
     /// <summary>
-    /// The GPRS page, with the workspace's operators whose settings the page copies in.
+    /// The GPRS page of a Lun 25 family panel, a Lun 27C or a Lun 29C, with the workspace's
+    /// operators whose settings the page copies in.
     /// </summary>
     public abstract class GprsViewModelBase : OperatorChoiceViewModelBase
     {
-        protected GprsViewModelBase(GprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs, operators)
+        protected GprsViewModelBase(IGprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs, operators)
         {
         }
 
-        private GprsSettings Gprs => (GprsSettings)_model;
+        private IGprsSettings Gprs => (IGprsSettings)_model;
 
         public bool Enabled
         {
