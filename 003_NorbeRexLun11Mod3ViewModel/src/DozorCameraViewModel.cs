@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
 using Configurator.CommonViewModel;
@@ -50,8 +51,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Resolution
 		{
-			get { return Lun11M3Lists.Name(_resolutions, _camera.Resolution); }
-			set { _camera.Resolution = Lun11M3Lists.Code(_resolutions, value, _camera.Resolution); }
+			get { return Lun11Lists.Name(_resolutions, _camera.Resolution); }
+			set { _camera.Resolution = Lun11Lists.Code(_resolutions, value, _camera.Resolution); }
 		}
 
 		public List<string> CameraMemoryStorageList
@@ -64,8 +65,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// </summary>
 		public string CameraMemoryStorage
 		{
-			get { return Lun11M3Lists.Name(_memoryFrames, _camera.MemoryFrames); }
-			set { _camera.MemoryFrames = Lun11M3Lists.Code(_memoryFrames, value, _camera.MemoryFrames); }
+			get { return Lun11Lists.Name(_memoryFrames, _camera.MemoryFrames); }
+			set { _camera.MemoryFrames = Lun11Lists.Code(_memoryFrames, value, _camera.MemoryFrames); }
 		}
 
 		/// <summary>

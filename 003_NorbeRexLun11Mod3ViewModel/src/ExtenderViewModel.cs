@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
@@ -55,8 +56,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Type
 		{
-			get { return Lun11M3Lists.Name(_types, _extender.Type); }
-			set { _extender.Type = Lun11M3Lists.Code(_types, value, _extender.Type); }
+			get { return Lun11Lists.Name(_types, _extender.Type); }
+			set { _extender.Type = Lun11Lists.Code(_types, value, _extender.Type); }
 		}
 
 		/// <summary>

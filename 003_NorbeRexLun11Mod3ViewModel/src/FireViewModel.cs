@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using Configurator.CommonViewModel;
 using Languages;
@@ -26,8 +27,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string FireMode
 		{
-			get { return Lun11M3Lists.Name(_modes, _fire.Mode); }
-			set { _fire.Mode = Lun11M3Lists.Code(_modes, value, _fire.Mode); }
+			get { return Lun11Lists.Name(_modes, _fire.Mode); }
+			set { _fire.Mode = Lun11Lists.Code(_modes, value, _fire.Mode); }
 		}
 
 		public bool DoubleAlarm

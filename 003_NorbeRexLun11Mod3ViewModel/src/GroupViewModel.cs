@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
@@ -39,8 +40,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Type
 		{
-			get { return Lun11M3Lists.Name(Types, _group.GroupType); }
-			set { _group.GroupType = Lun11M3Lists.Code(Types, value, _group.GroupType); }
+			get { return Lun11Lists.Name(Types, _group.GroupType); }
+			set { _group.GroupType = Lun11Lists.Code(Types, value, _group.GroupType); }
 		}
 
 		/// <summary>
@@ -72,14 +73,14 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool PermitDistanseOpen
 		{
-			get { return Lun11M3Lists.Bit(_group.Flags, 0); }
-			set { _group.Flags = Lun11M3Lists.SetBit(_group.Flags, 0, value); }
+			get { return Lun11Lists.Bit(_group.Flags, 0); }
+			set { _group.Flags = Lun11Lists.SetBit(_group.Flags, 0, value); }
 		}
 
 		public bool CommonArm
 		{
-			get { return Lun11M3Lists.Bit(_group.Flags, 1); }
-			set { _group.Flags = Lun11M3Lists.SetBit(_group.Flags, 1, value); }
+			get { return Lun11Lists.Bit(_group.Flags, 1); }
+			set { _group.Flags = Lun11Lists.SetBit(_group.Flags, 1, value); }
 		}
 
 		/// <summary>
@@ -92,8 +93,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool ChecKeyProtectCopy
 		{
-			get { return Lun11M3Lists.Bit(_group.Flags, 2); }
-			set { _group.Flags = Lun11M3Lists.SetBit(_group.Flags, 2, value); }
+			get { return Lun11Lists.Bit(_group.Flags, 2); }
+			set { _group.Flags = Lun11Lists.SetBit(_group.Flags, 2, value); }
 		}
 
 		/// <summary>
@@ -106,8 +107,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool UsePanicButton
 		{
-			get { return Lun11M3Lists.Bit(_group.Flags, 3); }
-			set { _group.Flags = Lun11M3Lists.SetBit(_group.Flags, 3, value); }
+			get { return Lun11Lists.Bit(_group.Flags, 3); }
+			set { _group.Flags = Lun11Lists.SetBit(_group.Flags, 3, value); }
 		}
 	}
 }

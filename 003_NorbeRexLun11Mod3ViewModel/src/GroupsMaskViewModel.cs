@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using Configurator.CommonViewModel;
 
 namespace NorbeRex.Lun11Mod3.ViewModel
@@ -12,12 +13,12 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		private bool GetGroup(int group)
 		{
-			return Lun11M3Lists.Bit(GroupsMask, group);
+			return Lun11Lists.Bit(GroupsMask, group);
 		}
 
 		private void SetGroup(int group, bool value)
 		{
-			GroupsMask = Lun11M3Lists.SetBit(GroupsMask, group, value);
+			GroupsMask = Lun11Lists.SetBit(GroupsMask, group, value);
 		}
 
 		public bool Group1 { get { return GetGroup(0); } set { SetGroup(0, value); } }

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using Configurator.CommonViewModel;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -20,8 +21,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string ButtonKey
 		{
-			get { return Lun11M3Lists.HexId(_key.ButtonKey); }
-			set { _key.ButtonKey = Lun11M3Lists.ParseHexId(value); }
+			get { return Lun11Lists.HexId(_key.ButtonKey); }
+			set { _key.ButtonKey = Lun11Lists.ParseHexId(value); }
 		}
 
 		public string UserCode

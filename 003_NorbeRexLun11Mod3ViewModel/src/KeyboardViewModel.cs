@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using Configurator.CommonViewModel;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -29,50 +30,50 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool TamperEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 0); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 0, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 0); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 0, value); }
 		}
 
 		public bool KeyboardAlarmButtonEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 1); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 1, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 1); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 1, value); }
 		}
 
 		public bool KeyboardLoudAlarmBtnEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 2); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 2, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 2); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 2, value); }
 		}
 
 		public bool KeyboardFireButtonEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 3); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 3, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 3); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 3, value); }
 		}
 
 		public bool KeyboardMedBtnEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 4); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 4, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 4); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 4, value); }
 		}
 
 		public bool KeyboardSirenEnable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 5); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 5, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 5); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 5, value); }
 		}
 
 		public bool AlarmMemoryDisable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 6); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 6, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 6); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 6, value); }
 		}
 
 		public bool QuickArmDisable
 		{
-			get { return Lun11M3Lists.Bit(_keyboard.Flags, 7); }
-			set { _keyboard.Flags = Lun11M3Lists.SetBit(_keyboard.Flags, 7, value); }
+			get { return Lun11Lists.Bit(_keyboard.Flags, 7); }
+			set { _keyboard.Flags = Lun11Lists.SetBit(_keyboard.Flags, 7, value); }
 		}
 
 		private bool IsGroupUsed(int group)

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -28,7 +29,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> KeyboardsNumbers
 		{
-			get { return Lun11M3Lists.Range(0, MaxCount); }
+			get { return Lun11Lists.Range(0, MaxCount); }
 		}
 
 		public string KeyboardsCount

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -49,8 +50,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WorkMode
 		{
-			get { return Lun11M3Lists.Name(_workModes, _wifi.Enable); }
-			set { _wifi.Enable = Lun11M3Lists.Code(_workModes, value, _wifi.Enable); }
+			get { return Lun11Lists.Name(_workModes, _wifi.Enable); }
+			set { _wifi.Enable = Lun11Lists.Code(_workModes, value, _wifi.Enable); }
 		}
 
 		/// <summary>
@@ -68,8 +69,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WifiOutConnection
 		{
-			get { return Lun11M3Lists.Name(_connectors, _wifi.Uart); }
-			set { _wifi.Uart = Lun11M3Lists.Code(_connectors, value, _wifi.Uart); }
+			get { return Lun11Lists.Name(_connectors, _wifi.Uart); }
+			set { _wifi.Uart = Lun11Lists.Code(_connectors, value, _wifi.Uart); }
 		}
 
 		public string WifiAPN { get { return _wifi.Ssid; } set { _wifi.Ssid = value; } }

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
@@ -50,8 +51,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Type
 		{
-			get { return Lun11M3Lists.Name(_types, _lind.Type); }
-			set { _lind.Type = Lun11M3Lists.Code(_types, value, _lind.Type); }
+			get { return Lun11Lists.Name(_types, _lind.Type); }
+			set { _lind.Type = Lun11Lists.Code(_types, value, _lind.Type); }
 		}
 
 		public List<string> Groups
@@ -61,8 +62,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Group
 		{
-			get { return Lun11M3Lists.Name(Groups, _lind.Group); }
-			set { _lind.Group = Lun11M3Lists.Code(Groups, value, _lind.Group); }
+			get { return Lun11Lists.Name(Groups, _lind.Group); }
+			set { _lind.Group = Lun11Lists.Code(Groups, value, _lind.Group); }
 		}
 
 		public bool TamperEnableTan

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 using NorbeRex.Lun11Mod3.Model.Enums;
@@ -9,7 +10,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 {
 	/// <summary>
 	/// The choices the pages offer, each list indexed by the code the configuration stores, the
-	/// receiver rules the wireless pages share, and bit helpers.
+	/// receiver rules the wireless pages share, and bit helpers (the ones mod5 and mod8 share too
+	/// are Lun11Lists').
 	/// </summary>
 	internal static class Lun11M3Lists
 	{
@@ -53,13 +55,6 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		};
 
 		public const int OutSiren = 1;
-		public const int OutZoneRepeater = 4;
-		public const int OutForbiddenZones = 5;
-
-		public static readonly List<string> OutTypes = new List<string>
-		{
-			Language.NotUsed, "Siren", "Lamp", "Groups armed", "Zone repeater", "Forbidden zones", Language.OutputsRemoteControl
-		};
 
 		/// <summary>
 		/// Group types by GroupsType.
@@ -69,54 +64,9 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			Language.NotUsed, "Perimeter", "Internal", "Fire", "24 hours", Language.WirelesReciver_Crow
 		};
 
-		/// <summary>
-		/// Receiver names by the stored receiver type, as WirelesZonesViewModel lists them.
-		/// </summary>
-		public static readonly List<string> ReceiverNames = new List<string>
-		{
-			Language.WirelesZones_Unused, Language.WirelesReciver_ViSonic, Language.WirelesReciver_Ajax,
-			Language.WirelesReciver_Astra, Language.WirelesReciver_Rielta, Language.WirelesReciver_Roiscok,
-			Language.WirelesReciver_R433Visonic, Language.WirelesReciver_Crow, Language.WirelesReciver_Р433МJablotron,
-			Language.WirelesReceiver_AstraRIM, Language.WirelesReciver_AjaxMRR101, Language.WirelesReciver_RieltaRK,
-			Language.WirelesReciver_RieltaRK + " New", Language.WirelesReceiver_AstraRIM + " New",
-			Language.ProtectionAndSecurity, "LunAir"
-		};
+		public static readonly List<string> Groups1To16 = Lun11Lists.Range(1, Lun11M3Configuration.GroupCount);
 
-		public static readonly List<string> Groups1To16 = Range(1, Lun11M3Configuration.GroupCount);
-
-		public static readonly List<string> PanelZoneNumbers = NotUseAnd(1, Lun11M3Configuration.PanelZoneCount);
-
-		public static List<string> Range(int from, int to)
-		{
-			return Enumerable.Range(from, to - from + 1).Select(x => x.ToString(CultureInfo.InvariantCulture)).ToList();
-		}
-
-		/// <summary>
-		/// "Not used" followed by the numbers from..to.
-		/// </summary>
-		public static List<string> NotUseAnd(int from, int to)
-		{
-			var list = Range(from, to);
-			list.Insert(0, Language.NotUse);
-			return list;
-		}
-
-		/// <summary>
-		/// The name at code, or empty text for a code past the list.
-		/// </summary>
-		public static string Name(List<string> list, int code)
-		{
-			return code >= 0 && code < list.Count ? list[code] : string.Empty;
-		}
-
-		/// <summary>
-		/// The code of a name; a name not in the list keeps the current code.
-		/// </summary>
-		public static byte Code(List<string> list, string name, byte current)
-		{
-			int index = list.IndexOf(name);
-			return index < 0 ? current : (byte)index;
-		}
+		public static readonly List<string> PanelZoneNumbers = Lun11Lists.NotUseAnd(1, Lun11M3Configuration.PanelZoneCount);
 
 		/// <summary>
 		/// A zone or zone index (0xFF: none) as the one-based number text, or "not used".
@@ -142,28 +92,13 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			return ushort.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out port) ? port : current;
 		}
 
-		public static bool Bit(uint value, int bit)
-		{
-			return (value & (1u << bit)) != 0;
-		}
-
-		public static byte SetBit(byte value, int bit, bool on)
-		{
-			return (byte)(on ? value | (1 << bit) : value & ~(1 << bit));
-		}
-
-		public static ushort SetBit(ushort value, int bit, bool on)
-		{
-			return (ushort)(on ? value | (1 << bit) : value & ~(1 << bit));
-		}
-
 		/// <summary>
 		/// Count of the clear bits from bit 0 up to the first set one: the items in use.
 		/// </summary>
 		public static int LeadingClearBits(ushort mask)
 		{
 			int count = 0;
-			while (count < 16 && !Bit(mask, count))
+			while (count < 16 && !Lun11Lists.Bit(mask, count))
 				count++;
 			return count;
 		}
@@ -174,22 +109,6 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public static ushort ClearBitsMask(int count)
 		{
 			return (ushort)(ushort.MaxValue << count);
-		}
-
-		/// <summary>
-		/// Hex text of an identifier; 0 and uint.MaxValue (none) give empty text.
-		/// </summary>
-		public static string HexId(uint id)
-		{
-			return id == uint.MaxValue || id == 0 ? string.Empty : id.ToString("X");
-		}
-
-		/// <summary>
-		/// An identifier from hex text; empty text clears it to uint.MaxValue.
-		/// </summary>
-		public static uint ParseHexId(string text)
-		{
-			return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.Parse(text, NumberStyles.AllowHexSpecifier);
 		}
 
 		/// <summary>
@@ -204,7 +123,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public static string ReceiverText(Lun11M3Configuration configuration)
 		{
-			return Language.TransmitterType + ": " + Name(ReceiverNames, configuration.WirelessZonesRecieverType);
+			return Language.TransmitterType + ": " + Lun11Lists.Name(Lun11Lists.ReceiverTypes, configuration.WirelessZonesRecieverType);
 		}
 
 		public static bool IsCrow(Lun11M3Configuration configuration)
@@ -240,7 +159,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public static bool IsWirelessZoneInUse(Lun11M3Configuration configuration, int index)
 		{
 			ushort[] mask = configuration.EnableWirelesZones;
-			return mask != null && index / 16 < mask.Length && Bit(mask[index / 16], index % 16);
+			return mask != null && index / 16 < mask.Length && Lun11Lists.Bit(mask[index / 16], index % 16);
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using Configurator.CommonViewModel;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -26,8 +27,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool Enabled
 		{
-			get { return Lun11M3Lists.Bit(_group.MasterGroups, _index); }
-			set { _group.MasterGroups = Lun11M3Lists.SetBit(_group.MasterGroups, _index, value); }
+			get { return Lun11Lists.Bit(_group.MasterGroups, _index); }
+			set { _group.MasterGroups = Lun11Lists.SetBit(_group.MasterGroups, _index, value); }
 		}
 
 		/// <summary>

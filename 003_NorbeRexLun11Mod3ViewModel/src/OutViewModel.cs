@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -33,13 +34,13 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> Types
 		{
-			get { return Lun11M3Lists.OutTypes; }
+			get { return Lun11Lists.OutTypes; }
 		}
 
 		public string Type
 		{
-			get { return Lun11M3Lists.Name(Types, _out.Type); }
-			set { _out.Type = Lun11M3Lists.Code(Types, value, _out.Type); }
+			get { return Lun11Lists.Name(Types, _out.Type); }
+			set { _out.Type = Lun11Lists.Code(Types, value, _out.Type); }
 		}
 
 		public List<string> ZonesNumbers
@@ -55,19 +56,19 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool IsZoneRepeater
 		{
-			get { return _out.Type == Lun11M3Lists.OutZoneRepeater; }
+			get { return _out.Type == Lun11Lists.OutZoneRepeater; }
 		}
 
 		public bool OutsAsSirenKeyFobAck
 		{
-			get { return Lun11M3Lists.Bit(_out.Flags, 0); }
-			set { _out.Flags = Lun11M3Lists.SetBit(_out.Flags, 0, value); }
+			get { return Lun11Lists.Bit(_out.Flags, 0); }
+			set { _out.Flags = Lun11Lists.SetBit(_out.Flags, 0, value); }
 		}
 
 		public bool SirenConfirmAck
 		{
-			get { return Lun11M3Lists.Bit(_out.Flags, 1); }
-			set { _out.Flags = Lun11M3Lists.SetBit(_out.Flags, 1, value); }
+			get { return Lun11Lists.Bit(_out.Flags, 1); }
+			set { _out.Flags = Lun11Lists.SetBit(_out.Flags, 1, value); }
 		}
 
 		public bool OutsAsSirenKeyFobAckVisible
@@ -77,7 +78,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool IsOutsForbiddenZones
 		{
-			get { return _out.Type == Lun11M3Lists.OutForbiddenZones; }
+			get { return _out.Type == Lun11Lists.OutForbiddenZones; }
 		}
 
 		/// <summary>

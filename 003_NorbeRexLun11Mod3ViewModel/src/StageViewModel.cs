@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System;
 using System.Globalization;
 using Configurator.CommonViewModel;
@@ -41,20 +42,20 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool ArmScheduleDisable
 		{
-			get { return Lun11M3Lists.Bit(_stage.Flags, 0); }
-			set { _stage.Flags = Lun11M3Lists.SetBit(_stage.Flags, 0, value); }
+			get { return Lun11Lists.Bit(_stage.Flags, 0); }
+			set { _stage.Flags = Lun11Lists.SetBit(_stage.Flags, 0, value); }
 		}
 
 		public bool AtHomeArmScheduleDisable
 		{
-			get { return Lun11M3Lists.Bit(_stage.Flags, 1); }
-			set { _stage.Flags = Lun11M3Lists.SetBit(_stage.Flags, 1, value); }
+			get { return Lun11Lists.Bit(_stage.Flags, 1); }
+			set { _stage.Flags = Lun11Lists.SetBit(_stage.Flags, 1, value); }
 		}
 
 		public bool DisarmScheduleDisable
 		{
-			get { return Lun11M3Lists.Bit(_stage.Flags, 2); }
-			set { _stage.Flags = Lun11M3Lists.SetBit(_stage.Flags, 2, value); }
+			get { return Lun11Lists.Bit(_stage.Flags, 2); }
+			set { _stage.Flags = Lun11Lists.SetBit(_stage.Flags, 2, value); }
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
 using NorbeRex.Lun11Mod3.Model;
@@ -39,8 +40,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WirelesSirenId
 		{
-			get { return Lun11M3Lists.HexId(_sirens.wid[_index]); }
-			set { _sirens.wid[_index] = Lun11M3Lists.ParseHexId(value); }
+			get { return Lun11Lists.HexId(_sirens.wid[_index]); }
+			set { _sirens.wid[_index] = Lun11Lists.ParseHexId(value); }
 		}
 
 		public string NewWirelesSirenId
@@ -54,14 +55,14 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// </summary>
 		public bool OutsAsSirenKeyFobAck
 		{
-			get { return !Lun11M3Lists.Bit(_sirens.armAckEnabled, _index); }
-			set { _sirens.armAckEnabled = Lun11M3Lists.SetBit(_sirens.armAckEnabled, _index, !value); }
+			get { return !Lun11Lists.Bit(_sirens.armAckEnabled, _index); }
+			set { _sirens.armAckEnabled = Lun11Lists.SetBit(_sirens.armAckEnabled, _index, !value); }
 		}
 
 		public bool SirenConfirmAck
 		{
-			get { return !Lun11M3Lists.Bit(_sirens.sirenAck, _index); }
-			set { _sirens.sirenAck = Lun11M3Lists.SetBit(_sirens.sirenAck, _index, !value); }
+			get { return !Lun11Lists.Bit(_sirens.sirenAck, _index); }
+			set { _sirens.sirenAck = Lun11Lists.SetBit(_sirens.sirenAck, _index, !value); }
 		}
 
 		public List<string> RepeaterZonesNumbers

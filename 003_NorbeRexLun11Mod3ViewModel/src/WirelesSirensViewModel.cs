@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -48,7 +49,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> WirelesSirensNumbers
 		{
-			get { return Lun11M3Lists.Range(0, Lun11M3Configuration.WirelessSirenCount); }
+			get { return Lun11Lists.Range(0, Lun11M3Configuration.WirelessSirenCount); }
 		}
 
 		/// <summary>

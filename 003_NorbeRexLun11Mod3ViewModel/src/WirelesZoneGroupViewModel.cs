@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -109,7 +110,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		public bool Silent
 		{
 			get { return (Zone.ZoneTypeAndSilentAndKeyFob & 0x10) != 0; }
-			set { Zone.ZoneTypeAndSilentAndKeyFob = Lun11M3Lists.SetBit(Zone.ZoneTypeAndSilentAndKeyFob, 4, value); }
+			set { Zone.ZoneTypeAndSilentAndKeyFob = Lun11Lists.SetBit(Zone.ZoneTypeAndSilentAndKeyFob, 4, value); }
 		}
 
 		/// <summary>
@@ -126,8 +127,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool ArmReadyBypass
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 0); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 0, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 0); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 0, value); }
 		}
 
 		/// <summary>
@@ -140,8 +141,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool DoorBell
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 1); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 1, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 1); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 1, value); }
 		}
 
 		/// <summary>
@@ -164,10 +165,10 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// </summary>
 		public string WirelesZoneID
 		{
-			get { return Lun11M3Lists.HexId(Zone.SensorId); }
+			get { return Lun11Lists.HexId(Zone.SensorId); }
 			set
 			{
-				Zone.SensorId = Lun11M3Lists.ParseHexId(value);
+				Zone.SensorId = Lun11Lists.ParseHexId(value);
 				EventVerifyId?.Invoke(this, new GenericEventArgs<int>(_index));
 			}
 		}
@@ -249,8 +250,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		/// </summary>
 		public bool Inverse
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 2); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 2, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 2); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 2, value); }
 		}
 
 		public bool IsInverseEnabled
@@ -265,8 +266,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Sensivity
 		{
-			get { return Lun11M3Lists.Name(_sensivities, Zone.Sensivity); }
-			set { Zone.Sensivity = Lun11M3Lists.Code(_sensivities, value, Zone.Sensivity); }
+			get { return Lun11Lists.Name(_sensivities, Zone.Sensivity); }
+			set { Zone.Sensivity = Lun11Lists.Code(_sensivities, value, Zone.Sensivity); }
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -20,8 +21,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WirelessOutputId
 		{
-			get { return Lun11M3Lists.HexId(_out.Id); }
-			set { _out.Id = Lun11M3Lists.ParseHexId(value); }
+			get { return Lun11Lists.HexId(_out.Id); }
+			set { _out.Id = Lun11Lists.ParseHexId(value); }
 		}
 
 		public List<string> RepeaterZonesNumberList

@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using NorbeRex.Lun11Mod3.Model;
 using NorbeRex.Lun11Mod3.Model.Enums;
@@ -32,8 +33,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string FrequencyLetter
 		{
-			get { return Lun11M3Lists.Name(_letters, _configuration.FrequencyLetter); }
-			set { _configuration.FrequencyLetter = Lun11M3Lists.Code(_letters, value, _configuration.FrequencyLetter); }
+			get { return Lun11Lists.Name(_letters, _configuration.FrequencyLetter); }
+			set { _configuration.FrequencyLetter = Lun11Lists.Code(_letters, value, _configuration.FrequencyLetter); }
 		}
 	}
 }

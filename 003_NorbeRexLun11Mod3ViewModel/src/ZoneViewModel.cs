@@ -1,3 +1,4 @@
+using Configurator.CommonViewModel.Lun11;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,10 +42,10 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Type
 		{
-			get { return Lun11M3Lists.Name(Types, Zone.Type); }
+			get { return Lun11Lists.Name(Types, Zone.Type); }
 			set
 			{
-				Zone.Type = Lun11M3Lists.Code(Types, value, Zone.Type);
+				Zone.Type = Lun11Lists.Code(Types, value, Zone.Type);
 				if (!IsArmReadyBypass)
 					ArmReadyBypass = false;
 				if (Zone.Type == Lun11M3Lists.ZoneFire || Zone.Type == Lun11M3Lists.ZoneFireSecondAlarm)
@@ -59,20 +60,20 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string Line
 		{
-			get { return Lun11M3Lists.Name(Lines, Zone.Line); }
-			set { Zone.Line = Lun11M3Lists.Code(Lines, value, Zone.Line); }
+			get { return Lun11Lists.Name(Lines, Zone.Line); }
+			set { Zone.Line = Lun11Lists.Code(Lines, value, Zone.Line); }
 		}
 
 		public bool Silent
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 0); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 0, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 0); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 0, value); }
 		}
 
 		public bool ArmReadyBypass
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 1); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 1, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 1); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 1, value); }
 		}
 
 		/// <summary>
@@ -85,14 +86,14 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool QuickZoneDisable
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 2); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 2, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 2); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 2, value); }
 		}
 
 		public bool DoorBell
 		{
-			get { return Lun11M3Lists.Bit(Zone.Flags, 3); }
-			set { Zone.Flags = Lun11M3Lists.SetBit(Zone.Flags, 3, value); }
+			get { return Lun11Lists.Bit(Zone.Flags, 3); }
+			set { Zone.Flags = Lun11Lists.SetBit(Zone.Flags, 3, value); }
 		}
 
 		/// <summary>
