@@ -1,7 +1,7 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -12,8 +12,6 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// </summary>
 	public class ExtenderViewModel : ViewModelBase
 	{
-		private static readonly List<string> _types = new List<string> { "Extender", "Extender H" };
-
 		private readonly Lun11M3Configuration _configuration;
 		private readonly Lun11M3Extender _extender;
 
@@ -51,13 +49,13 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> Types
 		{
-			get { return _types; }
+			get { return Lun11Lists.ExtenderTypes; }
 		}
 
 		public string Type
 		{
-			get { return Lun11Lists.Name(_types, _extender.Type); }
-			set { _extender.Type = Lun11Lists.Code(_types, value, _extender.Type); }
+			get { return Lun11Lists.Name(Lun11Lists.ExtenderTypes, _extender.Type); }
+			set { _extender.Type = Lun11Lists.Code(Lun11Lists.ExtenderTypes, value, _extender.Type); }
 		}
 
 		/// <summary>

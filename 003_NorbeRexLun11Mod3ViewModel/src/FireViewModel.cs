@@ -1,6 +1,6 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 

@@ -1,7 +1,7 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 using NorbeRex.Lun11Mod3.Model.Enums;
 

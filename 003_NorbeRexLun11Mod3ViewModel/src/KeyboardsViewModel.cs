@@ -1,8 +1,8 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel

@@ -1,8 +1,8 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 

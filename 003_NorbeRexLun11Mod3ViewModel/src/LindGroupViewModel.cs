@@ -1,7 +1,7 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -57,7 +57,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> Groups
 		{
-			get { return Lun11M3Lists.Groups1To16; }
+			get { return Lun11Lists.Numbers1To16; }
 		}
 
 		public string Group

@@ -64,8 +64,6 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			Language.NotUsed, "Perimeter", "Internal", "Fire", "24 hours", Language.WirelesReciver_Crow
 		};
 
-		public static readonly List<string> Groups1To16 = Lun11Lists.Range(1, Lun11M3Configuration.GroupCount);
-
 		public static readonly List<string> PanelZoneNumbers = Lun11Lists.NotUseAnd(1, Lun11M3Configuration.PanelZoneCount);
 
 		/// <summary>

@@ -1,5 +1,5 @@
-using Configurator.CommonViewModel.Lun11;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel

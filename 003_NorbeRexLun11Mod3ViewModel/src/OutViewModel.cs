@@ -1,5 +1,5 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel

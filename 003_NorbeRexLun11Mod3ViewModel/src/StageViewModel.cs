@@ -1,7 +1,7 @@
-using Configurator.CommonViewModel.Lun11;
 using System;
 using System.Globalization;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel

@@ -1,6 +1,6 @@
-using Configurator.CommonViewModel.Lun11;
 using System.Collections.Generic;
 using System.Globalization;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel

@@ -1,9 +1,9 @@
-using Configurator.CommonViewModel.Lun11;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 using NorbeRex.Lun11Mod3.Model.Enums;
