@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using Languages;
 using NorbeRex.Lun11Mod3.Model;
 
@@ -11,7 +12,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 	/// The LAN/Wi-Fi channel. In LAN mode (WiFiON) the page hides the Wi-Fi connector, access point
 	/// and password rows; with DHCP it hides the fixed address rows.
 	/// </summary>
-	public class LanComViewModel : OperatorsViewModel
+	public class LanComViewModel : OperatorChoiceViewModelBase
 	{
 		private static readonly List<string> _workModes = new List<string> { "LAN", "Wi-Fi" };
 		private static readonly List<string> _connectors = new List<string> { Language.Connector + " 1", Language.Connector + " 2" };
@@ -21,7 +22,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 		private readonly Lun11M3WifiConfig _wifi;
 
 		public LanComViewModel(Lun11M3Configuration configuration, ObservableCollection<OperatorViewModel> operators)
-			: base(operators)
+			: base(configuration, operators)
 		{
 			_configuration = configuration;
 			_lanCom = configuration.LanCom;
@@ -49,8 +50,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WorkMode
 		{
-			get { return Lun11M3Lists.Name(_workModes, _wifi.Enable); }
-			set { _wifi.Enable = Lun11M3Lists.Code(_workModes, value, _wifi.Enable); }
+			get { return Lun11Lists.Name(_workModes, _wifi.Enable); }
+			set { _wifi.Enable = Lun11Lists.Code(_workModes, value, _wifi.Enable); }
 		}
 
 		/// <summary>
@@ -68,8 +69,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public string WifiOutConnection
 		{
-			get { return Lun11M3Lists.Name(_connectors, _wifi.Uart); }
-			set { _wifi.Uart = Lun11M3Lists.Code(_connectors, value, _wifi.Uart); }
+			get { return Lun11Lists.Name(_connectors, _wifi.Uart); }
+			set { _wifi.Uart = Lun11Lists.Code(_connectors, value, _wifi.Uart); }
 		}
 
 		public string WifiAPN { get { return _wifi.Ssid; } set { _wifi.Ssid = value; } }

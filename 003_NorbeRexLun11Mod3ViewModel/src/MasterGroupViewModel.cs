@@ -1,4 +1,5 @@
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel
@@ -26,8 +27,8 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public bool Enabled
 		{
-			get { return Lun11M3Lists.Bit(_group.MasterGroups, _index); }
-			set { _group.MasterGroups = Lun11M3Lists.SetBit(_group.MasterGroups, _index, value); }
+			get { return Lun11Lists.Bit(_group.MasterGroups, _index); }
+			set { _group.MasterGroups = Lun11Lists.SetBit(_group.MasterGroups, _index, value); }
 		}
 
 		/// <summary>

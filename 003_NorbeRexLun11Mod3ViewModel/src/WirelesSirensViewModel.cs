@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Configurator.CommonViewModel;
+using Configurator.CommonViewModel.Lun11;
 using NorbeRex.Lun11Mod3.Model;
 
 namespace NorbeRex.Lun11Mod3.ViewModel
@@ -48,7 +49,7 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 
 		public List<string> WirelesSirensNumbers
 		{
-			get { return Lun11M3Lists.Range(0, Lun11M3Configuration.WirelessSirenCount); }
+			get { return Lun11Lists.Range(0, Lun11M3Configuration.WirelessSirenCount); }
 		}
 
 		/// <summary>

@@ -1,29 +1,18 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 
-namespace Configurator.CommonViewModel.Lun27C29C
+namespace Configurator.CommonViewModel
 {
     /// <summary>
-    /// The GPRS page, with the workspace's operators whose settings the page copies in.
+    /// The GPRS page of a Lun 25 family panel, a Lun 27C or a Lun 29C, with the workspace's
+    /// operators whose settings the page copies in.
     /// </summary>
-    public abstract class GprsViewModelBase : DecoratorViewModelBase
+    public abstract class GprsViewModelBase : OperatorChoiceViewModelBase
     {
-        /// <summary>
-        /// The workspace's operator list, filled after the workspace is made.
-        /// </summary>
-        public readonly ObservableCollection<OperatorViewModel> m_Operators;
-
-        protected GprsViewModelBase(GprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs)
+        protected GprsViewModelBase(IGprsSettings gprs, ObservableCollection<OperatorViewModel> operators) : base(gprs, operators)
         {
-            m_Operators = operators;
         }
 
-        private GprsSettings Gprs => (GprsSettings)_model;
-
-        public List<string> OperatorName => m_Operators.Select(o => o.Name).ToList();
-
-        public string SelectedOperatorName { get; set; }
+        private IGprsSettings Gprs => (IGprsSettings)_model;
 
         public bool Enabled
         {
