@@ -101,10 +101,51 @@ namespace Configurator.Tests
             Tap("OK");
         }
 
+        /// <summary>
+        /// Opens a saved configuration (menu Open user config): below API 30 from the app's file
+        /// list, from API 30 on through the document picker.
+        /// </summary>
+        protected void OpenSaved(string file)
+        {
+            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
+            if (AndroidHost.SdkInt < BuildVersionCodes.R) Choose(file);
+            else AndroidHost.AnswerPicker(Path.Combine(UserConfigs, file));
+        }
+
         protected static void Tap(string text) => AndroidHost.Tap(AndroidHost.FindByText(text) ?? throw new InvalidOperationException("Nothing shows \"" + text + "\"."));
 
         /// <summary>The page shown in the detail area.</summary>
         protected Fragment Page() => AndroidHost.Run(() => main.SupportFragmentManager.Fragments.LastOrDefault(f => f.Id == Resource.Id.fragment_container));
+
+        /// <summary>Taps a category and waits until its page's rows are in; returns the page's view.</summary>
+        protected View Open(string node)
+        {
+            Tap(node);
+            Loaded();
+            return Page().View;
+        }
+
+        /// <summary>Opens every category of the tree: each shows its own page, with rows.</summary>
+        protected void OpenEveryPage()
+        {
+            foreach (var node in TreeTexts())
+            {
+                Assert.NotEmpty(Shown<TextView>(Open(node)));
+                Assert.Equal(node, Page().Arguments.GetString("category_name"));
+            }
+        }
+
+        /// <summary>Waits until the page's loader is gone and the rows it built on a background task are in.</summary>
+        protected static void Loaded() => Assert.True(AndroidHost.WaitFor(() => AndroidHost.OpenDialogs.Count == 0));
+
+        /// <summary>The fields of the page shown, once its rows are built.</summary>
+        protected List<EditText> PageFields()
+        {
+            Assert.True(AndroidHost.WaitFor(() => Fields(Page().View).Count > 0));
+            return Fields(Page().View);
+        }
+
+        protected string Title() => main.FindViewById<TextView>(Resource.Id.title).Text;
 
         protected List<string> TreeTexts() => Texts(main.FindViewById(Resource.Id.categoriesList));
 
@@ -112,9 +153,20 @@ namespace Configurator.Tests
 
         protected static List<string> Texts(View root) => Shown<TextView>(root).Where(t => !(t is EditText) && !(t is Button)).Select(t => t.Text).ToList();
 
+        /// <summary>The views of the open dialogs.</summary>
+        protected static List<T> DialogViews<T>() where T : View => AndroidHost.OpenDialogs.SelectMany(d => Shown<T>(d.Window.DecorView)).ToList();
+
         /// <summary>The first field after the label with this text.</summary>
-        protected static EditText FieldAfter(View root, string label) =>
-            Shown<TextView>(root).SkipWhile(t => t is EditText || t.Text != label).OfType<EditText>().First();
+        protected static EditText FieldAfter(View root, string label) => After<EditText>(root, label);
+
+        /// <summary>The first view of this kind after the label with this text.</summary>
+        protected static T After<T>(View root, string label) where T : View =>
+            Shown<View>(root).SkipWhile(v => !(v is TextView t) || t is EditText || t.Text != label).OfType<T>().First();
+
+        /// <summary>Chooses a spinner's item by its text.</summary>
+        protected static void Select(Spinner spinner, string item) => AndroidHost.Select(spinner, spinner.Choices.ToList().IndexOf(item));
+
+        protected static string Selected(Spinner spinner) => spinner.Choices[spinner.SelectedItemPosition];
 
         protected static List<EditText> Fields(View root) => Shown<EditText>(root);
 

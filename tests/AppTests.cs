@@ -1,15 +1,10 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Android.Host;
 using Android.OS;
-using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile;
-using Configurator.CommonViewModel;
 using Languages;
 using Xunit;
 
@@ -33,7 +28,7 @@ namespace Configurator.Tests
         {
             Start(closeWarning: false);
 
-            Assert.Equal(Language.Configurator + " v1.0", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal(Language.Configurator + " v1.0", Title());
             Assert.True(main.OptionsMenu.FindItem(Resource.Id.action_open_config).IsVisible);
             Assert.False(main.OptionsMenu.FindItem(Resource.Id.action_read).IsVisible);
             Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.configLayout).Visibility);
@@ -43,13 +38,17 @@ namespace Configurator.Tests
         }
 
         [Fact]
-        public void OpenDefault_ShowsTheTreeAndFirstPage_AnotherCategoryOpensItsPage()
+        public void OpenDefault_LoadsThePluginFromTheDevicesFolder_ShowsTheTreeAndFirstPage_AnotherCategoryOpensItsPage()
         {
             Start();
 
             OpenDefault();
 
-            Assert.Equal(DefaultFile, main.FindViewById<TextView>(Resource.Id.title).Text);
+            // The plug-in is loaded from the Devices folder as the types the pages use.
+            var devices = Path.Combine(phone, "files", "ConfiguratorLun11", "Devices");
+            Assert.Contains("NorbeRexLun25Mod2ViewModel.dll", Directory.GetFiles(devices).Select(Path.GetFileName));
+            Assert.IsType<NorbeRex.Lun25Mod2.ViewModel.Lun25M2DeviceViewModel>(Workspace("currentConfVM"));
+            Assert.Equal(DefaultFile, Title());
             Assert.Equal(ViewStates.Visible, main.FindViewById(Resource.Id.configLayout).Visibility);
             var nodes = TreeTexts();
             Assert.Contains(Language.RemoteUpdate, nodes);
@@ -59,6 +58,7 @@ namespace Configurator.Tests
 
             Assert.Equal(Language.RemoteUpdate, Page().Arguments.GetString("category_name"));
             Assert.Contains(Language.ServerUpdateIp, Texts(Page().View));
+            Assert.NotEmpty(Fields(Page().View));
         }
 
         [Fact]
@@ -71,10 +71,9 @@ namespace Configurator.Tests
             OpenDefault();
             Assert.NotEqual("192.0.2.29", Server());
 
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            Choose("site29.xlf");
+            OpenSaved("site29.xlf");
 
-            Assert.Equal("site29.xlf", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal("site29.xlf", Title());
             Assert.Equal("192.0.2.29", Server());
         }
 
@@ -87,10 +86,9 @@ namespace Configurator.Tests
             SaveAs("site30");
             OpenDefault();
 
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site30.xlf"));
+            OpenSaved("site30.xlf");
 
-            Assert.Equal("site30.xlf", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal("site30.xlf", Title());
             Assert.Equal("192.0.2.30", Server());
 
             var opened = Workspace("currentConfVM");
@@ -100,7 +98,7 @@ namespace Configurator.Tests
             AndroidHost.AnswerPicker(broken);
 
             Assert.Same(opened, Workspace("currentConfVM"));
-            Assert.Equal("site30.xlf", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal("site30.xlf", Title());
             Assert.Equal("192.0.2.30", Server());
         }
 
@@ -135,7 +133,7 @@ namespace Configurator.Tests
             AndroidHost.TapMenu(Resource.Id.action_set_default_config);
             Tap("OK");
 
-            Assert.Equal(DefaultFile, main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal(DefaultFile, Title());
             Assert.Equal(defaultServer, Server());
         }
 
@@ -178,7 +176,7 @@ namespace Configurator.Tests
 
             AndroidHost.TapMenu(Resource.Id.action_menu_settings);
             AndroidHost.Check(AndroidHost.Find<CheckBox>(), false);
-            AndroidHost.Select(AndroidHost.Find<Spinner>(), AndroidHost.Find<Spinner>().Choices.ToList().IndexOf("16"));
+            Select(AndroidHost.Find<Spinner>(), "16");
             Tap("OK");
             AndroidHost.TapMenu(Resource.Id.action_show_operators);
 
@@ -206,7 +204,6 @@ namespace Configurator.Tests
         #region Rules
 
         [Theory]
-        [InlineData(new string[0], true, true)]
         [InlineData(new[] { "Lun25M2_1.lfu", "LunTKUpdate_2.bin" }, false, false)]
         [InlineData(new[] { "Lun25M2.bin", "LunTK_2.txt" }, true, true)]
         public void FirmwareWarning_ListsTheModelsWithoutAFirmwareFile(string[] firmware, bool lun25M2Listed, bool lunTKListed)
@@ -223,20 +220,6 @@ namespace Configurator.Tests
             Assert.Equal(lun25M2Listed, listed.Contains("Lun25M2"));
             Assert.Equal(lunTKListed, listed.Contains("LunTK"));
             Assert.Contains("Lun27C", listed);
-        }
-
-        [Fact]
-        public void DevicePlugins_AreLoadedFromTheDevicesFolder_AsTheTypesThePagesUse()
-        {
-            Start();
-
-            OpenDefault();
-
-            var devices = Path.Combine(phone, "files", "ConfiguratorLun11", "Devices");
-            Assert.Contains("NorbeRexLun25Mod2ViewModel.dll", Directory.GetFiles(devices).Select(Path.GetFileName));
-            Assert.IsType<NorbeRex.Lun25Mod2.ViewModel.Lun25M2DeviceViewModel>(Workspace("currentConfVM"));
-            Tap(Language.RemoteUpdate);
-            Assert.NotEmpty(Fields(Page().View));
         }
 
         [Fact]

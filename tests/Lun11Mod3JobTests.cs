@@ -1,8 +1,6 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using NorbeRex.Lun11Mod3.ViewModel;
 using Xunit;
@@ -33,18 +31,16 @@ namespace Configurator.Tests
 
             Tap("Wireless system");
             var receiver = Shown<Spinner>(Page().View)[0];
-            AndroidHost.Select(receiver, receiver.Choices.ToList().IndexOf(Language.WirelesReciver_Crow));
+            Select(receiver, Language.WirelesReciver_Crow);
 
             SaveAs("site");
             OpenDefault("Lun 11 mod3/mod4");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site.xlf"));
+            OpenSaved("site.xlf");
 
             Tap("Groups");
             Assert.Equal(new[] { "45", "30" }, Fields(Page().View).Take(2).Select(f => f.Text));
             Tap("Wireless system");
-            receiver = Shown<Spinner>(Page().View)[0];
-            Assert.Equal(Language.WirelesReciver_Crow, receiver.Choices[receiver.SelectedItemPosition]);
+            Assert.Equal(Language.WirelesReciver_Crow, Selected(Shown<Spinner>(Page().View)[0]));
             Assert.Empty(AndroidHost.Errors);
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun11Mod3;
 using NorbeRex.Lun11Mod3.Helpers;
@@ -13,25 +12,8 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun11Mod3Tests
+    public class Lun11Mod3Tests : PluginRules
     {
-        /// <summary>
-        /// The configuration file as MainController's SaveConfiguration writes it.
-        /// </summary>
-        static string Xml(ConfigurationViewModel device)
-        {
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-            var writer = new StringWriter();
-            serializer.Serialize(writer, device.Configuration);
-            return writer.ToString();
-        }
-
-        static T Page<T>(Lun11M3DeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).Where(vm => vm.GetType() == typeof(T)).Cast<T>().Single();
-        }
-
         static Lun11M3DeviceViewModel Edited()
         {
             var device = new Lun11M3DeviceViewModel();
@@ -89,8 +71,7 @@ namespace Configurator.Tests
 
             Assert.Equal(xml, Xml(opened));
             Assert.Equal("+380501234567", Page<GroupsViewModel>(opened).Groups[2].UserMobilePhone[1].MobilePhone);
-            var defaultFile = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../001_ConfiguratorAndroidMobile/Assets/Defaults/Lun11M3Default.xlf"));
-            Assert.Equal(Xml(new Lun11M3DeviceViewModel()).Replace("utf-16", "utf-8"), defaultFile);
+            Assert.Equal(Xml(new Lun11M3DeviceViewModel()), DefaultFile("Lun11M3Default.xlf"));
         }
 
         [Fact]

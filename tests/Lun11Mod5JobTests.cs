@@ -1,10 +1,7 @@
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Android.Host;
 using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using NorbeRex.Lun11Mod5.ViewModel;
 using Xunit;
@@ -26,11 +23,7 @@ namespace Configurator.Tests
 
             var device = (Lun11M5DeviceViewModel)Workspace("currentConfVM");
             Assert.Equal(device.Categories.Select(c => c.DisplayName), TreeTexts());
-            foreach (var node in TreeTexts())
-            {
-                Assert.NotEmpty(Shown<TextView>(Open(node)));
-                Assert.Equal(node, Page().Arguments.GetString("category_name"));
-            }
+            OpenEveryPage();
 
             var entryDelay = FieldAfter(Open("Groups"), "1");
             Assert.Equal("30", entryDelay.Text);
@@ -54,32 +47,15 @@ namespace Configurator.Tests
             OpenDefault("Lun 11 mod5/mod6");
             Assert.Equal("30", FieldAfter(Open("Groups"), "1").Text);
 
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "m5site.xlf"));
+            OpenSaved("m5site.xlf");
 
-            Assert.Equal("m5site.xlf", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal("m5site.xlf", Title());
             Assert.Equal("45", FieldAfter(Open("Groups"), "1").Text);
             Assert.Equal("4321", Fields(Open("Keys and codes"))[1].Text);
             Assert.Empty(AndroidHost.Errors);
         }
 
         #region Helpers
-
-        /// <summary>Opens a category's page and waits until its rows are built.</summary>
-        private View Open(string node)
-        {
-            Tap(node);
-            Loaded();
-            return Page().View;
-        }
-
-        /// <summary>Waits until the page's loader is gone and the rows it queued are in.</summary>
-        private static void Loaded()
-        {
-            Assert.True(AndroidHost.WaitFor(() => AndroidHost.OpenDialogs.Count == 0));
-            Thread.Sleep(200);
-            AndroidHost.WaitIdle();
-        }
 
         private static System.Collections.Generic.List<string> KeyNumbers(View keys) =>
             Texts(keys).Where(t => int.TryParse(t, out _)).ToList();

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -16,24 +15,8 @@ namespace Configurator.Tests
     /// <summary>
     /// The Lun 11 mod5 plug-in: its own sections (the shared ones are tested through the mod8).
     /// </summary>
-    public class Lun11Mod5Tests
+    public class Lun11Mod5Tests : PluginRules
     {
-        static T Page<T>(Lun11M5DeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
-        static string Xml(Lun11M5DeviceViewModel device)
-        {
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-            {
-                device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType()
-            });
-            var stream = new MemoryStream();
-            serializer.Serialize(stream, device.Configuration);
-            return Encoding.UTF8.GetString(stream.ToArray());
-        }
-
         [Fact]
         public void MemoryImage_BringsBackWhatThePagesChanged()
         {
@@ -59,8 +42,7 @@ namespace Configurator.Tests
         public void File_IsReadBackByTheFileConstructor_AndTheDefaultFileIsTheDefaultConfiguration()
         {
             var device = new Lun11M5DeviceViewModel();
-            string defaultFile = Path.Combine(AppContext.BaseDirectory, "../../../../001_ConfiguratorAndroidMobile/Assets/Defaults/Lun11M5Default.xlf");
-            Assert.Equal(File.ReadAllText(defaultFile), Xml(device));
+            Assert.Equal(DefaultFile("Lun11M5Default.xlf"), Xml(device));
             Assert.Equal(DeviceType.LUN_11_MOD5, device.Id);
 
             Page<GprsViewModel>(device).NetworkType = true;

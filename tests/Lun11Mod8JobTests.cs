@@ -1,10 +1,6 @@
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using NorbeRex.Lun11Mod8.ViewModel;
 using Xunit;
@@ -26,11 +22,7 @@ namespace Configurator.Tests
 
             var device = (Lun11M8DeviceViewModel)Workspace("currentConfVM");
             Assert.Equal(device.Categories.Select(c => c.DisplayName), TreeTexts());
-            foreach (var node in TreeTexts())
-            {
-                Assert.NotEmpty(Shown<TextView>(Open(node)));
-                Assert.Equal(node, Page().Arguments.GetString("category_name"));
-            }
+            OpenEveryPage();
 
             var secretKey = FieldAfter(Open(Language.Additional), Language.KeySecret);
             AndroidHost.Type(secretKey, "ABC");
@@ -38,10 +30,10 @@ namespace Configurator.Tests
             AndroidHost.Type(secretKey, "0123456789ABCDEF");
 
             var receiver = Shown<Spinner>(Open("Wireless system"))[0];
-            AndroidHost.Select(receiver, receiver.Choices.ToList().IndexOf(Language.WirelesReciver_Crow));
+            Select(receiver, Language.WirelesReciver_Crow);
             var zones = Open("Wireless zones");
             var count = Shown<Spinner>(zones)[0];
-            AndroidHost.Select(count, count.Choices.ToList().IndexOf("2"));
+            Select(count, "2");
             Loaded();
             // Per zone: group, identifier, description.
             var identifiers = Fields(zones).Where((f, i) => i % 3 == 1).ToList();
@@ -54,35 +46,14 @@ namespace Configurator.Tests
             OpenDefault("Lun 11 mod8");
             Assert.Empty(FieldAfter(Open(Language.Additional), Language.KeySecret).Text);
 
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "m8site.xlf"));
+            OpenSaved("m8site.xlf");
 
-            Assert.Equal("m8site.xlf", main.FindViewById<TextView>(Resource.Id.title).Text);
+            Assert.Equal("m8site.xlf", Title());
             Assert.Equal("0123456789ABCDEF", FieldAfter(Open(Language.Additional), Language.KeySecret).Text);
             zones = Open("Wireless zones");
             Assert.Contains(Language.WirelesReciver_Crow, Texts(zones));
             Assert.Equal(new[] { "1234567", "" }, Fields(zones).Where((f, i) => i % 3 == 1).Select(f => f.Text));
             Assert.Empty(AndroidHost.Errors);
         }
-
-        #region Helpers
-
-        /// <summary>Opens a category's page and waits until its rows are built.</summary>
-        private View Open(string node)
-        {
-            Tap(node);
-            Loaded();
-            return Page().View;
-        }
-
-        /// <summary>Waits until the page's loader is gone and the rows it queued are in.</summary>
-        private static void Loaded()
-        {
-            Assert.True(AndroidHost.WaitFor(() => AndroidHost.OpenDialogs.Count == 0));
-            Thread.Sleep(200);
-            AndroidHost.WaitIdle();
-        }
-
-        #endregion
     }
 }

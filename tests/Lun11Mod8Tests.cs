@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -14,24 +13,8 @@ namespace Configurator.Tests
     /// <summary>
     /// The Lun 11 mod8 plug-in, and through it the view models it shares with the mod5.
     /// </summary>
-    public class Lun11Mod8Tests
+    public class Lun11Mod8Tests : PluginRules
     {
-        static T Page<T>(Lun11M8DeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
-        static string Xml(Lun11M8DeviceViewModel device)
-        {
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-            {
-                device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType()
-            });
-            var stream = new MemoryStream();
-            serializer.Serialize(stream, device.Configuration);
-            return Encoding.UTF8.GetString(stream.ToArray());
-        }
-
         [Fact]
         public void MemoryImage_BringsBackWhatThePagesChanged()
         {
@@ -63,8 +46,7 @@ namespace Configurator.Tests
         public void File_IsReadBackByTheFileConstructor_AndTheDefaultFileIsTheDefaultConfiguration()
         {
             var device = new Lun11M8DeviceViewModel();
-            string defaultFile = Path.Combine(AppContext.BaseDirectory, "../../../../001_ConfiguratorAndroidMobile/Assets/Defaults/Lun11M8Default.xlf");
-            Assert.Equal(File.ReadAllText(defaultFile), Xml(device));
+            Assert.Equal(DefaultFile("Lun11M8Default.xlf"), Xml(device));
             Assert.Equal(DeviceType.LUN_11_MOD8, device.Id);
 
             Page<ZonesViewModel>(device).Zones[0].TextSms = "Door";

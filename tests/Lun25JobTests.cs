@@ -1,10 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using Android.Host;
 using Android.OS;
-using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using Xunit;
 
@@ -33,22 +30,21 @@ namespace Configurator.Tests
             AndroidHost.Type(entryDelay, "45");
             // Group 1's options dialog (its third button).
             AndroidHost.Tap(Shown<ImageView>(Page().View)[2]);
-            AndroidHost.Check(DialogBoxes()[1], true);
+            AndroidHost.Check(DialogViews<CheckBox>()[1], true);
             Tap("Close");
             Tap(Language.Zones);
             // Zone 2's type (each zone has a type and a line spinner).
             var zoneType = Shown<Spinner>(Page().View)[2];
-            AndroidHost.Select(zoneType, zoneType.Choices.ToList().IndexOf(Language.Instant));
+            Select(zoneType, Language.Instant);
 
             SaveAs("lun25site");
             OpenDefault("Lun 25");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            Choose("lun25site.xlf");
+            OpenSaved("lun25site.xlf");
 
             Tap("Groups");
             Assert.Equal("45", Fields(Page().View)[0].Text);
             AndroidHost.Tap(Shown<ImageView>(Page().View)[2]);
-            Assert.Equal(new[] { false, true, false }, DialogBoxes().Select(c => c.Checked));
+            Assert.Equal(new[] { false, true, false }, DialogViews<CheckBox>().Select(c => c.Checked));
             Tap("Close");
             Tap(Language.Zones);
             Assert.Equal(Language.Instant, Selected(Shown<Spinner>(Page().View)[2]));
@@ -66,7 +62,7 @@ namespace Configurator.Tests
 
             Tap(Language.ControlPanelOutputs);
             var type = Shown<Spinner>(Page().View)[0];
-            AndroidHost.Select(type, type.Choices.ToList().IndexOf(Language.GroupsArmed));
+            Select(type, Language.GroupsArmed);
             AndroidHost.Tap(Shown<RadioButton>(Page().View).Single(r => r.Text == Language.Additional));
             var exitDelay = Fields(Page().View)[0];
             AndroidHost.Type(exitDelay, "601");
@@ -78,8 +74,7 @@ namespace Configurator.Tests
 
             SaveAs("lun25m2site");
             OpenDefault("Lun 25 mod2");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            Choose("lun25m2site.xlf");
+            OpenSaved("lun25m2site.xlf");
 
             Tap(Language.ControlPanelOutputs);
             Assert.Equal(Language.GroupsArmed, Selected(Shown<Spinner>(Page().View)[0]));
@@ -89,9 +84,5 @@ namespace Configurator.Tests
             Assert.Equal("192.0.2.20", FieldAfter(Page().View, Language.FirstIP).Text);
             Assert.Empty(AndroidHost.Errors);
         }
-
-        private static List<CheckBox> DialogBoxes() => Shown<CheckBox>(AndroidHost.OpenDialogs.Last().Window.DecorView);
-
-        private static string Selected(Spinner spinner) => spinner.Choices[spinner.SelectedItemPosition];
     }
 }

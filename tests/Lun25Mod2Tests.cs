@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Configurator.CommonViewModel.Lun25;
 using Languages;
 using NorbeRex.Lun25Mod2.Model;
@@ -11,13 +10,8 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun25Mod2Tests
+    public class Lun25Mod2Tests : PluginRules
     {
-        static T Page<T>(Lun25M2DeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
         static Lun25M2Configuration Config(Lun25M2DeviceViewModel device)
         {
             return (Lun25M2Configuration)device.Configuration;
@@ -62,7 +56,7 @@ namespace Configurator.Tests
 
             fresh.LoadFromConfigurationDto(device.Configurations(), LocalOperation.Read);
 
-            Assert.Equal(Lun25Tests.Xml(device), Lun25Tests.Xml(fresh));
+            Assert.Equal(Xml(device), Xml(fresh));
             Assert.Equal("9876", Page<KeysPasswordsViewModel>(fresh).LstKeysPass[255].UserCode);
             Assert.Equal("00A1B2C3", Page<WirelesSirensViewModel>(fresh).WirelesSirens[2].WirelesSirenId);
         }
@@ -71,14 +65,12 @@ namespace Configurator.Tests
         public void File_OpensWithTheExtraTypesSerializerAndTheDefaultIsAsTheSerializerWritesIt()
         {
             var device = Edited();
-            var xml = Lun25Tests.Xml(device);
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-            var opened = (Lun25M2DeviceViewModel)Activator.CreateInstance(typeof(Lun25M2DeviceViewModel), serializer.Deserialize(new StringReader(xml)), null);
+            var xml = Xml(device);
+            var opened = (Lun25M2DeviceViewModel)Activator.CreateInstance(typeof(Lun25M2DeviceViewModel), Serializer(device).Deserialize(new StringReader(xml)), null);
 
-            Assert.Equal(xml, Lun25Tests.Xml(opened));
+            Assert.Equal(xml, Xml(opened));
             Assert.Equal("Garage", Page<GroupsViewModel>(opened).Groups[1].TextGroupDescription);
-            Assert.Equal(Lun25Tests.Xml(new Lun25M2DeviceViewModel()).Replace("utf-16", "utf-8"), Lun25Tests.DefaultFile("Lun25M2Default.xlf"));
+            Assert.Equal(Xml(new Lun25M2DeviceViewModel()), DefaultFile("Lun25M2Default.xlf"));
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun25;
 using Languages;
 using NorbeRex.Lun25.Model;
@@ -13,30 +12,8 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun25Tests
+    public class Lun25Tests : PluginRules
     {
-        /// <summary>
-        /// The configuration file as MainController writes it (SaveConfiguration's serializer).
-        /// </summary>
-        internal static string Xml(ConfigurationViewModel device)
-        {
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-            var writer = new StringWriter();
-            serializer.Serialize(writer, device.Configuration);
-            return writer.ToString();
-        }
-
-        internal static string DefaultFile(string name)
-        {
-            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../001_ConfiguratorAndroidMobile/Assets/Defaults", name));
-        }
-
-        static T Page<T>(Lun25DeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
         static Lun25DeviceViewModel Edited()
         {
             var device = new Lun25DeviceViewModel();
@@ -87,7 +64,7 @@ namespace Configurator.Tests
 
             Assert.Equal(xml, Xml(opened));
             Assert.Equal("+380501234567", Page<GroupsViewModel>(opened).Groups[1].UserMobilePhone[2].MobilePhone);
-            Assert.Equal(Xml(new Lun25DeviceViewModel()).Replace("utf-16", "utf-8"), DefaultFile("Lun25Default.xlf"));
+            Assert.Equal(Xml(new Lun25DeviceViewModel()), DefaultFile("Lun25Default.xlf"));
         }
 
         [Fact]

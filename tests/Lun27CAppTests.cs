@@ -1,9 +1,6 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using Xunit;
 
@@ -27,9 +24,9 @@ namespace Configurator.Tests
             Tap(Language.Basic);
             Select(Shown<Spinner>(Page().View)[0], "DSC");
             Tap(Language.OwnOutputs);
-            Select(After<Spinner>("PM1"), "5");
+            Select(After<Spinner>(Page().View, "PM1"), "5");
             Tap(Language.ControlPanelOutputs);
-            var outputs = DialogBoxes();
+            var outputs = DialogViews<CheckBox>();
             Assert.Equal("10110111", string.Concat(outputs.Select(b => b.Enabled ? "1" : "0")));
             AndroidHost.Check(outputs[2], true);
             Tap("Close");
@@ -40,33 +37,18 @@ namespace Configurator.Tests
 
             SaveAs("site27");
             OpenDefault("Lun 27C");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site27.xlf"));
+            OpenSaved("site27.xlf");
 
             Tap(Language.Basic);
             Assert.Equal("DSC", Selected(Shown<Spinner>(Page().View)[0]));
             Tap(Language.OwnOutputs);
-            Assert.Equal("5", Selected(After<Spinner>("PM1")));
+            Assert.Equal("5", Selected(After<Spinner>(Page().View, "PM1")));
             Tap(Language.ControlPanelOutputs);
-            Assert.True(DialogBoxes()[2].Checked);
+            Assert.True(DialogViews<CheckBox>()[2].Checked);
             Tap("Close");
             Tap(Language.RemoteUpdate);
             Assert.Equal("21", Fields(Page().View)[1].Text);
             Assert.Empty(AndroidHost.Errors);
         }
-
-        #region Helpers
-
-        private T After<T>(string label) where T : View =>
-            Shown<View>(Page().View).SkipWhile(v => !(v is TextView t) || t.Text != label).OfType<T>().First();
-
-        private static void Select(Spinner spinner, string item) => AndroidHost.Select(spinner, spinner.Choices.ToList().IndexOf(item));
-
-        private static string Selected(Spinner spinner) => spinner.Choices[spinner.SelectedItemPosition];
-
-        private static System.Collections.Generic.List<CheckBox> DialogBoxes() =>
-            AndroidHost.OpenDialogs.SelectMany(d => Shown<CheckBox>(d.Window.DecorView)).ToList();
-
-        #endregion
     }
 }

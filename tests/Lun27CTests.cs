@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
-using Configurator.CommonViewModel;
 using Configurator.CommonViewModel.Lun27C29C;
 using Languages;
 using NorbeRex.Lun27C.Model;
@@ -13,34 +11,8 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun27CTests
+    public class Lun27CTests : PluginRules
     {
-        /// <summary>
-        /// The serializer MainController builds for this family, with the three extra types.
-        /// </summary>
-        internal static XmlSerializer Serializer(ConfigurationViewModel device)
-        {
-            return new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-        }
-
-        internal static string Xml(ConfigurationViewModel device)
-        {
-            var writer = new StringWriter();
-            Serializer(device).Serialize(writer, device.Configuration);
-            return writer.ToString();
-        }
-
-        internal static string DefaultFile(string name)
-        {
-            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../001_ConfiguratorAndroidMobile/Assets/Defaults", name));
-        }
-
-        static T Page<T>(Lun27CDeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
         static Lun27CDeviceViewModel Edited()
         {
             var device = new Lun27CDeviceViewModel();
@@ -93,7 +65,7 @@ namespace Configurator.Tests
 
             Assert.Equal(xml, Xml(opened));
             Assert.Equal("123456", Page<PasswordsViewModel>(opened).GroupUserPass[8].UserPass);
-            Assert.Equal(Xml(new Lun27CDeviceViewModel()).Replace("utf-16", "utf-8"), DefaultFile("Lun27CDefault.xlf"));
+            Assert.Equal(Xml(new Lun27CDeviceViewModel()), DefaultFile("Lun27CDefault.xlf"));
         }
 
         [Fact]

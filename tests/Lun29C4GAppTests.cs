@@ -1,9 +1,6 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using Xunit;
 
@@ -34,8 +31,7 @@ namespace Configurator.Tests
 
             SaveAs("site4g");
             OpenDefault("Lun 29C-4G");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site4g.xlf"));
+            OpenSaved("site4g.xlf");
 
             Tap(Language.Password);
             Assert.Equal("4321", Fields(Page().View)[1].Text);
@@ -49,8 +45,7 @@ namespace Configurator.Tests
         private System.Collections.Generic.List<EditText> SmsTexts()
         {
             Tap(Language.SmsText);
-            Assert.True(AndroidHost.WaitFor(() => Fields(Page().View).Count > 0));
-            return Fields(Page().View);
+            return PageFields();
         }
 
         #endregion

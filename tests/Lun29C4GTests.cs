@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Configurator.CommonViewModel;
 using Languages;
 using NorbeRex.Lun29C_4G.Model;
@@ -12,31 +11,16 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun29C4GTests
+    public class Lun29C4GTests : PluginRules
     {
-        static T Category<T>(Lun29C4GDeviceViewModel device) where T : ViewModelBase
-            => device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-
-        /// <summary>
-        /// The configuration file as MainController writes it.
-        /// </summary>
-        static string Xml(ConfigurationViewModel device)
-        {
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-            var writer = new StringWriter();
-            serializer.Serialize(writer, device.Configuration);
-            return writer.ToString();
-        }
-
         static Lun29C4GDeviceViewModel Edited()
         {
             var device = new Lun29C4GDeviceViewModel();
-            Category<CentralViewModel>(device).TypeCentral = "Web";
-            Category<CentralViewModel>(device).ZoneSmsText64 = "Garage";
-            Category<PasswordsViewModel>(device).GroupUserPass[7].UserPass = "123456";
-            Category<TextsSmsViewModel>(device).LstTextsSms[0].TextSmsMessage = "ARMED";
-            var additional = Category<AdditionalViewModel>(device);
+            Page<CentralViewModel>(device).TypeCentral = "Web";
+            Page<CentralViewModel>(device).ZoneSmsText64 = "Garage";
+            Page<PasswordsViewModel>(device).GroupUserPass[7].UserPass = "123456";
+            Page<TextsSmsViewModel>(device).LstTextsSms[0].TextSmsMessage = "ARMED";
+            var additional = Page<AdditionalViewModel>(device);
             additional.SntpIp = "pool.ntp.org";
             additional.MasterPassword = "1234";
             additional.SyncTimeCorrection = "-3";
@@ -55,7 +39,7 @@ namespace Configurator.Tests
                 new NorbeRex.SharedResources.ConfigurationDto(b.Buffer.ToArray(), b.BaseAddress, b.TypeConfig)), LocalOperation.Read);
 
             Assert.Equal(Xml(device), Xml(read));
-            Assert.Equal("pool.ntp.org", Category<AdditionalViewModel>(read).SntpIp);
+            Assert.Equal("pool.ntp.org", Page<AdditionalViewModel>(read).SntpIp);
         }
 
         [Fact]
@@ -63,24 +47,21 @@ namespace Configurator.Tests
         {
             var device = Edited();
             var xml = Xml(device);
-            var serializer = new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-
-            var opened = (Lun29C4GDeviceViewModel)Activator.CreateInstance(typeof(Lun29C4GDeviceViewModel), serializer.Deserialize(new StringReader(xml)), null);
+            var opened = (Lun29C4GDeviceViewModel)Activator.CreateInstance(typeof(Lun29C4GDeviceViewModel), Serializer(device).Deserialize(new StringReader(xml)), null);
 
             Assert.Equal(xml, Xml(opened));
             Assert.Equal(DeviceType.Lun29C_A_4G, opened.Id);
             Assert.Equal(new[] { "CentralViewModel", "PasswordsViewModel", "GprsViewModel", "FtpSettingsViewModel", "TextsSmsViewModel", "AdditionalViewModel" },
                 opened.Categories.Select(c => c.CategoryViewModel.GetType().Name));
-            Assert.Equal("123456", Category<PasswordsViewModel>(opened).GroupUserPass[7].UserPass);
+            Assert.Equal("123456", Page<PasswordsViewModel>(opened).GroupUserPass[7].UserPass);
         }
 
         [Fact]
         public void StationKindAndLineMode_DecideTheTimeSourcesTheAdditionalPageOffers()
         {
             var device = new Lun29C4GDeviceViewModel();
-            var central = Category<CentralViewModel>(device);
-            var additional = Category<AdditionalViewModel>(device);
+            var central = Page<CentralViewModel>(device);
+            var additional = Page<AdditionalViewModel>(device);
 
             Assert.Equal("Phoenix", central.TypeCentral);
             Assert.Equal("Visible", central.VisiblePhoneLine);
@@ -108,7 +89,7 @@ namespace Configurator.Tests
         {
             var device = new Lun29C4GDeviceViewModel();
             var config = ((Lun29C4GConfigurationProxy)device.Configuration).Configuration;
-            var additional = Category<AdditionalViewModel>(device);
+            var additional = Page<AdditionalViewModel>(device);
             Assert.True(additional.BtNotUse);
 
             additional.BtSntp = true;
@@ -129,7 +110,7 @@ namespace Configurator.Tests
         {
             var device = new Lun29C4GDeviceViewModel();
             var config = ((Lun29C4GConfigurationProxy)device.Configuration).Configuration;
-            var gprs = Category<GprsViewModel>(device);
+            var gprs = Page<GprsViewModel>(device);
 
             gprs.GPRSRoaming = true;
             gprs.Enabled = false;

@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile;
 using Languages;
@@ -26,8 +24,8 @@ namespace Configurator.Tests
             Tap(Language.Basic);
             Select(Shown<Spinner>(Page().View)[0], "Contact ID");
             Tap(Language.Additionally);
-            Select(DialogViews().OfType<Spinner>().Last(), Language.Intrusion);
-            var handshake = DialogViews().OfType<EditText>().First();
+            Select(DialogViews<Spinner>().Last(), Language.Intrusion);
+            var handshake = DialogViews<EditText>().First();
             AndroidHost.Type(handshake, "60");
             Assert.Equal(Language.ValueMustBeInTheRange + " 1 - 50", handshake.Error);
             AndroidHost.Type(handshake, "20");
@@ -38,29 +36,17 @@ namespace Configurator.Tests
 
             SaveAs("site29");
             OpenDefault("Lun 29C");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "site29.xlf"));
+            OpenSaved("site29.xlf");
 
             Tap(Language.Basic);
             Assert.Equal("Contact ID", Selected(Shown<Spinner>(Page().View)[0]));
             Tap(Language.Additionally);
-            Assert.Equal(Language.Intrusion, Selected(DialogViews().OfType<Spinner>().Last()));
-            Assert.Equal("20", DialogViews().OfType<EditText>().First().Text);
+            Assert.Equal(Language.Intrusion, Selected(DialogViews<Spinner>().Last()));
+            Assert.Equal("20", DialogViews<EditText>().First().Text);
             Tap("Close");
             Tap(Language.Network);
             Assert.Equal("192.0.2.29", Fields(Page().View)[0].Text);
             Assert.Empty(AndroidHost.Errors);
         }
-
-        #region Helpers
-
-        private static void Select(Spinner spinner, string item) => AndroidHost.Select(spinner, spinner.Choices.ToList().IndexOf(item));
-
-        private static string Selected(Spinner spinner) => spinner.Choices[spinner.SelectedItemPosition];
-
-        private static System.Collections.Generic.List<View> DialogViews() =>
-            AndroidHost.OpenDialogs.SelectMany(d => Shown<View>(d.Window.DecorView)).ToList();
-
-        #endregion
     }
 }

@@ -10,13 +10,8 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class Lun29CTests
+    public class Lun29CTests : PluginRules
     {
-        static T Page<T>(Lun29CDeviceViewModel device)
-        {
-            return device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-        }
-
         static Lun29CDeviceViewModel Edited()
         {
             var device = new Lun29CDeviceViewModel();
@@ -48,7 +43,7 @@ namespace Configurator.Tests
 
             fresh.LoadFromConfigurationDto(device.Configurations(), LocalOperation.Read);
 
-            Assert.Equal(Lun27CTests.Xml(device), Lun27CTests.Xml(fresh));
+            Assert.Equal(Xml(device), Xml(fresh));
             Assert.Equal(Language.Intrusion, Page<CentralViewModel>(fresh).Mode9с);
             Assert.Equal(600, Page<OutsViewModel>(fresh).Outs[1].ExitTimeOuts);
         }
@@ -57,13 +52,13 @@ namespace Configurator.Tests
         public void File_OpensIntoTheFileConstructorAndTheDefaultIsAsTheSerializerWritesIt()
         {
             var edited = Edited();
-            var xml = Lun27CTests.Xml(edited);
-            var read = Lun27CTests.Serializer(edited).Deserialize(new StringReader(xml));
+            var xml = Xml(edited);
+            var read = Serializer(edited).Deserialize(new StringReader(xml));
             var opened = (Lun29CDeviceViewModel)Activator.CreateInstance(typeof(Lun29CDeviceViewModel), read, null);
 
-            Assert.Equal(xml, Lun27CTests.Xml(opened));
+            Assert.Equal(xml, Xml(opened));
             Assert.Equal(1439u, Page<CentralViewModel>(opened).DialTestTimeout);
-            Assert.Equal(Lun27CTests.Xml(new Lun29CDeviceViewModel()).Replace("utf-16", "utf-8"), Lun27CTests.DefaultFile("Lun29CDefault.xlf"));
+            Assert.Equal(Xml(new Lun29CDeviceViewModel()), DefaultFile("Lun29CDefault.xlf"));
         }
 
         [Fact]

@@ -1,9 +1,6 @@
-using System.IO;
 using System.Linq;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
-using Configurator.AndroidMobile;
 using Languages;
 using Xunit;
 
@@ -35,8 +32,7 @@ namespace Configurator.Tests
 
             SaveAs("sitetk");
             OpenDefault("Lun TK");
-            AndroidHost.TapMenu(Resource.Id.action_open_user_config);
-            AndroidHost.AnswerPicker(Path.Combine(UserConfigs, "sitetk.xlf"));
+            OpenSaved("sitetk.xlf");
 
             Tap(Language.Network);
             Assert.True(Shown<RadioButton>(Page().View).Single(r => r.Text == "Internet").Checked);

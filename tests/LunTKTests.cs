@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
-using Configurator.CommonViewModel;
 using NorbeRex.LunTK.Model;
 using NorbeRex.LunTK.ViewModel;
 using NorbeRex.SharedResources;
@@ -12,33 +10,19 @@ using Xunit;
 
 namespace Configurator.Tests
 {
-    public class LunTKTests
+    public class LunTKTests : PluginRules
     {
-        static T Category<T>(LunTKDeviceViewModel device) where T : ViewModelBase
-            => device.Categories.Select(c => c.CategoryViewModel).OfType<T>().Single();
-
-        static XmlSerializer Serializer(ConfigurationViewModel device)
-            => new XmlSerializer(device.Configuration.GetType(), new[]
-                { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
-
-        static string Xml(ConfigurationViewModel device)
-        {
-            var writer = new StringWriter();
-            Serializer(device).Serialize(writer, device.Configuration);
-            return writer.ToString();
-        }
-
         static LunTKDeviceViewModel Edited()
         {
             var device = new LunTKDeviceViewModel();
-            var additional = Category<AdditionalViewModel>(device);
+            var additional = Page<AdditionalViewModel>(device);
             additional.MasterPassword = "4321";
             additional.InternalCodeCid = 456;
             additional.BtSntp = true;
             additional.SntpIp = "time.example.org";
             additional.MonthEndSelect = additional.MonthEndList[11];
-            Category<GprsViewModel>(device).APN = "internet";
-            Category<FtpSettingsViewModel>(device).Port = 2121;
+            Page<GprsViewModel>(device).APN = "internet";
+            Page<FtpSettingsViewModel>(device).Port = 2121;
             return device;
         }
 
@@ -73,7 +57,7 @@ namespace Configurator.Tests
         {
             var device = new LunTKDeviceViewModel();
             var config = (LunTKConfiguration)device.Configuration;
-            var additional = Category<AdditionalViewModel>(device);
+            var additional = Page<AdditionalViewModel>(device);
             Assert.True(additional.BtNotUse);
 
             additional.BtPcn = true;

@@ -77,16 +77,7 @@ namespace Configurator.Tests
 
         protected static void TapButton(int id) => AndroidHost.Tap(AndroidHost.Find<Button>(b => b.Id == id));
 
-        protected string Title() => main.FindViewById<TextView>(Resource.Id.title).Text;
-
         protected string DeviceInfoTitle() => main.FindViewById<TextView>(Resource.Id.deviceinfo_title).Text;
-
-        /// <summary>The fields of the page shown, once its rows are built.</summary>
-        protected List<EditText> PageFields()
-        {
-            Assert.True(AndroidHost.WaitFor(() => Fields(Page().View).Count > 0));
-            return Fields(Page().View);
-        }
 
         /// <summary>
         /// The monitors as a new process has them: subscribers other than this app's activity go,
@@ -140,7 +131,7 @@ namespace Configurator.Tests
         public void AttachSerial_FindsTheLun25AndOpensItsConfiguration_ReadsIt_DetachShowsItGone()
         {
             var held = new NorbeRex.Lun25.ViewModel.Lun25DeviceViewModel();
-            held.Categories.Select(c => c.CategoryViewModel).OfType<NorbeRex.Lun25.ViewModel.GroupsViewModel>().Single().Groups[0].EntryDelay = 45;
+            PluginRules.Page<NorbeRex.Lun25.ViewModel.GroupsViewModel>(held).Groups[0].EntryDelay = 45;
             var panel = new SerialPanel(Lun25, 5, Lun25Boot, 2);
             panel.Write(0, held.Configurations().Single().Buffer);
             StartApp();
@@ -244,8 +235,7 @@ namespace Configurator.Tests
 
         #endregion
 
-        private static List<GroupViewModel> Groups(Lun11M3DeviceViewModel device) =>
-            device.Categories.Select(c => c.CategoryViewModel).OfType<GroupsViewModel>().Single().Groups.ToList();
+        private static List<GroupViewModel> Groups(Lun11M3DeviceViewModel device) => PluginRules.Page<GroupsViewModel>(device).Groups.ToList();
 
         /// <summary>The configuration in the panel's memory.</summary>
         private static Lun11M3DeviceViewModel Held(Panel panel)

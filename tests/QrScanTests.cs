@@ -27,11 +27,10 @@ namespace Configurator.Tests
             Tap("Wireless system");
             var receiver = AndroidHost.Find<Spinner>(s => s.Choices.Contains(Lun11Lists.ReceiverTypes[Lun11Lists.ReceiverCrow]));
             AndroidHost.Select(receiver, Lun11Lists.ReceiverCrow);
-            Tap("Wireless zones");
-            Loaded();
+            Open("Wireless zones");
             AndroidHost.Select(AndroidHost.Find<Spinner>(s => s.Id == Resource.Id.zonesQuantity__spinner), 2);
             Loaded();
-            var zones = ((Lun11M8DeviceViewModel)Workspace("currentConfVM")).Categories.Select(c => c.CategoryViewModel).OfType<WirelesZonesViewModel>().Single().WirelesZones;
+            var zones = PluginRules.Page<WirelesZonesViewModel>((Lun11M8DeviceViewModel)Workspace("currentConfVM")).WirelesZones;
 
             Scan(0, "0412-7654321");
 
@@ -59,9 +58,6 @@ namespace Configurator.Tests
             Assert.Same(main, AndroidHost.CurrentActivity);
             Loaded();
         }
-
-        /// <summary>Waits until the page has built its rows (its loader is gone).</summary>
-        private static void Loaded() => Assert.True(AndroidHost.WaitFor(() => AndroidHost.OpenDialogs.Count == 0));
 
         /// <summary>The identifier field of each zone: the field before the zone's QR button.</summary>
         private List<EditText> Identifiers()
