@@ -249,6 +249,18 @@ namespace Configurator.Tests
             Assert.Empty(Directory.GetFiles(UserConfigs));
         }
 
+        [Fact]
+        public void SaveName_ANameThatCantBeAFileNameIsRefusedInTheField()
+        {
+            Start(BuildVersionCodes.Q);
+            OpenDefault();
+
+            SaveAs("../bad/name");
+
+            Assert.Equal(Language.InvalidCharacters, AndroidHost.Find<EditText>(e => e.Id == Resource.Id.set_name_text).Error);
+            Assert.Empty(Directory.GetFiles(UserConfigs));
+        }
+
         #endregion
 
         #region Helpers

@@ -121,6 +121,25 @@ namespace Configurator.Tests
         }
 
         [Fact]
+        public void CrowIdentifier_TextThatIsNoNumberKeepsTheStoredOne()
+        {
+            var device = new Lun11M8DeviceViewModel();
+            Page<WirelessSystemViewModel>(device).ReciverType = Lun11Lists.ReceiverTypes[Lun11Lists.ReceiverCrow];
+            var zones = Page<WirelesZonesViewModel>(device);
+            var sirens = Page<WirelesSirensViewModel>(device);
+            zones.WirelesZonesCount = "1";
+            sirens.WirelesSirensCount = "1";
+            zones.WirelesZones[0].NewWirelesZoneID = "1234567";
+            sirens.WirelesSirens.Single().NewWirelesSirenId = "7654321";
+
+            zones.WirelesZones[0].NewWirelesZoneID = "CROW-ABCDEFG";
+            sirens.WirelesSirens.Single().NewWirelesSirenId = "99999999999";
+
+            Assert.Equal("1234567", zones.WirelesZones[0].NewWirelesZoneID);
+            Assert.Equal("7654321", sirens.WirelesSirens.Single().NewWirelesSirenId);
+        }
+
+        [Fact]
         public void CrowSensorSettings_AreBitFieldsOfOneWord_AndAVideoSensorTakesOneCamera()
         {
             var device = new Lun11M8DeviceViewModel();

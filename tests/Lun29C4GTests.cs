@@ -129,5 +129,20 @@ namespace Configurator.Tests
             device.CreateOperatorViewModelList(new[] { new OperatorViewModel { Name = "Op" } });
             Assert.Equal(new[] { "Op" }, gprs.OperatorName);
         }
+
+        [Fact]
+        public void Gprs_TextThatIsNoPortKeepsTheStoredPort()
+        {
+            var device = new Lun29C4GDeviceViewModel();
+            var config = ((Lun29C4GConfigurationProxy)device.Configuration).Configuration;
+            var gprs = Page<GprsViewModel>(device);
+            gprs.FirstPort = "5000";
+            gprs.SecondPort = "6000";
+
+            gprs.FirstPort = "65536";
+            gprs.SecondPort = "99999";
+
+            Assert.Equal((5000, 6000), (config.FirstPort, config.SecondPort));
+        }
     }
 }

@@ -75,5 +75,20 @@ namespace Configurator.Tests
             additional.ResetCidCommand.Execute(null);
             Assert.Equal((120, 120), (config.InternalCodeCid, config.ExternalCodeCid));
         }
+
+        [Fact]
+        public void Gprs_TextThatIsNoPortKeepsTheStoredPort()
+        {
+            var device = new LunTKDeviceViewModel();
+            var config = (LunTKConfiguration)device.Configuration;
+            var gprs = Page<GprsViewModel>(device);
+            gprs.FirstPort = "5000";
+            gprs.SecondPort = "6000";
+
+            gprs.FirstPort = "65536";
+            gprs.SecondPort = "99999";
+
+            Assert.Equal((5000, 6000), (config.FirstPort, config.SecondPort));
+        }
     }
 }

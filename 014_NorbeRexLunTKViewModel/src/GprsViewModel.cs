@@ -42,12 +42,12 @@ namespace NorbeRex.LunTK.ViewModel
         }
 
         /// <summary>
-        /// The page sets only text that is a port number.
+        /// Text that is no port number keeps the stored port.
         /// </summary>
         public string FirstPort
         {
             get { return Config.FirstPort.ToString(); }
-            set { Config.FirstPort = ushort.Parse(value); }
+            set { ushort port; if (ushort.TryParse(value, out port)) Config.FirstPort = port; }
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace NorbeRex.LunTK.ViewModel
         public string SecondPort
         {
             get { return Config.SecondPort.ToString(); }
-            set { Config.SecondPort = ushort.Parse(value); }
+            set { ushort port; if (ushort.TryParse(value, out port)) Config.SecondPort = port; }
         }
 
         /// <summary>

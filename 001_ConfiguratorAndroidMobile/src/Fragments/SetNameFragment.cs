@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Configurator.AndroidMobile.Interfaces;
+using Languages;
 using DialogFragment = Android.Support.V4.App.DialogFragment;
 
 namespace Configurator.AndroidMobile.Fragments
@@ -64,9 +65,15 @@ namespace Configurator.AndroidMobile.Fragments
 
             btnOk.Click += (object sender, EventArgs e) =>
             {
-                // A tap with no name is ignored and the dialog stays open.
+                // A tap with no name is ignored and the dialog stays open; a name that can't be a
+                // file's name is refused in the field.
                 if (string.IsNullOrWhiteSpace(nameText.Text))
                 {
+                    return;
+                }
+                if (nameText.Text.Trim().IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+                {
+                    nameText.Error = Language.InvalidCharacters;
                     return;
                 }
                 _listener?.OnSetNameListener(_tag, nameText.Text.Trim());

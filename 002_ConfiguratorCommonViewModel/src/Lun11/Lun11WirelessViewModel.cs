@@ -78,9 +78,10 @@ namespace Configurator.CommonViewModel.Lun11
             return id == uint.MaxValue ? string.Empty : id.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static uint ParseDecimalId(string text)
+        public static uint ParseDecimalId(string text, uint current)
         {
-            return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.Parse(text, CultureInfo.InvariantCulture);
+            uint id;
+            return string.IsNullOrEmpty(text) ? uint.MaxValue : uint.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out id) ? id : current;
         }
     }
 
@@ -197,7 +198,7 @@ namespace Configurator.CommonViewModel.Lun11
         public string NewWirelesZoneID
         {
             get { return Lun11Receiver.DecimalId(_wirelessZone.SensorId); }
-            set { _wirelessZone.SensorId = Lun11Receiver.ParseDecimalId(value); }
+            set { _wirelessZone.SensorId = Lun11Receiver.ParseDecimalId(value, _wirelessZone.SensorId); }
         }
 
         public List<string> RepeaterZonesNumbers
@@ -629,7 +630,7 @@ namespace Configurator.CommonViewModel.Lun11
         public string NewWirelesSirenId
         {
             get { return Lun11Receiver.DecimalId(_siren.SensorId); }
-            set { _siren.SensorId = Lun11Receiver.ParseDecimalId(value); }
+            set { _siren.SensorId = Lun11Receiver.ParseDecimalId(value, _siren.SensorId); }
         }
 
         public bool OutsAsSirenKeyFobAck
