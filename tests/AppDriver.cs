@@ -83,6 +83,7 @@ namespace Configurator.Tests
         /// <summary>Opens a bundled default configuration as the file list names it (menu Open).</summary>
         protected void OpenDefault(string name)
         {
+            AndroidHost.TapMenu(Resource.Id.action_create);
             AndroidHost.TapMenu(Resource.Id.action_open_config);
             Choose(name);
         }
@@ -96,6 +97,7 @@ namespace Configurator.Tests
 
         protected void SaveAs(string name)
         {
+            AndroidHost.TapMenu(Resource.Id.action_save);
             AndroidHost.TapMenu(Resource.Id.action_save_config_to_disk);
             AndroidHost.Type(AndroidHost.Find<EditText>(e => e.Id == Resource.Id.set_name_text), name);
             Tap("OK");
@@ -107,6 +109,7 @@ namespace Configurator.Tests
         /// </summary>
         protected void OpenSaved(string file)
         {
+            AndroidHost.TapMenu(Resource.Id.action_open);
             AndroidHost.TapMenu(Resource.Id.action_open_user_config);
             if (AndroidHost.SdkInt < BuildVersionCodes.R) Choose(file);
             else AndroidHost.AnswerPicker(Path.Combine(UserConfigs, file));

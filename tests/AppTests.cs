@@ -29,7 +29,7 @@ namespace Configurator.Tests
             Start(closeWarning: false);
 
             Assert.Equal(Language.Configurator + " v1.0", Title());
-            Assert.True(main.OptionsMenu.FindItem(Resource.Id.action_open_config).IsVisible);
+            Assert.True(main.OptionsMenu.FindItem(Resource.Id.action_create).IsVisible);
             Assert.False(main.OptionsMenu.FindItem(Resource.Id.action_read).IsVisible);
             Assert.Equal(ViewStates.Gone, main.FindViewById(Resource.Id.configLayout).Visibility);
             Assert.Null(Workspace("currentConfVM"));
@@ -94,6 +94,7 @@ namespace Configurator.Tests
             var opened = Workspace("currentConfVM");
             var broken = Path.Combine(phone, "broken.xlf");
             File.WriteAllText(broken, "<NotAConfiguration/>");
+            AndroidHost.TapMenu(Resource.Id.action_open);
             AndroidHost.TapMenu(Resource.Id.action_open_user_config);
             AndroidHost.AnswerPicker(broken);
 
@@ -230,6 +231,7 @@ namespace Configurator.Tests
             Tap(Language.RemoteUpdate);
 
             // The document picker covers the app; back in it, the workspace is shown again.
+            AndroidHost.TapMenu(Resource.Id.action_open);
             AndroidHost.TapMenu(Resource.Id.action_open_user_config);
             AndroidHost.CancelPicker();
 
@@ -241,6 +243,8 @@ namespace Configurator.Tests
         {
             Start(BuildVersionCodes.Q);
             OpenDefault();
+
+            AndroidHost.TapMenu(Resource.Id.action_save);
 
             AndroidHost.TapMenu(Resource.Id.action_save_config_to_disk);
             Tap("OK");

@@ -143,7 +143,7 @@ namespace Configurator.Tests
             Assert.Equal("App: 5 Boot: 2", DeviceInfoTitle());
             Assert.NotEqual("45", PageFields()[0].Text);
 
-            Assert.Equal(main.GetString(Resource.String.read_parameters_success), Operate(Resource.Id.action_read_config));
+            Assert.Equal(main.GetString(Resource.String.read_parameters_success), Operate(Resource.Id.action_read));
 
             Assert.Equal("45", PageFields()[0].Text);
 
@@ -152,7 +152,7 @@ namespace Configurator.Tests
         }
 
         [Fact]
-        public void Read_PagesShowWhatThePanelHolds()
+        public void Read_NotWithoutAPanel_DefaultsStillOpen_WithOneTheToolbarReadShowsWhatItHolds()
         {
             var held = new Lun11M3DeviceViewModel();
             Groups(held)[0].EntryDelay = 45;
@@ -160,10 +160,14 @@ namespace Configurator.Tests
             var panel = new HidPanel(Lun11M3, 12, Lun11M3Boot, 3);
             panel.Write(Lun11M3DeviceViewModel.BaseAddress, held.Configurations().Single().Buffer);
             StartApp();
+            Assert.Throws<InvalidOperationException>(() => AndroidHost.TapMenu(Resource.Id.action_read));
+            Assert.Throws<InvalidOperationException>(() => AndroidHost.TapMenu(Resource.Id.action_read_config));
+            OpenDefault("Lun 25");
+            Assert.Equal("Lun25Default.xlf", Title());
             Attach(panel);
             Assert.Equal("30", PageFields()[0].Text);
 
-            Assert.Equal(main.GetString(Resource.String.read_parameters_success), Operate(Resource.Id.action_read_config));
+            Assert.Equal(main.GetString(Resource.String.read_parameters_success), Operate(Resource.Id.action_read));
 
             Assert.Equal("45", PageFields()[0].Text);
             Assert.Contains(PageFields(), f => f.Text == "2468");
@@ -177,15 +181,16 @@ namespace Configurator.Tests
             Attach(panel);
             AndroidHost.Type(PageFields()[0], "75");
 
-            AndroidHost.TapMenu(Resource.Id.action_write_config);
+            AndroidHost.TapMenu(Resource.Id.action_write);
             Assert.Equal(main.GetString(Resource.String.write_config_dialog_message), DialogTexts().Single());
             TapButton(Resource.Id.configMsg_btn_ok);
 
             Assert.Equal(main.GetString(Resource.String.price_write_success), Finish());
             Assert.Equal(75u, Groups(Held(panel))[0].EntryDelay);
-            OpenDefault("Lun 11 mod3/mod4");
+            AndroidHost.TapMenu(Resource.Id.action_set_default_config);
+            Tap("OK");
             Assert.Equal("30", PageFields()[0].Text);
-            Operate(Resource.Id.action_read_config);
+            Operate(Resource.Id.action_read);
             Assert.Equal("75", PageFields()[0].Text);
         }
 
@@ -205,7 +210,7 @@ namespace Configurator.Tests
             Assert.Empty(AndroidHost.OpenDialogs);
 
             // Reading a panel left locked asks for the password first.
-            AndroidHost.TapMenu(Resource.Id.action_read_config);
+            AndroidHost.TapMenu(Resource.Id.action_read);
             Assert.True(panel.Locked);
             AndroidHost.Type(AndroidHost.Find<EditText>(e => e.Id == Resource.Id.config_pass_text), "1379");
             TapButton(Resource.Id.config_pass_btn_apply);
@@ -213,7 +218,7 @@ namespace Configurator.Tests
             Assert.Equal(main.GetString(Resource.String.read_parameters_success), Finish());
             Assert.False(panel.Locked);
             AndroidHost.Type(PageFields()[0], "60");
-            AndroidHost.TapMenu(Resource.Id.action_write_config);
+            AndroidHost.TapMenu(Resource.Id.action_write);
             TapButton(Resource.Id.configMsg_btn_ok);
             Assert.Equal(main.GetString(Resource.String.price_write_success), Finish());
             Assert.Equal(60u, Groups(Held(panel))[0].EntryDelay);

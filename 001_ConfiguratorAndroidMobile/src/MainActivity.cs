@@ -295,10 +295,12 @@ namespace Configurator.AndroidMobile
 
             switch (item.ItemId)
             {
+                case Resource.Id.action_read:
                 case Resource.Id.action_read_config:
                     Workspace.localOperation = LocalOperation.Read;
                     this.ExecuteOperation();
                     break;
+                case Resource.Id.action_write:
                 case Resource.Id.action_write_config:
                     var writeConfigFragment = new WriteConfigFragment();
                     writeConfigFragment.Show(this.SupportFragmentManager, WriteConfigFragment.TAG);

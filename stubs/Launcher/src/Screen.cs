@@ -53,16 +53,17 @@ namespace Launcher
             text.AppendLine("=== " + activity.GetType().Name + " ===");
             PrintView(activity.Window.DecorView, 0, text);
 
-            var menu = activity.OptionsMenu;
+            var menu = (IMenu)AndroidHost.OpenSubMenu ?? activity.OptionsMenu;
             if (menu != null)
             {
+                if (menu is ISubMenu sub) text.AppendLine("--- submenu " + sub.Item.TitleFormatted + " (back closes it)");
                 var shown = new List<string>();
                 for (int i = 0; i < menu.Size(); i++)
                 {
                     var item = menu.GetItem(i);
                     if (!item.IsVisible) continue;
                     menuItems.Add(item);
-                    shown.Add("[m" + menuItems.Count + "] " + item.TitleFormatted);
+                    shown.Add("[m" + menuItems.Count + "] " + item.TitleFormatted + (item.HasSubMenu && item.ActionView == null ? "..." : ""));
                 }
                 text.AppendLine("--- menu: " + string.Join("  ", shown));
             }

@@ -107,6 +107,14 @@ namespace Android.Host
         /// <summary>The notifications posted, by id (a later one with the same id replaces it).</summary>
         public static Dictionary<int, Notification> Notifications { get; } = new Dictionary<int, Notification>();
 
+        /// <summary>The submenu open on the screen, if any (a hidden item's submenu is closed).</summary>
+        public static ISubMenu OpenSubMenu
+        {
+            get => Ui.Invoke(() => openSubMenu != null && openSubMenu.Item.IsVisible && CurrentActivity?.OptionsMenu?.FindItem(openSubMenu.Item.ItemId) == openSubMenu.Item ? openSubMenu : null);
+        }
+
+        private static ISubMenu openSubMenu;
+
         /// <summary>The document picker request waiting for an answer, if any.</summary>
         public static Intent PendingPicker { get; private set; }
 
@@ -225,6 +233,7 @@ namespace Android.Host
                 Notifications.Clear();
                 Preferences.PreferenceManager.Clear();
                 PendingPicker = null;
+                openSubMenu = null;
                 ProcessKilled = false;
             });
             lock (Records) Records.Clear();
@@ -264,19 +273,28 @@ namespace Android.Host
             if (view.Enabled) view.UserSelect(position);
         });
 
-        /// <summary>Taps an item of the current activity's options menu (or its action view).</summary>
+        /// <summary>
+        /// Taps an item of the open submenu, else of the current activity's options menu; an item
+        /// with an action view is its toolbar button. As on Android, the activity hears of an item
+        /// with a submenu too, and the submenu opens; any other tap closes it.
+        /// </summary>
         public static void TapMenu(int itemId) => Run(() =>
         {
             var activity = Stack.Last(a => !a.IsFinishing);
+            var shown = (IMenu)OpenSubMenu ?? activity.OptionsMenu;
             var item = activity.OptionsMenu?.FindItem(itemId) ?? throw new InvalidOperationException("No menu item " + itemId);
-            if (!item.IsVisible) throw new InvalidOperationException("The menu item is not shown: " + item);
+            if (!item.IsVisible || !Enumerable.Range(0, shown.Size()).Select(shown.GetItem).Contains(item))
+                throw new InvalidOperationException("The menu item is not shown: " + item);
+            openSubMenu = null;
             if (item.ActionView != null) item.ActionView.PerformClick();
             else activity.OnMenuItemSelected(0, item);
+            if (item.HasSubMenu && item.ActionView == null) openSubMenu = item.SubMenu;
         });
 
         /// <summary>The back key: closes the top dialog, else goes to the activity.</summary>
         public static void Back() => Run(() =>
         {
+            if (OpenSubMenu != null) { openSubMenu = null; return; }
             var dialog = OpenDialogList.LastOrDefault();
             if (dialog != null) { if (dialog.IsCancelable) dialog.Cancel(); return; }
             Stack.LastOrDefault(a => !a.IsFinishing)?.OnBackPressed();

@@ -1,6 +1,6 @@
-// Stand-in for android.view.Menu, MenuItem and MenuInflater: menus built from the app's
-// Resources/menu files, whose items hold their title, visibility, enabled state, icon and action
-// view.
+// Stand-in for android.view.Menu, MenuItem, SubMenu and MenuInflater: menus built from the app's
+// Resources/menu files, whose items hold their title, visibility, enabled state, icon, action
+// view and submenu (a <menu> inside the <item>).
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -33,9 +33,18 @@ namespace Android.Views
         IMenuItem SetVisible(bool visible);
 
         IMenuItem SetIcon(int iconRes);
+
+        bool HasSubMenu { get; }
+
+        ISubMenu SubMenu { get; }
     }
 
-    internal sealed class Menu : Java.Lang.Object, IMenu
+    public interface ISubMenu : IMenu
+    {
+        IMenuItem Item { get; }
+    }
+
+    internal class Menu : Java.Lang.Object, IMenu
     {
         private readonly List<MenuItem> items = new List<MenuItem>();
 
@@ -43,7 +52,8 @@ namespace Android.Views
 
         public IMenuItem GetItem(int index) => items[index];
 
-        public IMenuItem FindItem(int id) => items.FirstOrDefault(i => i.ItemId == id);
+        /// <summary>The item with this id, searched in the submenus too, as Android does.</summary>
+        public IMenuItem FindItem(int id) => items.Select(i => i.ItemId == id ? i : i.SubMenu?.FindItem(id)).FirstOrDefault(i => i != null);
 
         internal void Add(MenuItem item) => items.Add(item);
     }
@@ -66,7 +76,18 @@ namespace Android.Views
 
         public IMenuItem SetIcon(int iconRes) { IconResource = iconRes; return this; }
 
+        public ISubMenu SubMenu { get; set; }
+
+        public bool HasSubMenu => SubMenu != null;
+
         public override string ToString() => TitleFormatted;
+    }
+
+    internal sealed class SubMenu : Menu, ISubMenu
+    {
+        public SubMenu(IMenuItem item) { Item = item; }
+
+        public IMenuItem Item { get; }
     }
 
     public class MenuInflater : Java.Lang.Object
@@ -76,10 +97,11 @@ namespace Android.Views
         internal MenuInflater(Context context) { this.context = context; }
 
         /// <summary>Adds the items of the menu file to the menu.</summary>
-        public void Inflate(int menuRes, IMenu menu)
+        public void Inflate(int menuRes, IMenu menu) => Add(AppResources.Load("menu", menuRes), (Menu)menu);
+
+        private void Add(XElement menu, Menu target)
         {
-            var target = (Menu)menu;
-            foreach (var e in AppResources.Load("menu", menuRes).Descendants().Where(e => e.Name.LocalName == "item"))
+            foreach (var e in menu.Elements().Where(e => e.Name.LocalName == "item"))
             {
                 string A(string n) => (string)e.Attribute(AppResources.AndroidNs + n);
                 var item = new MenuItem(A("id") != null ? AppResources.ResolveReference(A("id")) : 0) { TitleFormatted = AppResources.ResolveText(A("title")) };
@@ -87,6 +109,7 @@ namespace Android.Views
                 if (A("icon") != null) item.SetIcon(AppResources.ResolveReference(A("icon")));
                 if (A("actionViewClass") is string cls) item.ActionView = (View)System.Activator.CreateInstance(LayoutInflater.ResolveType(cls), context);
                 if (A("actionLayout") is string layout) item.ActionView = LayoutInflater.From(context).Inflate(AppResources.ResolveReference(layout), null);
+                if (e.Elements().FirstOrDefault(m => m.Name.LocalName == "menu") is XElement sub) Add(sub, (Menu)(item.SubMenu = new SubMenu(item)));
                 target.Add(item);
             }
         }
