@@ -204,6 +204,20 @@ namespace Configurator.Tests
 
         #region Rules
 
+        [Fact]
+        public void Operators_ImportOnApi29_IsTheListTheAppLoads()
+        {
+            Start(BuildVersionCodes.Q);
+            AndroidHost.TapMenu(Resource.Id.action_show_operators);
+            var imported = Path.Combine(phone, "imported.xml");
+            File.WriteAllText(imported, "<ArrayOfOperatorViewModel><OperatorViewModel><Name>Imported Operator</Name></OperatorViewModel></ArrayOfOperatorViewModel>");
+
+            Tap(main.GetString(Resource.String.operators_import));
+            AndroidHost.AnswerPicker(imported);
+
+            Assert.Equal(new[] { "Imported Operator" }, TreeTexts());
+        }
+
         [Theory]
         [InlineData(new[] { "Lun25M2_1.lfu", "LunTKUpdate_2.bin" }, false, false)]
         [InlineData(new[] { "Lun25M2.bin", "LunTK_2.txt" }, true, true)]

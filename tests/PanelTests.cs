@@ -225,6 +225,25 @@ namespace Configurator.Tests
         }
 
         [Fact]
+        public void ReadKey_TheKeyTouchedToThePanelsReaderFillsTheRow_AndIsSaved()
+        {
+            var panel = new HidPanel(Lun11M3, 12, Lun11M3Boot, 3);
+            StartApp();
+            Attach(panel);
+            panel.Key = 0xBEE;
+
+            AndroidHost.Tap(Shown<ImageView>(Page().View).First(i => i.BackgroundResource == Resource.Drawable.CodesAndKeys));
+            AndroidHost.Tap(DialogViews<Button>().First(b => b.Text == Language.ReadKey));
+
+            Assert.True(AndroidHost.WaitFor(() => DialogViews<EditText>()[0].Text == "BEE"));
+            AndroidHost.Back();
+            SaveAs("keys");
+            using var file = System.IO.File.OpenRead(System.IO.Path.Combine(UserConfigs, "keys.xlf"));
+            var saved = (Lun11M3DeviceViewModel)Activator.CreateInstance(typeof(Lun11M3DeviceViewModel), PluginRules.Serializer(new Lun11M3DeviceViewModel()).Deserialize(file), null);
+            Assert.Equal("BEE", Groups(saved)[0].Keys[0].ButtonKey);
+        }
+
+        [Fact]
         public void PcnLockedPanel_ShowsTheLockIconAndItsMessage()
         {
             StartApp();

@@ -20,7 +20,7 @@ namespace Configurator.Tests
                 .Select(c => c.GetType().GetProperty("CategoryViewModel").GetValue(c)).Where(vm => vm.GetType() == typeof(T)).Cast<T>().Single();
 
         /// <summary>The serializer MainController builds for a configuration, with the three extra types.</summary>
-        protected static XmlSerializer Serializer(ConfigurationViewModel device) =>
+        internal static XmlSerializer Serializer(ConfigurationViewModel device) =>
             new XmlSerializer(device.Configuration.GetType(), new[]
                 { device.ConfigurationProxy.GetType(), device.ConfigurationAdditional.GetType(), device.ConfigurationGroupPasswords.GetType() });
 

@@ -271,8 +271,8 @@ namespace Configurator.AndroidMobile.Controller
         }
 
         /// <summary>
-        /// Copies an ".xml" file from the intent's URI over Operators.xml in the data directory,
-        /// then reloads the operators.
+        /// Copies an ".xml" file from the intent's URI over Operators.xml where LoadOperators reads
+        /// it, then reloads the operators.
         /// </summary>
         public void ImportUserConfiguration(Intent intent)
         {
@@ -287,7 +287,7 @@ namespace Configurator.AndroidMobile.Controller
                 return;
             }
 
-            string fileoPath = FileUtils.DataDirectoryPath + "/" + "Operators.xml";
+            string fileoPath = ((int)Build.VERSION.SdkInt > 29 ? FileUtils.DataDirectoryPath : FileUtils.USER_DATA_DIR.AbsolutePath) + "/" + "Operators.xml";
 
             using (Stream stream = MainActivity.Context.ContentResolver.OpenInputStream(theUri))
             {

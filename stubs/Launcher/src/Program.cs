@@ -35,6 +35,7 @@ namespace Launcher
                         plug in a Lun 25 panel behind the serial bridge (default: Lun25 5 2)
   attach                plug the last panel in again (it keeps its memory)
   detach                unplug the panel
+  key hex               touch a key with this number (hex) to the attached panel's reader
   back                  the back key
   show                  print the screen again
   help                  this list
@@ -136,6 +137,10 @@ namespace Launcher
                     panel.Attach();
                     // The app finds a panel by its polls.
                     System.Threading.Thread.Sleep(3000);
+                    return true;
+                case "key":
+                    if (panel?.Device == null) throw new ArgumentException("Attach a panel first.");
+                    panel.Key = uint.Parse(rest, System.Globalization.NumberStyles.HexNumber);
                     return true;
                 case "detach":
                     panel?.Detach();

@@ -1,10 +1,14 @@
 // Stand-in for android.content.Intent, ContentResolver, SharedPreferences and DialogInterface:
 // intents name a class (or an action for the host to answer), carry extras, data and type;
-// content URIs stand for files of the host; preferences are kept in memory for the run.
+// content URIs stand for files of the host; preferences are kept in the app's folder, as Android
+// keeps them in the app's data.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.Database;
+using Android.Host;
 using Android.OS;
 
 namespace Android.Content
@@ -124,20 +128,38 @@ namespace Android.Content
         void Apply();
     }
 
-    /// <summary>Preferences held for the run of the host.</summary>
+    /// <summary>
+    /// The app's preferences in shared_prefs/preferences.xml of the installed app's folder
+    /// (AndroidHost.AppRoot): read at their first use after a start, written by each Apply.
+    /// </summary>
     internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
-        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private readonly object sync = new object();
+        private string path;
+        private Dictionary<string, object> values;
 
-        public bool GetBoolean(string key, bool defValue) { lock (values) return values.TryGetValue(key, out var v) ? (bool)v : defValue; }
+        public bool GetBoolean(string key, bool defValue) { lock (sync) return Values().TryGetValue(key, out var v) ? (bool)v : defValue; }
 
-        public int GetInt(string key, int defValue) { lock (values) return values.TryGetValue(key, out var v) ? (int)v : defValue; }
+        public int GetInt(string key, int defValue) { lock (sync) return Values().TryGetValue(key, out var v) ? (int)v : defValue; }
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
+        /// <summary>Forgets what was read: the next start reads the file again.</summary>
         internal void Clear()
         {
-            lock (values) values.Clear();
+            lock (sync) values = null;
+        }
+
+        private Dictionary<string, object> Values()
+        {
+            var file = Path.Combine(AndroidHost.AppRoot, "shared_prefs", "preferences.xml");
+            if (values == null || path != file)
+            {
+                path = file;
+                values = !File.Exists(file) ? new Dictionary<string, object>() : XDocument.Load(file).Root.Elements().ToDictionary(
+                    e => (string)e.Attribute("name"), e => e.Name.LocalName == "boolean" ? (object)(bool)e.Attribute("value") : (int)e.Attribute("value"));
+            }
+            return values;
         }
 
         private sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
@@ -153,7 +175,13 @@ namespace Android.Content
 
             public void Apply()
             {
-                lock (prefs.values) foreach (var kv in pending) prefs.values[kv.Key] = kv.Value;
+                lock (prefs.sync)
+                {
+                    var values = prefs.Values();
+                    foreach (var kv in pending) values[kv.Key] = kv.Value;
+                    Directory.CreateDirectory(Path.GetDirectoryName(prefs.path));
+                    new XElement("map", values.Select(kv => new XElement(kv.Value is bool ? "boolean" : "int", new XAttribute("name", kv.Key), new XAttribute("value", kv.Value)))).Save(prefs.path);
+                }
             }
         }
     }
