@@ -1,6 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using Configurator.CommonViewModel;
+using NorbeRex.Lun11Mod8.Model;
+using NorbeRex.SharedResources;
+using NorbeRex.SharedResources.Interfaces;
 using NorbeRex.Lun25Mod2_4G.ViewModel;
 using Xunit;
 
@@ -77,6 +82,23 @@ namespace Configurator.Tests
             Assert.True(command.CanExecute(null));
             command.Execute(null);
             Assert.Equal(1, runs);
+        }
+
+        [Fact]
+        public void Image_ErasedMemoryReadsAsEmptyStrings_AndTheConfigurationSavesAsAFile()
+        {
+            var device = new NorbeRex.Lun11Mod8.ViewModel.Lun11M8DeviceViewModel();
+            var erased = device.Configurations()
+                .Select(c => (IConfigurationDto)new ConfigurationDto(Enumerable.Repeat((byte)0xFF, c.Buffer.Length).ToArray(), c.BaseAddress, c.TypeConfig))
+                .ToList();
+
+            device.LoadFromConfigurationDto(erased);
+
+            var configuration = (Lun11M8Configuration)device.Configuration;
+            Assert.Equal(("", ""), (configuration.MasterPassword, configuration.LanCom.WifiApn));
+            var file = new StringWriter();
+            PluginRules.Serializer(device).Serialize(file, configuration);
+            Assert.Contains("<MasterPassword />", file.ToString());
         }
     }
 }

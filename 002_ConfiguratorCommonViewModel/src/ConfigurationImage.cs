@@ -14,8 +14,9 @@ namespace Configurator.CommonViewModel
     /// LoadFromConfigurationDto(): what the XML file keeps (public read-write fields and properties,
     /// less [XmlIgnore]), in declaration order, little-endian. Numbers, enums and bools take their
     /// size; a string takes [MaxLength] UTF-16 characters (DefaultStringLength without it), zero
-    /// padded; an array or list keeps the count it has on the object that is read into, so an image
-    /// fits the object it came from; other classes are laid out the same way, field by field.
+    /// padded (an erased character, 0xFFFF as never-written memory reads, ends it the same way); an
+    /// array or list keeps the count it has on the object that is read into, so an image fits the
+    /// object it came from; other classes are laid out the same way, field by field.
     /// </summary>
     public static class ConfigurationImage
     {
@@ -120,7 +121,7 @@ namespace Configurator.CommonViewModel
                 case TypeCode.UInt64: v = r.ReadUInt64(); break;
                 case TypeCode.DateTime: return new DateTime(r.ReadInt64());
                 case TypeCode.String:
-                    return Encoding.Unicode.GetString(r.ReadBytes(stringLength * 2)).TrimEnd('\0');
+                    return Encoding.Unicode.GetString(r.ReadBytes(stringLength * 2)).TrimEnd('\0', '\uffff');
                 default:
                     if (target is IList list)
                     {
