@@ -22,7 +22,7 @@ namespace Configurator.AndroidMobile.Adapters
            Context context,
            int textViewResourceId,
            string[] objects)
-           : base(context, textViewResourceId, objects)
+           : base(context, textViewResourceId, objects.ToList())
         {
             // The array is copied, so later changes to the caller's array do not show in the
             // spinner.
@@ -40,11 +40,13 @@ namespace Configurator.AndroidMobile.Adapters
         public override void Clear()
         {
             _data.Clear();
+            base.Clear();
         }
 
         public override void AddAll(params Java.Lang.Object[] items)
         {
             _data.AddRange(items.Select(i => i.ToString()));
+            base.AddAll(items);
         }
 
         public override void AddAll(ICollection collection)
@@ -53,6 +55,7 @@ namespace Configurator.AndroidMobile.Adapters
             var c = new string[collection.Count];
             collection.CopyTo(c, 0);
             _data.AddRange(c.ToList());
+            base.AddAll(collection);
         }
 
         public override void NotifyDataSetChanged()

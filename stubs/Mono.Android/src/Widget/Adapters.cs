@@ -235,17 +235,18 @@ namespace Android.Widget
 
         internal override void OnDataChanged()
         {
+            // As Android does at its next layout, an emptied list drops the selection only if it is
+            // still empty then, so a list cleared and filled again in one go keeps its selection.
             var count = Adapter?.Count ?? 0;
-            if (count == 0) selected = InvalidPosition;
-            else if (selected < 0) selected = 0;
-            else if (selected >= count) selected = count - 1;
+            if (count > 0 && selected < 0) selected = 0;
+            else if (count > 0 && selected >= count) selected = count - 1;
             ShowSelected();
         }
 
         private void ShowSelected()
         {
             RemoveAllViews();
-            if (selected >= 0) AddView(Adapter.GetView(selected, null, this));
+            if (selected >= 0 && selected < (Adapter?.Count ?? 0)) AddView(Adapter.GetView(selected, null, this));
             // A spinner built off the UI thread (rows that a background task builds) tells its
             // selection once the UI thread adds it to the tree, as Android does on its first layout.
             if (!AndroidHost.Ui.IsCurrent)
@@ -271,6 +272,7 @@ namespace Android.Widget
             AndroidHost.Ui.Post(() =>
             {
                 checkPosted = false;
+                if ((Adapter?.Count ?? 0) == 0) selected = InvalidPosition;
                 if (selected == notified) return;
                 notified = selected;
                 if (selected >= 0) RaiseItemSelected(GetChildAt(0), selected);
