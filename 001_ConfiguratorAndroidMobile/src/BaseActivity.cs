@@ -113,7 +113,7 @@ namespace Configurator.AndroidMobile {
 			mainLayout.AddView(scrollView);
 			dataLayout = UIHelper.CreateLayout(this, Orientation.Vertical);
 
-			// Subscribed on every OnCreate and never removed here, so each created activity stays
+			// Subscribed on every OnCreate and removed in OnDestroy, so each live activity is
 			// a handler of the monitor singleton.
 			RS232DeviceMonitor.GetInstance(this).EventDeviceConnect += OnConnectedRs232;
 
@@ -123,8 +123,8 @@ namespace Configurator.AndroidMobile {
 				SetFullscreen();
 			};
 
-			// Global handlers, added again by every activity instance; one crash can therefore
-			// send one email per handler registered.
+			// Global handlers, added by every activity instance and removed in OnDestroy; one
+			// crash can therefore send one email per live activity.
 			AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
 			TaskScheduler.UnobservedTaskException += TaskSchedulerOnUnobservedTaskException;
 
@@ -152,7 +152,7 @@ namespace Configurator.AndroidMobile {
 			categoryHash = Workspace.currCategoryHash;
 			categoryName = Workspace.currCategoryName;
 			className = Workspace.currClassName;
-			base.OnSaveInstanceState(inState);
+			base.OnRestoreInstanceState(inState);
 		}
 
 		protected override void OnResume()
@@ -196,6 +196,14 @@ namespace Configurator.AndroidMobile {
 			// paused.
 			fullscreenTimer.Clear();
 			base.OnPause();
+		}
+
+		protected override void OnDestroy()
+		{
+			RS232DeviceMonitor.GetInstance(this).EventDeviceConnect -= OnConnectedRs232;
+			AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
+			TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
+			base.OnDestroy();
 		}
 
 
