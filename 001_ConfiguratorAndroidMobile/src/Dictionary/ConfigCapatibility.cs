@@ -21,7 +21,7 @@ namespace Configurator.AndroidMobile.Dictionary
             {DeviceType.Lun11M5_I, 6 },
             {DeviceType.Lun11M8_A, 6 },
             {DeviceType.Lun11M8_I, 6 },
-            {DeviceType.Lun25M2_A, 2 },
+            {DeviceType.Lun25M2_A, 1 },
             {DeviceType.Lun25_A, 1 },
             {DeviceType.Lun25M2_I , 1 },
             {DeviceType.Lun25_I, 1 },
