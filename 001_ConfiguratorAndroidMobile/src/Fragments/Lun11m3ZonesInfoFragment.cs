@@ -208,12 +208,12 @@ namespace Configurator.AndroidMobile.Fragments
                 var bypassLayout = UIHelper.CreateCellLayout(MainActivity.Context, 1, bypassCheckbox);
                 row.AddView(bypassLayout);
 
-                // The group text is taken once, when the row is built, so later comparisons in the
-                // handler use that first value and not the current zone.Group.
+                // The group text taken when the row is built sets the first selection; the handler
+                // compares with the current zone.Group.
                 string zoneGroupStr = zone.Group.ToString();
                 row.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1.5f, groupsAdapter, groupsList.IndexOf(zoneGroupStr), (sender, e) =>
                 {
-                    if (e.Position != groupsList.IndexOf(zoneGroupStr))
+                    if (e.Position != groupsList.IndexOf(zone.Group.ToString()))
                     {
                         zone.Group = ConvertorHelper.StringToByte(groupsList[e.Position]);
                     }
