@@ -194,12 +194,11 @@ namespace Configurator.AndroidMobile.Fragments
                 bypassCheckbox.Enabled = zone.IsArmReadyBypass;
                 LinearLayout bypassCell = UIHelper.CreateCellLayout(MainActivity.Context, 1, bypassCheckbox);
                 rowZonesData.AddView(bypassCell);
-                // zoneGroupStr is captured once, so after the first change the comparison still
-                // uses the original group; choosing the original group again afterwards is
-                // ignored.
+                // zoneGroupStr gives the initial selection; the handler compares with the zone's
+                // current group, so every real change is written.
                 var zoneGroupStr = zone.Group.ToString();
                 rowZonesData.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1.5f, groupsAdapter, groupsList.IndexOf(zoneGroupStr), new EventHandler<AdapterView.ItemSelectedEventArgs>((sender, e) => {
-                    if (e.Position != groupsList.IndexOf(zoneGroupStr))
+                    if (e.Position != groupsList.IndexOf(zone.Group.ToString()))
                     {
                         zone.Group = ConvertorHelper.StringToByte(groupsList[e.Position]);
                     }
