@@ -71,7 +71,7 @@ namespace Configurator.AndroidMobile.Fragments
                 _tag = savedInstanceState.GetString("SelectFileTag");
             }
             // On the recreated path ShowsDialog is false, so Dialog may not exist here.
-            Dialog.Window.RequestFeature(WindowFeatures.NoTitle);
+            Dialog?.Window?.RequestFeature(WindowFeatures.NoTitle);
             var rootView = inflater.Inflate(Resource.Layout.filesList, container, false);
 
             var data = new List<string>();
