@@ -251,8 +251,8 @@ namespace Configurator.AndroidMobile.Helpers
         }
 
         /// <summary>
-        /// ShowText is turned on only when both labels are given. defaultChecked is never applied,
-        /// so the switch always starts unchecked.
+        /// ShowText is turned on only when both labels are given. defaultChecked is applied before
+        /// the handler is attached, so the handler does not fire for the initial state.
         /// </summary>
         public static View CreateSwitchBtn(Context context, string textOn, string textOff, bool defaultChecked, EventHandler<CompoundButton.CheckedChangeEventArgs> handler)
         {
@@ -266,6 +266,7 @@ namespace Configurator.AndroidMobile.Helpers
                 switchView.ShowText = true;
             }
             
+            switchView.Checked = defaultChecked;
             switchView.CheckedChange += handler;
 
             return switchView;
