@@ -253,12 +253,12 @@ namespace Configurator.AndroidMobile.Helpers
             ulong value = 0;
 
             var text = view.Text;
-            // Text longer than 16 characters is accepted without parsing. Up to 16 hex digits fits
+            // Text longer than 16 characters is rejected unless it parses. Up to 16 hex digits fits
             // ulong. Text is read without a null check.
-            if (text.Length > 16)
+            if (text.Length > 16 && !ulong.TryParse(text, System.Globalization.NumberStyles.HexNumber, new CultureInfo("en-US"), out value))
             {
-                view.Error = null;
-                return true;
+                view.Error = Language.AllowedOnlyNumbersABCDEF;
+                return false;
             }
             if (ulong.TryParse(text, System.Globalization.NumberStyles.HexNumber, new CultureInfo("en-US"), out value) || string.IsNullOrEmpty(text))
             {
@@ -344,13 +344,13 @@ namespace Configurator.AndroidMobile.Helpers
 
         public static bool ValidateBiggest(EditText viewLess, EditText viewMore, string error)
         {
-            // TryParse sets its out value to 0 on failure, not -1. Also, if the first parse fails
-            // the second never runs, so valMore stays -1. As a result, which error markers appear
-            // depends on this order.
+            // Both fields are parsed, and each one that fails gets its own error marker.
             int valLess = -1;
             int valMore = -1;
+            bool lessOk = int.TryParse(viewLess.Text, out valLess);
+            bool moreOk = int.TryParse(viewMore.Text, out valMore);
 
-            if (int.TryParse(viewLess.Text, out valLess) && int.TryParse(viewMore.Text, out valMore))
+            if (lessOk && moreOk)
             {
                 // Equal values are accepted. Only less greater than more fails.
                 if (valLess > valMore)
@@ -365,12 +365,12 @@ namespace Configurator.AndroidMobile.Helpers
             }
             else
             {
-                if(valLess == -1)
+                if(!lessOk)
                 {
                     viewLess.Error = Language.InvalidCharactersAllowedNum;
                 }
 
-                if(valMore == -1)
+                if(!moreOk)
                 {
                     viewMore.Error = Language.InvalidCharactersAllowedNum;
                 }
@@ -399,9 +399,9 @@ namespace Configurator.AndroidMobile.Helpers
                 view.Error = null;
                 return true;
             }
-            // Only the last character is checked because the pattern has $ but no ^, so "abc#"
-            // passes. The commas inside the class are literal characters.
-            Regex regex = new Regex(@"([0-9,\*,\#])$");
+            // Every character is checked because the pattern is anchored with ^ and $, so "abc#"
+            // fails. The commas inside the class are literal characters.
+            Regex regex = new Regex(@"^([0-9,\*,\#])+$");
             if (regex.IsMatch(text))
             {
                 view.Error = null;
