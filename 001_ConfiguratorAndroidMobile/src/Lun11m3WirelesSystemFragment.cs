@@ -49,7 +49,7 @@ namespace Configurator.AndroidMobile
             }
             catch (Exception ex)
             {
-
+                Android.Util.Log.Error("Lun11m3WirelesSystemFragment", ex.ToString());
             }
         }
         protected override void LoadDataFromModel()

@@ -76,12 +76,15 @@ namespace Android.Util
     {
         Debug = 3,
         Info = 4,
+        Error = 6,
     }
 
     /// <summary>The log goes to the debug output.</summary>
     public static class Log
     {
         public static int Info(string tag, string msg) => WriteLine(LogPriority.Info, tag, msg);
+
+        public static int Error(string tag, string msg) => WriteLine(LogPriority.Error, tag, msg);
 
         public static int WriteLine(LogPriority priority, string tag, string msg)
         {
