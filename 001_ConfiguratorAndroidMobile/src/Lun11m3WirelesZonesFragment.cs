@@ -142,6 +142,7 @@ namespace Configurator.AndroidMobile
             transmitterTypeText.Text = model.ReciverType;
 
             manualSettingRadioNetCb.Checked = model.RieltaUserConfigEnabled;
+            UpdateUI();
             manualSettingRadioNetCb.CheckedChange += (sender, e) =>
             {
                 model.RieltaUserConfigEnabled = e.IsChecked;
@@ -285,19 +286,17 @@ namespace Configurator.AndroidMobile
         /// </summary>
         private void ReloadDataTable()
         {
-            // Headers are built here on the UI thread. Rows are built on a background task, and
-            // each finished piece is posted back with RunOnUiThread. Posts run in the order they
-            // were queued, so rows appear top to bottom. HideLoader is queued after every row
-            // post, so the loader stays up until the whole table is attached.
-            radiozonesTable.RemoveAllViews();
-            CreateDataHeaders();
-
+            // The background task posts the whole rebuild to the UI thread, where the table is
+            // cleared, headers and rows are built, and the loader is hidden. Posts run in the
+            // order they were queued, so a later rebuild always replaces an earlier one.
             ShowLoader();
             Task.Factory.StartNew(() =>
             {
-                CreateDataRows();
                 MainActivity.Context.RunOnUiThread(() =>
                 {
+                    radiozonesTable.RemoveAllViews();
+                    CreateDataHeaders();
+                    CreateDataRows();
                     HideLoader();
                 });
             });
@@ -418,7 +417,7 @@ namespace Configurator.AndroidMobile
                     zone.DoorBell = e.IsChecked;
                 }));
 
-                // The view is built on the background task and attached on the UI thread.
+                // The view is attached on the UI thread.
                 MainActivity.Context.RunOnUiThread(() =>
                 {
                     dataLayout.AddView(dataRow);
@@ -438,7 +437,7 @@ namespace Configurator.AndroidMobile
         /// <summary>
         /// Adds the per-zone rows under the main row: identifier, description, and optional
         /// repeater or sensor button, then the optional Ajax terminal rows and the settings button.
-        /// Views are built off the UI thread and attached through RunOnUiThread.
+        /// Views are attached through RunOnUiThread.
         /// </summary>
         private void GetAdditionalRowDataView(WirelesZoneGroupViewModel zone, View repeaterLayout, View zoneTypeSpinner, int index)
         {
@@ -711,8 +710,8 @@ namespace Configurator.AndroidMobile
                         UIHelper.UpdateAdapter((column.ZoneTypeSpinner as Spinner).Adapter as SpinnerAdapter, zoneItem.Types);
                         (column.ExtraEntryLabel as TextView).Text = zoneItem.TerminalDescription ? Languages.Language.TerminalDescription : Languages.Language.EnableTerminal;
                         column.ExtraEntrySpinner.Enabled = zoneItem.IsTerminalEnabled;
-                        (column.ExtraEntrySpinner as Spinner).SetSelection(zoneItem.TerminalZonesNumbers.IndexOf(zoneItem.TerminalZoneNumber));
                         UIHelper.UpdateAdapter((column.ExtraEntrySpinner as Spinner).Adapter as SpinnerAdapter, zoneItem.TerminalZonesNumbers);
+                        (column.ExtraEntrySpinner as Spinner).SetSelection(zoneItem.TerminalZonesNumbers.IndexOf(zoneItem.TerminalZoneNumber));
                         column.NONCSwitch.Enabled = zoneItem.IsInverseEnabled;
                         (column.NONCSwitch as Switch).Checked = zoneItem.Inverse;
                         break;
