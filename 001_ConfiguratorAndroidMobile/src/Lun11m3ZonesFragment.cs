@@ -39,14 +39,16 @@ namespace Configurator.AndroidMobile
                     if (model != null)
                     {
                         // The model is refreshed from the device before the UI is built, so the
-                        // controls start from current values. Any exception is swallowed, which
-                        // leaves the screen empty.
+                        // controls start from current values. Any exception is logged and the
+                        // first pass is tried again on the next resume.
                         model.Update();
                         LoadDataFromModel();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Android.Util.Log.Error("Lun11m3ZonesFragment", ex.ToString());
+                    Arguments.PutBoolean("resume", true);
                 }
             }
         }
