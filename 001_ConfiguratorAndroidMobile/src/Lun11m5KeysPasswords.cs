@@ -101,7 +101,7 @@ namespace Configurator.AndroidMobile
                             {
                                 // The page spinner's handler then sees page 1 as shown and loads nothing.
                                 displayCnt = displayList.First().Name;
-                                ((Spinner)displaySpinner).SetSelection(0);
+                                ((Activity)MainActivity.Context).RunOnUiThread(() => { ((Spinner)displaySpinner).SetSelection(0); });
                                 LoadData(0);
                             }
                             ((Activity)MainActivity.Context).RunOnUiThread(() => { HideLoader(); });
