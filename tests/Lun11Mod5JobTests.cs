@@ -55,7 +55,38 @@ namespace Configurator.Tests
             Assert.Empty(AndroidHost.Errors);
         }
 
+        [Fact]
+        public void ArmingSchedule_ARefusedArmTime_LetsNoDisarmTimeEqualTheStoredArmTime()
+        {
+            Start();
+            OpenDefault("Lun 11 mod5/mod6");
+            var stage = PluginRules.Page<StageGroupsViewModel>((Lun11M5DeviceViewModel)Workspace("currentConfVM")).GroupsStage[0].GroupStage[0];
+            var page = Open("Arming schedule");
+            var times = Shown<TextView>(page).Where(t => t.Text.Length == 5 && t.Text[2] == ':').ToList();
+            var (arm, disarm) = (stage.ArmTime, stage.DisTime);
+            // The day's arm and disarm boxes open its times to edits.
+            var boxes = Shown<CheckBox>(page);
+            AndroidHost.Check(boxes[0], true);
+            AndroidHost.Check(boxes[2], true);
+
+            PickTime(times[0], disarm);
+            Assert.Equal(Language.TimeDifferent, times[0].Error);
+            PickTime(times[1], arm);
+
+            Assert.Equal((arm, disarm), (stage.ArmTime, stage.DisTime));
+            Assert.Equal(Language.TimeDifferent, times[1].Error);
+        }
+
         #region Helpers
+
+        private static void PickTime(TextView time, string hoursAndMinutes)
+        {
+            AndroidHost.Tap(time);
+            var fields = DialogViews<EditText>();
+            AndroidHost.Type(fields[0], hoursAndMinutes.Split(':')[0]);
+            AndroidHost.Type(fields[1], hoursAndMinutes.Split(':')[1]);
+            Tap("OK");
+        }
 
         private static System.Collections.Generic.List<string> KeyNumbers(View keys) =>
             Texts(keys).Where(t => int.TryParse(t, out _)).ToList();

@@ -185,7 +185,7 @@ namespace Configurator.AndroidMobile
                         armTime = selectTime;
                         // Equal arm and disarm times are rejected: the text shows the choice with
                         // an error, but stage.ArmTime keeps its old value.
-                        if (armTime != disarmTime)
+                        if (armTime != stage.DisTime)
                         {
                             (sender as TextView).Error = null;
                             stage.ArmTime = selectTime;
@@ -228,9 +228,8 @@ namespace Configurator.AndroidMobile
                         string selectTime = time.ToString("HH:mm");
                         (sender as TextView).Text = selectTime;
                         disarmTime = selectTime;
-                        // Same rule as for arming, compared against this row's last chosen arm
-                        // time rather than the stored one.
-                        if (armTime != disarmTime)
+                        // Same rule as for arming, compared against the stored arm time.
+                        if (stage.ArmTime != disarmTime)
                         {
                             (sender as TextView).Error = null;
                             stage.DisTime = selectTime;

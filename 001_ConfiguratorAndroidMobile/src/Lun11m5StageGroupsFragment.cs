@@ -147,8 +147,8 @@ namespace Configurator.AndroidMobile
             foreach (StageViewModel stage in stages)
             {
                 // These locals start from the stage's stored times and then follow the picker's
-                // results, so the arm/disarm equality check uses the last picked values even when
-                // they were rejected.
+                // results; the arm/disarm equality check compares each pick with the other
+                // stored time of the stage.
                 var armTime = stage.ArmTime;
                 var disarmTime = stage.DisTime;
 
@@ -195,7 +195,7 @@ namespace Configurator.AndroidMobile
                         // Arm and disarm times must differ. If they match, the text still shows
                         // the new time but the stage keeps its old value. For example, 08:00
                         // against a disarm time of 08:00 shows TimeDifferent.
-                        if (armTime != disarmTime)
+                        if (armTime != stage.DisTime)
                         {
                             (sender as TextView).Error = null;
                             stage.ArmTime = newTime;
@@ -241,7 +241,7 @@ namespace Configurator.AndroidMobile
                         disarmTime = newTime;
                         // Same rule as for arming: the disarm time is only saved when it differs
                         // from the arm time.
-                        if (armTime != disarmTime)
+                        if (stage.ArmTime != disarmTime)
                         {
                             (sender as TextView).Error = null;
                             stage.DisTime = newTime;

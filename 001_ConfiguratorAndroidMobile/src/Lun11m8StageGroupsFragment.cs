@@ -149,8 +149,8 @@ namespace Configurator.AndroidMobile
 
             foreach (var stage in stages)
             {
-                // Per-row copies of the current times; both pickers of the row capture these same
-                // locals to compare arm against disarm.
+                // Per-row copies of the current times; each picker compares its pick with the
+                // other stored time of the stage.
                 var armTime = stage.ArmTime;
                 var disarmTime = stage.DisTime;
 
@@ -183,12 +183,10 @@ namespace Configurator.AndroidMobile
                     {
                         string newTime = time.ToString("HH:mm");
                         (sender as TextView).Text = newTime;
-                        // The local is updated even when the time is rejected, so a later disarm
-                        // pick compares against the rejected arm time, not the stored one.
                         armTime = newTime;
                         // Equal arm and disarm times are refused: the text shows the new value
                         // with an error, but the model keeps its old time.
-                        if (armTime != disarmTime)
+                        if (armTime != stage.DisTime)
                         {
                             (sender as TextView).Error = null;
                             stage.ArmTime = newTime;
@@ -232,8 +230,8 @@ namespace Configurator.AndroidMobile
                         (sender as TextView).Text = newTime;
                         disarmTime = newTime;
                         // Same rule as for arming: the model takes the disarm time only when it
-                        // differs from the row's arm time.
-                        if (armTime != disarmTime)
+                        // differs from the stage's arm time.
+                        if (stage.ArmTime != disarmTime)
                         {
                             (sender as TextView).Error = null;
                             stage.DisTime = newTime;
