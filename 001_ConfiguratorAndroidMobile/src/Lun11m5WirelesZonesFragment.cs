@@ -143,6 +143,7 @@ namespace Configurator.AndroidMobile
 
             //Rieto network
             manualSettingRadioNetCb.Checked = model.RieltaUserConfigEnabled;
+            UpdateUI();
             manualSettingRadioNetCb.CheckedChange += delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
             {
                 model.RieltaUserConfigEnabled = e.IsChecked;
@@ -298,21 +299,23 @@ namespace Configurator.AndroidMobile
         }
 
         /// <summary>
-        /// Clears the table and rebuilds the header on the UI thread, then builds zone rows on a
-        /// background task; each row is added through RunOnUiThread and the loader hides after the
-        /// last row is queued.
+        /// The background task posts the whole rebuild to the UI thread, where the table is
+        /// cleared, the header and zone rows are built and the loader hides. Posts run in the order
+        /// they were queued, so a later rebuild always replaces an earlier one.
         /// </summary>
         private void ReloadDataTable()
         {
-            radiozonesTable.RemoveAllViews();
-            CreateDataHeaders();
             ShowLoader();
 
             Task.Factory.StartNew(() => 
             {
-                CreateDataRows();
-
-                ((Activity)MainActivity.Context).RunOnUiThread(() => { HideLoader(); });
+                ((Activity)MainActivity.Context).RunOnUiThread(() =>
+                {
+                    radiozonesTable.RemoveAllViews();
+                    CreateDataHeaders();
+                    CreateDataRows();
+                    HideLoader();
+                });
             });
         }
 
@@ -330,8 +333,7 @@ namespace Configurator.AndroidMobile
         }
 
         /// <summary>
-        /// Runs off the UI thread: views are created here, but every AddView into dataLayout is
-        /// posted to the UI thread.
+        /// Runs on the UI thread, where RunOnUiThread adds each view at once.
         /// </summary>
         private void CreateDataRows()
         {
@@ -735,10 +737,10 @@ namespace Configurator.AndroidMobile
                         ajaxColumnElement.ExtraEntrySpinner.Enabled = zone.IsTerminalEnabled;
 
                         //Terminal number, adapter update
-                        (ajaxColumnElement.ExtraEntrySpinner as Spinner).SetSelection(zone.TerminalZonesNumbers.IndexOf(zone.TerminalZoneNumber));
-                        // The selection is set before the adapter list is replaced, using the
-                        // index in the new list.
                         UIHelper.UpdateAdapter((((ajaxColumnElement.ExtraEntrySpinner as Spinner).Adapter)) as SpinnerAdapter, zone.TerminalZonesNumbers);
+                        // The selection is set after the adapter list is replaced, using the
+                        // index in the new list.
+                        (ajaxColumnElement.ExtraEntrySpinner as Spinner).SetSelection(zone.TerminalZonesNumbers.IndexOf(zone.TerminalZoneNumber));
 
                         //Inverse (NOС/NС) switch state
                         ajaxColumnElement.NONCSwitch.Enabled = zone.IsInverseEnabled;
