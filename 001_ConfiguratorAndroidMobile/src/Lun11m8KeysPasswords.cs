@@ -115,7 +115,10 @@ namespace Configurator.AndroidMobile
                             // The block spinner's handler then sees the first block as shown and
                             // loads nothing.
                             selectDisplayCnt = displayList.First().Name;
-                            ((Spinner)displaySpinner).SetSelection(0);
+                            ((Android.App.Activity)MainActivity.Context).RunOnUiThread(() =>
+                            {
+                                ((Spinner)displaySpinner).SetSelection(0);
+                            });
                             LoadData(0);
                         }
 
