@@ -140,6 +140,7 @@ namespace Configurator.AndroidMobile
 
             // Settings Riletta
             manualSettingRadioNetCb.Checked = model.RieltaUserConfigEnabled;
+            UpdateUI();
             manualSettingRadioNetCb.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
             {
                 model.RieltaUserConfigEnabled = e.IsChecked;
@@ -281,27 +282,30 @@ namespace Configurator.AndroidMobile
 
         #region DataTable
         /// <summary>
-        /// The header is built on the UI thread right away, and the rows are built on a worker task
-        /// that posts each AddView back to the UI thread, so the loader stays visible while a long
-        /// zone list is built.
+        /// The worker task posts the whole rebuild to the UI thread, where the table is cleared,
+        /// the header and rows are built and the loader hides. Posts run in the order they were
+        /// queued, so a later reload always replaces an earlier one.
         /// </summary>
         private void ReloadDataTable()
         {
-            // Removing all views first drops the previous scroll view, so repeated reloads do not
-            // stack tables.
-            radiozonesTable.RemoveAllViews();
-
-            // HEADER
-            CreateDataHeaders();
-
             ShowLoader();
 
-            // DATA
             Task.Factory.StartNew(() =>
             {
-                CreateDataRows();
+                ((Activity)MainActivity.Context).RunOnUiThread(() =>
+                {
+                    // Removing all views first drops the previous scroll view, so repeated reloads
+                    // do not stack tables.
+                    radiozonesTable.RemoveAllViews();
 
-                ((Activity)MainActivity.Context).RunOnUiThread(() => { HideLoader(); });
+                    // HEADER
+                    CreateDataHeaders();
+
+                    // DATA
+                    CreateDataRows();
+
+                    HideLoader();
+                });
             });
         }
 
@@ -320,17 +324,15 @@ namespace Configurator.AndroidMobile
         }
 
         /// <summary>
-        /// Runs off the UI thread: views are created here, but every attach to dataLayout is posted
-        /// with RunOnUiThread. The adapter and element lists are rebuilt from scratch so they only
-        /// refer to the rows of the current table.
+        /// Runs on the UI thread, where RunOnUiThread attaches each view at once. The adapter and
+        /// element lists are rebuilt from scratch so they only refer to the rows of the current
+        /// table.
         /// </summary>
         private void CreateDataRows()
         {
             int index = 0;
             // CREATE DATA SCROLL
             ScrollView scrollView = UIHelper.CreateDataScrollLayout(MainActivity.Context, 1f, out dataLayout);
-            // The scroll view is attached directly from the worker thread, unlike the rows below,
-            // which are posted.
             radiozonesTable.AddView(scrollView);
 
             repeatersAdapterList.Clear();
@@ -701,8 +703,8 @@ namespace Configurator.AndroidMobile
 
                         (element.ExtraEntryLabel as TextView).Text = zone.TerminalDescription ? Language.TerminalDescription : Language.EnableTerminal;
                         element.ExtraEntrySpinner.Enabled = zone.IsTerminalEnabled;
-                        (element.ExtraEntrySpinner as Spinner).SetSelection(zone.TerminalZonesNumbers.IndexOf(zone.TerminalZoneNumber));
                         UIHelper.UpdateAdapter((element.ExtraEntrySpinner as Spinner).Adapter as SpinnerAdapter, zone.TerminalZonesNumbers);
+                        (element.ExtraEntrySpinner as Spinner).SetSelection(zone.TerminalZonesNumbers.IndexOf(zone.TerminalZoneNumber));
                         
                         element.NONCSwitch.Enabled = zone.IsInverseEnabled;
                         (element.NONCSwitch as Switch).Checked = zone.Inverse;
