@@ -100,6 +100,8 @@ namespace Configurator.AndroidMobile
             mainLayout.AddView(scrollView);
             ul = UIHelper.CreateLayout(MainActivity.Context, Orientation.Vertical);
             ul.SetPadding(5, 5, 5, 5);
+            // Each created view is built on the next resume.
+            Arguments.PutBoolean(resume, true);
 
             return v;
         }

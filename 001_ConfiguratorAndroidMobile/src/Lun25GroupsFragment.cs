@@ -81,6 +81,7 @@ namespace Configurator.AndroidMobile
         {
             this.v = inflater.Inflate(Resource.Layout.lun25_groups_layout, container, false);
             this.Init();
+            Arguments.PutBoolean("resume", true);
 
             return this.v;
         }
@@ -89,7 +90,7 @@ namespace Configurator.AndroidMobile
         {
             base.OnResume();
 
-            // The "resume" argument makes the model load only once for each Arguments bundle.
+            // The "resume" argument makes the model load only once for each created view.
             // Later resumes keep the views as they are. If no value is stored yet, the default
             // true allows the first load.
             if (!Arguments.GetBoolean("resume", true))
