@@ -2,7 +2,9 @@ using System.Linq;
 using Android.Host;
 using Android.OS;
 using Android.Widget;
+using Configurator.CommonViewModel;
 using Languages;
+using NorbeRex.Lun25.Model;
 using Xunit;
 
 namespace Configurator.Tests
@@ -49,6 +51,23 @@ namespace Configurator.Tests
             Tap(Language.Zones);
             Assert.Equal(Language.Instant, Selected(Shown<Spinner>(Page().View)[2]));
             Assert.Empty(AndroidHost.Errors);
+        }
+
+        [Fact]
+        public void Lun25_ALindsGroupThatIsNotListed_StaysUntilTheInstallerChoosesOne()
+        {
+            Start(BuildVersionCodes.Q);
+            OpenDefault("Lun 25");
+            var lind = ((Lun25Configuration)((ConfigurationViewModel)Workspace("currentConfVM")).Configuration).LindBus.Linds[0];
+            lind.Group = 0;
+
+            Tap("Linds");
+            var group = Shown<Spinner>(Page().View).First(s => s.Choices.SequenceEqual(new[] { "1", "2" }));
+            AndroidHost.WaitIdle();
+            Assert.Equal(0, lind.Group);
+            Select(group, "2");
+
+            Assert.Equal(2, lind.Group);
         }
 
         [Fact]

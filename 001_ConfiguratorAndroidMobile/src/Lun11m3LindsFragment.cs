@@ -164,12 +164,16 @@ namespace Configurator.AndroidMobile
                     })
                 );
 
+                // The spinner's first selection only shows the start position, which is the first
+                // entry when the stored group is not in the list.
+                var groupShown = false;
                 row.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1, groupsAdapter, lind.Groups.IndexOf(lind.Group),
                     (sender, e) =>
                     {
-                        // A group is written only when the current group is in the list; an index
-                        // of -1 means the list no longer holds it, and the change is ignored.
-                        if (e.Position != lind.Groups.IndexOf(lind.Group) && lind.Groups.IndexOf(lind.Group) != -1) lind.Group = lind.Groups[e.Position];
+                        // An index of -1 means the list does not hold the current group; then
+                        // every selection but the first shown one is written.
+                        if (e.Position != lind.Groups.IndexOf(lind.Group) && (groupShown || lind.Groups.IndexOf(lind.Group) != -1)) lind.Group = lind.Groups[e.Position];
+                        groupShown = true;
                     }, out groupsSpinner)
                 );
                 UpdateGroupsVisibility(groupsSpinner, lind.Type);

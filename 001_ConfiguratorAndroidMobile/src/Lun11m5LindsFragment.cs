@@ -159,14 +159,18 @@ namespace Configurator.AndroidMobile
                     }
                 }));
 
+                // The spinner's first selection only shows the start position, which is the first
+                // entry when the stored group is not in the list.
+                var groupShown = false;
                 row.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1f, groupsAdapter, lind.Groups.IndexOf(lind.Group), (sender, e) =>
                 {
-                    // If the current Group is not in Groups (IndexOf gives -1), no selection is
-                    // written.
-                    if (e.Position != lind.Groups.IndexOf(lind.Group) && lind.Groups.IndexOf(lind.Group) != -1)
+                    // If the current Group is not in Groups (IndexOf gives -1), every selection
+                    // but the first shown one is written.
+                    if (e.Position != lind.Groups.IndexOf(lind.Group) && (groupShown || lind.Groups.IndexOf(lind.Group) != -1))
                     {
                         lind.Group = lind.Groups[e.Position];
                     }
+                    groupShown = true;
                 }, out groupsSpinner));
                 UpdateGroupsVisibility(groupsSpinner, lind.Type);
 

@@ -222,18 +222,23 @@ namespace Configurator.AndroidMobile
                                                                }
                                                                ));
 
+                // The spinner's first selection only shows the start position, which is the first
+                // entry when the stored group is not in the list.
+                var groupShown = false;
                 lindInfoRow.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context,
                                                                1f,
                                                                groupsAdapter,
                                                                lind.Groups.IndexOf(lind.Group),
                                                                (sender, e) =>
                                                                {
-                                                                   // Group is written only when the stored group is
-                                                                   // found in the current list; if IndexOf returns -1,
+                                                                   // Group is written only when the selection differs
+                                                                   // from the stored group; if IndexOf returns -1,
                                                                    // for example after a type change has replaced the
-                                                                   // list, a selection does not overwrite the model.
-                                                                   if (e.Position != lind.Groups.IndexOf(lind.Group) && lind.Groups.IndexOf(lind.Group) != -1)
+                                                                   // list, any selection but the first shown one is
+                                                                   // written to the model.
+                                                                   if (e.Position != lind.Groups.IndexOf(lind.Group) && (groupShown || lind.Groups.IndexOf(lind.Group) != -1))
                                                                        lind.Group = lind.Groups[e.Position];
+                                                                   groupShown = true;
                                                                },
                                                                out groupsSpinner
                                                                ));

@@ -237,16 +237,19 @@ namespace Configurator.AndroidMobile
 						UIHelper.UpdateAdapter(groupsAdapter, lind.Groups);
 					}));
 
+				// The spinner's first selection only shows the start position, which is the first
+				// entry when the stored group is not in the list.
+				var groupShown = false;
 				rowLayout.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1, groupsAdapter, lind.Groups.IndexOf(lind.Group),
 					(sender, e) =>
 					{
-						// The group is written only when the current group is still in the list.
-						// When IndexOf returns -1, the selection is ignored rather than replacing
-						// the group.
-						if (e.Position != lind.Groups.IndexOf(lind.Group) && lind.Groups.IndexOf(lind.Group) != -1)
+						// When IndexOf returns -1, the current group is not in the list, and
+						// every selection but the first shown one replaces it.
+						if (e.Position != lind.Groups.IndexOf(lind.Group) && (groupShown || lind.Groups.IndexOf(lind.Group) != -1))
 						{
 							lind.Group = lind.Groups[e.Position];
 						}
+						groupShown = true;
 					}, out groupsSpinner));
 
 				// Applied once at build time. After that, only the type handler changes it.
