@@ -102,7 +102,7 @@ namespace Configurator.AndroidMobile
                         }
                         else
                         {
-                            (displaySpinner as Spinner).SetSelection(0);
+                            (MainActivity.Context as Android.App.Activity).RunOnUiThread(() => (displaySpinner as Spinner).SetSelection(0));
                             LoadData(0);
                         }
                         (MainActivity.Context as Android.App.Activity).RunOnUiThread(() =>
