@@ -187,6 +187,12 @@ namespace Configurator.AndroidMobile
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            USBDeviceMonitor.GetInstance(this).OnCorrectDevice -= this.UsbDeviceCorrect;
+            USBDeviceMonitor.GetInstance(this).OnWrongDevice -= this.UsbDeviceWrong;
+            USBDeviceMonitor.GetInstance(this).OnConnected -= this.UsbDeviceConnect;
+            USBDeviceMonitor.GetInstance(this).OnDisconnected -= this.UsbDeviceDisconnect;
+            RS232DeviceMonitor.GetInstance(this).EventGetDeviceType -= this.OnGetDeviceTypeRs2322;
+            RS232DeviceMonitor.GetInstance(this).EventDeviceMsg -= this.OnEventDeviceMsg;
             try
             {
                 UnbindService(this);
@@ -1278,13 +1284,14 @@ namespace Configurator.AndroidMobile
             }
         }
 
-        // Only the first grant result is checked, so init runs only when the first requested
-        // permission was granted and read-storage was among those requested.
+        // init runs only when read-storage was among those requested and its own grant result
+        // is granted.
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] global::Android.Content.PM.Permission[] grantResults)
         {
             if (requestCode == 10025)
             {
-                if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted)
+                int readIndex = Array.IndexOf(permissions, Manifest.Permission.ReadExternalStorage);
+                if (readIndex >= 0 && readIndex < grantResults.Length && grantResults[readIndex] == Android.Content.PM.Permission.Granted)
                 {
                     if (permissions.Contains(Manifest.Permission.ReadExternalStorage))
                     {
