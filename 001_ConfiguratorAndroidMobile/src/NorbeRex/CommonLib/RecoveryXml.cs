@@ -182,10 +182,20 @@ namespace NorbeRex.CommonLib
                     var split = pair.Key.Split('&');
                     try
                     {
-                        // Only the first two path segments are used, so a missing leaf is added as
-                        // a whole copy of its second-level element; deeper paths are not handled
-                        // separately.
+                        // A missing second-level element is added as a whole copy of the template's
+                        // one; below an existing one, the first missing element on the path is
+                        // copied from the template.
                         var xpologis = split[0].Split('>');
+                        if (xpologis.Length == 1)
+                        {
+                            if (sourceXml.SelectSingleNode(srcNodeName + xpologis[0]) == null)
+                            {
+                                var schemaLeaf = schemasXml.DocumentElement.SelectSingleNode(xpologis[0]);
+                                sourceXml.DocumentElement.AppendChild(sourceXml.ImportNode(schemaLeaf, true));
+                                i++;
+                            }
+                            continue;
+                        }
                         str = "e1";
                         if (sourceXml.SelectSingleNode(srcNodeName + xpologis[0]) == null)
                         {
@@ -209,6 +219,21 @@ namespace NorbeRex.CommonLib
                             str = "e6";
                             srcInNode.AppendChild(schemaInNodeImported);
                             i++;
+                        }
+                        else
+                        {
+                            for (var k = 2; k < xpologis.Length; k++)
+                            {
+                                var srcChild = srcInNode.SelectSingleNode(xpologis[k]);
+                                if (srcChild == null)
+                                {
+                                    var schemaChild = schemasXml.DocumentElement.SelectSingleNode(string.Join("/", xpologis, 0, k + 1));
+                                    srcInNode.AppendChild(sourceXml.ImportNode(schemaChild, true));
+                                    i++;
+                                    break;
+                                }
+                                srcInNode = srcChild;
+                            }
                         }
                     }
                     catch (Exception)
