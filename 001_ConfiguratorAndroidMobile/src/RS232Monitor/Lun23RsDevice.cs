@@ -105,7 +105,7 @@ namespace Configurator.AndroidMobile.RS232Monitor
                         }
                         // Command 13 is sent once, after the last page and with the last page
                         // buffer; a failed page throws first, so it is never reached.
-                        ProcessWrite(13, 0, buffer);
+                        if (!ProcessWrite(13, 0, buffer)) throw new DeviceNotConnectedException(Language.WriteErrorRs232);
                         return;
                     default:
                         // Only data[0] is set per command; the other 15 bytes stay zero.

@@ -106,7 +106,8 @@ namespace Configurator.AndroidMobile.RS232Monitor
                         }
                         // Sent once after the last page, with that page's buffer; a failed page
                         // throws before it is reached.
-                        ProcessWrite(13, 0, buffer);
+                        if (!ProcessWrite(13, 0, buffer))
+                            throw new DeviceNotConnectedException(Language.WriteErrorRs232);
                         return;
                     default:
                         // Only data[0] is set per command; the other 15 bytes stay zero.
