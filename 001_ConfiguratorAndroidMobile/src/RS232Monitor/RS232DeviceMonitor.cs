@@ -461,20 +461,22 @@ namespace Configurator.AndroidMobile.RS232Monitor
             buff[1] = un1.b0;
             buff[2] = un1.b1;
 
-            WriteToPort(buff[0]);
-            WriteToPort(buff[1]);
-            WriteToPort(buff[2]);
             Byte[] dataBuff = new byte[16];
-            Byte[] dataBuff1 = new byte[19];
-            ReadFromPort(ref dataBuff1);
             try
             {
+              WriteToPort(buff[0]);
+              WriteToPort(buff[1]);
+              WriteToPort(buff[2]);
+              Byte[] dataBuff1 = new byte[19];
+              ReadFromPort(ref dataBuff1);
               // A 19-byte reply holds a 3-byte header followed by 16 data bytes.
               Array.Copy(dataBuff1, 3, dataBuff, 0, 16);
             }
             catch (Exception ex)
             {
-              // ignored
+              // A port error restarts the poll and goes on to the caller.
+              StartTimer();
+              throw;
             }
             StartTimer();
             return dataBuff;
@@ -729,6 +731,9 @@ namespace Configurator.AndroidMobile.RS232Monitor
             break;
           case (DeviceType)141:
             isCorrect = (int)id != 140;
+            break;
+          default:
+            isCorrect = true;
             break;
         }
         if (isCorrect)
