@@ -161,11 +161,11 @@ namespace Configurator.AndroidMobile
         public void SurfaceCreated(Android.Views.ISurfaceHolder holder)
         {
             // Without camera permission, this asks for it and returns without starting the
-            // preview. Nothing here starts the camera once permission is granted, so the preview
-            // only starts when the surface is created again.
+            // preview. The preview is started from OnRequestPermissionsResult once permission is
+            // granted.
             if (ContextCompat.CheckSelfPermission(MainActivity.Context, Android.Manifest.Permission.Camera) != (int)Android.Content.PM.Permission.Granted)
             {
-                ActivityCompat.RequestPermissions((Android.App.Activity)MainActivity.Context, new string[] { Android.Manifest.Permission.Camera }, 1001);
+                ActivityCompat.RequestPermissions(this, new string[] { Android.Manifest.Permission.Camera }, 1001);
                 return;
             }
 
@@ -176,6 +176,22 @@ namespace Configurator.AndroidMobile
             catch (InvalidOperationException ex)
             {
 
+            }
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            if (requestCode == 1001 && grantResults.Length > 0 && grantResults[0] == Permission.Granted)
+            {
+                try
+                {
+                    cameraSource.Start(surfaceView.Holder);
+                }
+                catch (InvalidOperationException ex)
+                {
+
+                }
             }
         }
 
