@@ -70,6 +70,23 @@ namespace Configurator.Tests
         }
 
         [Fact]
+        public void FirmwareForAnotherBootLayout_WithABrokenBootFile_IsNotOffered()
+        {
+            Put(Firmware, Panel.AppBase, Lun11M3, 13, 2);
+            File.WriteAllText(Path.Combine(phone, "app", "Assets", "DevicesLfu", "Lun11M3boot_3.lfu"), "");
+            var broken = Language.UpdateError + " " + Language.LfuFileBroken;
+            StartApp();
+            Attach(panel);
+            Assert.True(AndroidHost.WaitFor(() => AndroidHost.Toasts.Contains(broken)));
+
+            AndroidHost.TapMenu(Resource.Id.action_update_firmware);
+
+            Assert.True(AndroidHost.WaitFor(() => AndroidHost.Toasts.Count(t => t == broken) == 2));
+            AndroidHost.WaitIdle();
+            Assert.Empty(AndroidHost.OpenDialogs);
+        }
+
+        [Fact]
         public void UpdateBoot_OffersTheNewerBootloader_WritesIt_ThePanelReportsTheNewBootVersion()
         {
             Put(Boot, Panel.BootBase, Lun11M3Boot, 4, 1);

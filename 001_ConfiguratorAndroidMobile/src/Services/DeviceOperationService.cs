@@ -279,14 +279,14 @@ namespace Configurator.AndroidMobile.Services
                     {
                         try
                         {
-                            // This opens the bare asset name as a file path, not through the
-                            // AssetManager. Any failure is swallowed by the empty catch and the
-                            // file is skipped.
-                            FileStream fsBin = new FileStream(file, FileMode.Open, FileAccess.Read);
-                            BinaryReader br7 = new BinaryReader(fsBin);
-                            // Only the first 0xFC of the 0x100 header bytes are decoded, and NUL
-                            // padding is dropped before the lines are split.
-                            string parameters = Encoding.Default.GetString(br7.ReadBytes(0x100), 0, 0xFC).Replace("\0", string.Empty); //svi paramteri
+                            // This opens the asset through the AssetManager. Any failure is
+                            // swallowed by the empty catch and the file is skipped.
+                            string parameters;
+                            using (Stream fsBin = Android.App.Application.Context.Assets.Open($"{MainConstants.LFU_FOLDER}/{file}"))
+                            using (BinaryReader br7 = new BinaryReader(fsBin))
+                                // Only the first 0xFC of the 0x100 header bytes are decoded, and NUL
+                                // padding is dropped before the lines are split.
+                                parameters = Encoding.Default.GetString(br7.ReadBytes(0x100), 0, 0xFC).Replace("\0", string.Empty); //svi paramteri
                                                                                                                                          //get device type and app version from bin parameters
 
                             string[] separating = { "\r\n" };
@@ -358,6 +358,7 @@ namespace Configurator.AndroidMobile.Services
                                 ((Activity)MainActivity.Context).RunOnUiThread(() => {
                                     Toast.MakeText(MainActivity.Context, Language.UpdateError + " " + Language.LfuFileBroken, ToastLength.Long).Show();
                                 });
+                                return;
                             }
 
                             ((Activity)MainActivity.Context).RunOnUiThread(() => {
