@@ -185,7 +185,8 @@ namespace Configurator.AndroidMobile.Services
                             }
                             catch (Exception ex)
                             {
-                                Android.Widget.Toast.MakeText(_context, "Load error " + ex.Message, Android.Widget.ToastLength.Long).Show();
+                                new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => Android.Widget.Toast.MakeText(_context, "Load error " + ex.Message, Android.Widget.ToastLength.Long).Show());
+                                throw;
                             }
                         }
                         else
@@ -211,7 +212,7 @@ namespace Configurator.AndroidMobile.Services
             }
             catch (DeviceNotConnectedException dex)
             {
-                EventWorkFinish?.Invoke(this, new GenericEventArgs<bool>(false));
+                e.Cancel = true;
             }
         }
 
@@ -235,7 +236,7 @@ namespace Configurator.AndroidMobile.Services
 
             OperationInProgress = false;
             
-            if (e.Cancelled) {
+            if (e.Cancelled || e.Error != null) {
                     EventWorkFinish?.Invoke(this, new GenericEventArgs<bool>(false));
                     return;
             }
