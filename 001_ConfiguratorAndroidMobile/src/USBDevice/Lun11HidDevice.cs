@@ -362,7 +362,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			buff[0] = ReportToDeviceSmall;
 			buff[5] = SetPassword; //cmd=SetPassword
 			var passwordByte = Encoding.ASCII.GetBytes(password);
-			Array.Copy(passwordByte, 0, buff, 1, passwordByte.Length);
+			Array.Copy(passwordByte, 0, buff, 1, Math.Min(passwordByte.Length, 4));
 			await _ProcessWriteToHid(buff);
 			var readReport = await _ProcessReadFromHid();
 			buff = readReport;
