@@ -371,7 +371,7 @@ namespace Configurator.AndroidMobile.USBDevice
                         isWrong = ID != (DeviceType)137;
                         break;
                     case (DeviceType)137:
-                        isWrong = ID != (DeviceType)134;
+                        isWrong = ID != (DeviceType)136;
                         break;
                     case (DeviceType)148:
                         isWrong = ID != (DeviceType)149;
@@ -383,13 +383,13 @@ namespace Configurator.AndroidMobile.USBDevice
                         isWrong = ID != (DeviceType)151;
                         break;
                     case (DeviceType)151:
-                        isWrong = ID != (DeviceType)149;
+                        isWrong = ID != (DeviceType)150;
                         break;
                     case (DeviceType)178:
                         isWrong = ID != (DeviceType)179;
                         break;
                     case (DeviceType)179:
-                        isWrong = ID != (DeviceType)179;
+                        isWrong = ID != (DeviceType)178;
                         break;
                     case (DeviceType)120:
                         isWrong = true;
