@@ -115,6 +115,20 @@ namespace Configurator.Tests
         }
 
         [Fact]
+        public void WirelessZoneCount_ClearsTheGroupsOfTheWirelessZonesOnly()
+        {
+            var device = new Lun11M3DeviceViewModel();
+            var mask = ((Lun11M3Configuration)device.Configuration).Groups[2].ZonesMask;
+            // Zones 130 and 180 (bits 2 of word 4 and 20 of word 5) are in group 3.
+            mask[4] = 1u << 2;
+            mask[5] = 1u << 20;
+
+            Page<WirelesZonesViewModel>(device).WirelesZonesCount = "5";
+
+            Assert.Equal(new[] { 0u, 1u << 20 }, mask.Skip(4));
+        }
+
+        [Fact]
         public void SirensAndOutputs_CountTheClearBitsAndNeedACrowOrLunRReceiver()
         {
             var device = new Lun11M3DeviceViewModel();

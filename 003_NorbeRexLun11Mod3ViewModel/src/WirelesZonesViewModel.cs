@@ -770,14 +770,14 @@ namespace NorbeRex.Lun11Mod3.ViewModel
 			WirelesZones.Clear();
 
 			// For all 16 groups, visits the ZonesMask bits of zones 128 to 175. The operator is &=
-			// with a single bit, so each pass keeps only that bit within its 32-bit word.
+			// with the inverted bit, so each pass clears only that bit within its 32-bit word.
 			for (int i = 128; i < 176; i++)
 			{
 				if (ConfigProxy != null)
 				{
 					for (int j = 0; j < 16; j++)
 					{
-						ConfigProxy.Configuration.Groups[j].ZonesMask[i.zoneOffset32()] &= 1u << i.zoneIndex32();
+						ConfigProxy.Configuration.Groups[j].ZonesMask[i.zoneOffset32()] &= ~(1u << i.zoneIndex32());
 					}
 				}
 			}
