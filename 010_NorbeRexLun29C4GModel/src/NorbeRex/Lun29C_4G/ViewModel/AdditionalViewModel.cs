@@ -41,10 +41,12 @@ namespace NorbeRex.Lun29C_4G.ViewModel
             }
             set
             {
-                // BitConverter.ToUInt32 reads four bytes from index 0, so the input must be at
-                // least four ASCII characters; characters past the fourth are dropped, and
+                // BitConverter.ToUInt32 reads four bytes from index 0, so shorter input is padded
+                // with zero bytes; characters past the fourth are dropped, and
                 // non-ASCII characters are stored as '?'.
-                ConfigProxy.Configuration.MasterPassword = BitConverter.ToUInt32(Encoding.ASCII.GetBytes(value), 0);
+                var bytes = Encoding.ASCII.GetBytes(value);
+                Array.Resize(ref bytes, Math.Max(bytes.Length, 4));
+                ConfigProxy.Configuration.MasterPassword = BitConverter.ToUInt32(bytes, 0);
                 OnPropertyChanged("IsChangedMasterPassword");
             }
         }
