@@ -21,9 +21,9 @@ namespace NorbeRex.SharedResources
             int length = Marshal.SizeOf(obj);
             byte[] array = new byte[length];
             IntPtr pointer = Marshal.AllocHGlobal(length);
-            // Passing true runs DestroyStructure on the block first, which here is freshly
+            // Passing false skips DestroyStructure on the block, which here is freshly
             // allocated and uninitialized.
-            Marshal.StructureToPtr(obj, pointer, true);
+            Marshal.StructureToPtr(obj, pointer, false);
             Marshal.Copy(pointer, array, 0, length);
             Marshal.FreeHGlobal(pointer);
             return array;
