@@ -11,7 +11,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The app's jobs (issue 7), each driven from MainActivity through the Android host as a user
+    /// The app's jobs, each driven from MainActivity through the Android host as a user
     /// would, then the rules they rest on.
     /// </summary>
     [Collection("AndroidHost")]

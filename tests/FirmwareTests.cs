@@ -13,7 +13,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// Firmware and bootloader updates (issue 18), driven from MainActivity with a simulated Lun 11
+    /// Firmware and bootloader updates, driven from MainActivity with a simulated Lun 11
     /// mod3 panel (application 12, boot 3, boot layout 1) and firmware files in the installed app's
     /// DevicesLfu.
     /// </summary>

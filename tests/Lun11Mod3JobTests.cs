@@ -8,7 +8,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 11 mod3 job (issue 8), driven from MainActivity: open the default, edit two pages,
+    /// The Lun 11 mod3 job, driven from MainActivity: open the default, edit two pages,
     /// save, open the file again.
     /// </summary>
     [Collection("AndroidHost")]

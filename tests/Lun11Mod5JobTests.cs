@@ -9,7 +9,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 11 mod5 job (issue 9), driven from MainActivity: its default configuration, every
+    /// The Lun 11 mod5 job, driven from MainActivity: its default configuration, every
     /// page, a change on two of them, a refused entry, and the saved file opened again.
     /// </summary>
     [Collection("AndroidHost")]

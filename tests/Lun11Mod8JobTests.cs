@@ -8,7 +8,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 11 mod8 job (issue 10), driven from MainActivity: its default configuration, every
+    /// The Lun 11 mod8 job, driven from MainActivity: its default configuration, every
     /// page, a change on two of them, refused entries, and the saved file opened again.
     /// </summary>
     [Collection("AndroidHost")]

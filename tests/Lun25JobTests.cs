@@ -10,7 +10,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 25 and Lun 25 mod2 jobs (issues 11 and 12), driven from MainActivity: open the
+    /// The Lun 25 and Lun 25 mod2 jobs, driven from MainActivity: open the
     /// default configuration, edit its pages (a refused entry included), save it, open it again.
     /// </summary>
     [Collection("AndroidHost")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 27C job (issue 13), driven from MainActivity: the default's pages, edits, a refused
+    /// The Lun 27C job, driven from MainActivity: the default's pages, edits, a refused
     /// entry, and the file's trip.
     /// </summary>
     [Collection("AndroidHost")]

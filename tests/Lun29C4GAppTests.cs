@@ -7,7 +7,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 29C-4G job (issue 15), driven from MainActivity: the default's pages, edits, a
+    /// The Lun 29C-4G job, driven from MainActivity: the default's pages, edits, a
     /// refused entry, and the file's trip.
     /// </summary>
     [Collection("AndroidHost")]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun 29C job (issue 14), driven from MainActivity: the default's pages, edits, a refused
+    /// The Lun 29C job, driven from MainActivity: the default's pages, edits, a refused
     /// entry, and the file's trip.
     /// </summary>
     [Collection("AndroidHost")]

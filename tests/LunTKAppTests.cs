@@ -7,7 +7,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// The Lun TK job (issue 16), driven from MainActivity: the default's pages, edits, a refused
+    /// The Lun TK job, driven from MainActivity: the default's pages, edits, a refused
     /// entry, and the file's trip.
     /// </summary>
     [Collection("AndroidHost")]

@@ -99,7 +99,7 @@ namespace Configurator.Tests
     }
 
     /// <summary>
-    /// The panels' jobs (issue 17), each driven from MainActivity through the Android host with a
+    /// The panels' jobs, each driven from MainActivity through the Android host with a
     /// simulated panel plugged in.
     /// </summary>
     [Collection("AndroidHost")]

@@ -12,7 +12,7 @@ using Xunit;
 namespace Configurator.Tests
 {
     /// <summary>
-    /// A sensor's QR code scanned into the wireless pages (issue 19), driven from MainActivity
+    /// A sensor's QR code scanned into the wireless pages, driven from MainActivity
     /// through the Android host: the camera sees the code that the test holds before it.
     /// </summary>
     [Collection("AndroidHost")]
