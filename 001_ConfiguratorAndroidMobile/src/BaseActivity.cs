@@ -464,8 +464,8 @@ namespace Configurator.AndroidMobile {
 		{
 			foreach (object category in categories)
 			{
-				PropertyInfo test = category.GetType().GetProperty("CategoryViewModel");
-				object categoryViewModel = test.GetValue(category, null);
+				PropertyInfo categoryViewModelProperty = category.GetType().GetProperty("CategoryViewModel");
+				object categoryViewModel = categoryViewModelProperty.GetValue(category, null);
 				bool isEnabled = true;
 				string dName = String.Empty;
 				try
@@ -500,8 +500,8 @@ namespace Configurator.AndroidMobile {
 		{
 			foreach (object category in categories)
 			{
-				PropertyInfo test = category.GetType().GetProperty("CategoryViewModel");
-				object categoryViewModel = test.GetValue(category, null);
+				PropertyInfo categoryViewModelProperty = category.GetType().GetProperty("CategoryViewModel");
+				object categoryViewModel = categoryViewModelProperty.GetValue(category, null);
 				object displayName = category.GetType().GetProperty("DisplayName").GetValue(category, null);
 				bool isEnabled = true;
 				try

@@ -127,10 +127,10 @@ namespace Configurator.AndroidMobile
 			// currentViewModel must build their views after this base call.
 			if (Workspace.currentConfVM != null)
 			{
-				var test = Workspace.currentConfVM.GetType().GetProperty("Categories").GetValue(Workspace.currentConfVM, null);
-				if ( test is IEnumerable<object>)
+				var categories = Workspace.currentConfVM.GetType().GetProperty("Categories").GetValue(Workspace.currentConfVM, null);
+				if ( categories is IEnumerable<object>)
 				{
-					IEnumerable<object> dynamicChildCats = test as IEnumerable<object>;
+					IEnumerable<object> dynamicChildCats = categories as IEnumerable<object>;
 					GetViewModelRecursive(dynamicChildCats.ToList());
 				}
 			}
@@ -207,8 +207,8 @@ namespace Configurator.AndroidMobile
 		{
 			foreach (object category in categories)
 			{
-				PropertyInfo test = category.GetType().GetProperty("CategoryViewModel");
-				object categoryViewModel = test.GetValue(category, null);
+				PropertyInfo categoryViewModelProperty = category.GetType().GetProperty("CategoryViewModel");
+				object categoryViewModel = categoryViewModelProperty.GetValue(category, null);
 				if (categoryViewModel.GetType().Name == className && categoryViewModel.GetHashCode() == categoryHash)
 				{
 					currentViewModel = (ViewModelBase)categoryViewModel;

@@ -185,49 +185,49 @@ namespace NorbeRex.CommonLib
                         // A missing second-level element is added as a whole copy of the template's
                         // one; below an existing one, the first missing element on the path is
                         // copied from the template.
-                        var xpologis = split[0].Split('>');
-                        if (xpologis.Length == 1)
+                        var pathParts = split[0].Split('>');
+                        if (pathParts.Length == 1)
                         {
-                            if (sourceXml.SelectSingleNode(srcNodeName + xpologis[0]) == null)
+                            if (sourceXml.SelectSingleNode(srcNodeName + pathParts[0]) == null)
                             {
-                                var schemaLeaf = schemasXml.DocumentElement.SelectSingleNode(xpologis[0]);
+                                var schemaLeaf = schemasXml.DocumentElement.SelectSingleNode(pathParts[0]);
                                 sourceXml.DocumentElement.AppendChild(sourceXml.ImportNode(schemaLeaf, true));
                                 i++;
                             }
                             continue;
                         }
                         str = "e1";
-                        if (sourceXml.SelectSingleNode(srcNodeName + xpologis[0]) == null)
+                        if (sourceXml.SelectSingleNode(srcNodeName + pathParts[0]) == null)
                         {
-                            sourceXml.DocumentElement.AppendChild(sourceXml.CreateElement(xpologis[0]));
+                            sourceXml.DocumentElement.AppendChild(sourceXml.CreateElement(pathParts[0]));
                             str = "e2";
                             i++;
                         }
 
                         str = "e3";
-                        var srcInNode = sourceXml.SelectSingleNode(srcNodeName + xpologis[0] + "/" + xpologis[1]);
+                        var srcInNode = sourceXml.SelectSingleNode(srcNodeName + pathParts[0] + "/" + pathParts[1]);
                         if (srcInNode == null)
                         {
                             // Takes the first template element with that tag name anywhere in the
                             // document, so a tag name used in two groups can bring in the wrong
                             // one.
-                            var schemaInNode = schemasXml.GetElementsByTagName(xpologis[1])[0];
+                            var schemaInNode = schemasXml.GetElementsByTagName(pathParts[1])[0];
                             str = "e4";
                             var schemaInNodeImported = sourceXml.ImportNode(schemaInNode, true);
                             str = "e5";
-                            srcInNode = sourceXml.SelectSingleNode(srcNodeName + xpologis[0]);
+                            srcInNode = sourceXml.SelectSingleNode(srcNodeName + pathParts[0]);
                             str = "e6";
                             srcInNode.AppendChild(schemaInNodeImported);
                             i++;
                         }
                         else
                         {
-                            for (var k = 2; k < xpologis.Length; k++)
+                            for (var k = 2; k < pathParts.Length; k++)
                             {
-                                var srcChild = srcInNode.SelectSingleNode(xpologis[k]);
+                                var srcChild = srcInNode.SelectSingleNode(pathParts[k]);
                                 if (srcChild == null)
                                 {
-                                    var schemaChild = schemasXml.DocumentElement.SelectSingleNode(string.Join("/", xpologis, 0, k + 1));
+                                    var schemaChild = schemasXml.DocumentElement.SelectSingleNode(string.Join("/", pathParts, 0, k + 1));
                                     srcInNode.AppendChild(sourceXml.ImportNode(schemaChild, true));
                                     i++;
                                     break;
