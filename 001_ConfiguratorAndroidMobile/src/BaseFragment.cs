@@ -176,8 +176,8 @@ namespace Configurator.AndroidMobile
 
 				if (fr != null)
 				{
-					var ggg = (DialogFragment)fr;
-					ggg.Dismiss();
+					var dialogFragment = (DialogFragment)fr;
+					dialogFragment.Dismiss();
 				}
 
 			}

@@ -54,9 +54,9 @@ public class Lun11m3AdditionalFragment : BaseFragment
     }
 	protected  override void LoadDataFromModel()
 	{
-		var duck = UIHelper.CreateCheckbox(MainActivity.Context, Language.AllowRemoteConfig, model.EnableRemoteConfig, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) {model.EnableRemoteConfig = e.IsChecked;});
-		(duck as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-		ul.AddView(duck);
+		var remoteConfigCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.AllowRemoteConfig, model.EnableRemoteConfig, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) {model.EnableRemoteConfig = e.IsChecked;});
+		(remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		ul.AddView(remoteConfigCb);
 
 		ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.PasswordInstaller));
 		ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.MasterPassword, 4,InputTypes.ClassNumber, delegate (object sender, TextChangedEventArgs e)
@@ -67,17 +67,17 @@ public class Lun11m3AdditionalFragment : BaseFragment
 				model.MasterPassword = e.Text.ToString();
 		}));
 
-		var duck2 = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemoteConfigUSB, model.EnableRemoteConfigUSB, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemoteConfigUSB = e.IsChecked; });
-		(duck2 as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-		ul.AddView(duck2);
+		var remoteConfigUsbCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemoteConfigUSB, model.EnableRemoteConfigUSB, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemoteConfigUSB = e.IsChecked; });
+		(remoteConfigUsbCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		ul.AddView(remoteConfigUsbCb);
 
-		var duck3 = UIHelper.CreateCheckbox(MainActivity.Context, Language.SendImageOnAlarmButton, model.SendImageOnAlarmButton, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.SendImageOnAlarmButton = e.IsChecked; });
-		(duck3 as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-		ul.AddView(duck3);
+		var sendImageOnAlarmCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.SendImageOnAlarmButton, model.SendImageOnAlarmButton, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.SendImageOnAlarmButton = e.IsChecked; });
+		(sendImageOnAlarmCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		ul.AddView(sendImageOnAlarmCb);
 
-		var duck4 = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemotePhoto, model.EnableRemotePhoto, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemotePhoto = e.IsChecked; });
-		(duck4 as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-		ul.AddView(duck4);
+		var remotePhotoCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemotePhoto, model.EnableRemotePhoto, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemotePhoto = e.IsChecked; });
+		(remotePhotoCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		ul.AddView(remotePhotoCb);
 
 		// The siren checkbox is created before the jamming checkbox because the jamming handler
 		// captures it to show or hide it.

@@ -180,8 +180,8 @@ namespace Configurator.AndroidMobile
             {
                 // Presets are matched by exact, case-sensitive name; with no match the button does
                 // nothing.
-                var operation = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
-                if (operation == null)
+                var selectedOperator = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
+                if (selectedOperator == null)
                 {
                     return;
                 }
@@ -190,8 +190,8 @@ namespace Configurator.AndroidMobile
                 // through the same validation before reaching the model.
                 try
                 {
-                    (FirstPCNOrlanView as EditText).Text = operation.TKFirstPCNOrlan;
-                    (SecondPCNOrlanView as EditText).Text = operation.TKSecondPCNOrlan;
+                    (FirstPCNOrlanView as EditText).Text = selectedOperator.TKFirstPCNOrlan;
+                    (SecondPCNOrlanView as EditText).Text = selectedOperator.TKSecondPCNOrlan;
                 }
                 catch (System.Exception)
                 {

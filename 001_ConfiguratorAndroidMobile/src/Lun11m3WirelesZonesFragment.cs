@@ -963,7 +963,7 @@ namespace Configurator.AndroidMobile
 
             SpinnerAdapter vibration_adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.GlassVibrationList);
             SpinnerAdapter impact_adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.GlassFallList);
-            SpinnerAdapter poke_adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.GlassBreakList);
+            SpinnerAdapter break_adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.GlassBreakList);
             SpinnerAdapter logic_adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.GlassLogicList);
 
             LinearLayout headerRow = UIHelper.CreateHeaderRow(MainActivity.Context, 4);
@@ -988,7 +988,7 @@ namespace Configurator.AndroidMobile
                     model.GlassFall = model.GlassFallList[e.Position];
                 }
             }));
-            dataRow.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1, poke_adapter, model.GlassBreakList.IndexOf(model.GlassBreak), (sender, e) =>
+            dataRow.AddView(UIHelper.CreateSpinnerCell(MainActivity.Context, 1, break_adapter, model.GlassBreakList.IndexOf(model.GlassBreak), (sender, e) =>
             {
                 if (e.Position != model.GlassBreakList.IndexOf(model.GlassBreak))
                 {

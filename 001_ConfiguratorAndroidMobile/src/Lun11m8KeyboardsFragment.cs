@@ -235,8 +235,8 @@ namespace Configurator.AndroidMobile
 
                 // The Silent checkbox goes in the Quiet column and bypass goes after it. The two
                 // checkboxes are created earlier so the type spinner handler can refer to them.
-                LinearLayout trenogaLayout = UIHelper.CreateCellLayout(MainActivity.Context, 1F, silentCheckbox);
-                rowLayout.AddView(trenogaLayout);
+                LinearLayout silentCheckboxLayout = UIHelper.CreateCellLayout(MainActivity.Context, 1F, silentCheckbox);
+                rowLayout.AddView(silentCheckboxLayout);
 
                 // Sets the starting enabled state; the type spinner handler keeps it current
                 // afterwards.

@@ -252,8 +252,8 @@ namespace Configurator.AndroidMobile
 				        if (!TimeSpan.TryParse(zone.TimeToPush, out TimeSpan timespan))
 					        timespan = TimeSpan.Zero;
 
-				        var npt = new NumTimePickerFragment(zone, timeToPushView, timespan);
-				        npt.Show(FragmentManager, NumTimePickerFragment.TAG);
+				        var numTimePicker = new NumTimePickerFragment(zone, timeToPushView, timespan);
+				        numTimePicker.Show(FragmentManager, NumTimePickerFragment.TAG);
 			        }
 		        };
 

@@ -270,31 +270,31 @@ public class Lun25GprsFragment : BaseFragment
             {
                 // Presets are matched by exact, case-sensitive name; if none matches, the button
                 // does nothing and no field changes.
-                var type = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
+                var selectedOperator = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
 
-                if (type is null)
+                if (selectedOperator is null)
                     return;
                 try
                 {
                     var NetworkTypeLayout = NetworkTypeView as RadioGroup;
 
-                    (FirstIPView as EditText)!.Text = type.FirstIP;
-                    (SecondIPView as EditText)!.Text = type.SecondIP;
+                    (FirstIPView as EditText)!.Text = selectedOperator.FirstIP;
+                    (SecondIPView as EditText)!.Text = selectedOperator.SecondIP;
 
-                    (FirstPortView as EditText)!.Text = type.FirstPort;
-                    (SecondPortView as EditText)!.Text = type.SecondPort;
+                    (FirstPortView as EditText)!.Text = selectedOperator.FirstPort;
+                    (SecondPortView as EditText)!.Text = selectedOperator.SecondPort;
 
-                    (APNView as EditText)!.Text = type.APN;
-                    (UserNameView as EditText)!.Text = type.UserName;
-                    (PasswordView as EditText)!.Text = type.Password;
+                    (APNView as EditText)!.Text = selectedOperator.APN;
+                    (UserNameView as EditText)!.Text = selectedOperator.UserName;
+                    (PasswordView as EditText)!.Text = selectedOperator.Password;
 
-                    (UpdateAPNView as EditText)!.Text = type.RemoteUpdateAPN;
-                    (UpdateUserNameView as EditText)!.Text = type.UpdateUserName;
-                    (UpdatePassView as EditText)!.Text = type.UpdatePassword;
+                    (UpdateAPNView as EditText)!.Text = selectedOperator.RemoteUpdateAPN;
+                    (UpdateUserNameView as EditText)!.Text = selectedOperator.UpdateUserName;
+                    (UpdatePassView as EditText)!.Text = selectedOperator.UpdatePassword;
 
                     // Any network type other than exactly "Internet", including null, selects the
                     // first button, VPN.
-                    if (type.NetworkType == "Internet")
+                    if (selectedOperator.NetworkType == "Internet")
                         (NetworkTypeLayout!.GetChildAt(1) as RadioButton)!.Checked = true;
                     else
                         (NetworkTypeLayout!.GetChildAt(0) as RadioButton)!.Checked = true;

@@ -143,7 +143,7 @@ namespace Configurator.AndroidMobile
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));
             var adapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.OperatorName);
             // If the selected name is not in the list, IndexOf gives -1 as the initial position.
-            var sp2 = UIHelper.CreateDefaultSpinner(MainActivity.Context, adapter,
+            var operatorSpinner = UIHelper.CreateDefaultSpinner(MainActivity.Context, adapter,
                 model.OperatorName.IndexOf(model.SelectedOperatorName),
                 (sender, e) =>
                 {
@@ -151,10 +151,10 @@ namespace Configurator.AndroidMobile
                     // built from that same list.
                     model.SelectedOperatorName = model.OperatorName[e.Position];
                 });
-            sp2.SetMinimumWidth(200);
-            sp2.SetPadding(5, 0, 0, 20);
+            operatorSpinner.SetMinimumWidth(200);
+            operatorSpinner.SetPadding(5, 0, 0, 20);
 
-            operatorLayout.AddView(sp2);
+            operatorLayout.AddView(operatorSpinner);
 
             // Copies the preset into the edit boxes rather than the model, so each value goes
             // through the same text-changed validation as typed input before reaching the model.

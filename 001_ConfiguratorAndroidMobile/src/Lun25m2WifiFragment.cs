@@ -257,7 +257,7 @@ namespace Configurator.AndroidMobile
                 if (ValidateHelper.StrToByteConvertValidate(sender as EditText))
                 { model.ConfirmationTimeout = e.Text.ToString().StringToByte(); }
             }));
-            var ll3 = UIHelper.CreateLayout(MainActivity.Context, Orientation.Horizontal);
+            var operatorLayout = UIHelper.CreateLayout(MainActivity.Context, Orientation.Horizontal);
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));
 
             var dataAdapter = UIHelper.GetSpinnerAdapter(MainActivity.Context, model.OperatorName);
@@ -269,8 +269,8 @@ namespace Configurator.AndroidMobile
             });
             operatorSpinner.SetMinimumWidth(200);
             operatorSpinner.SetPadding(5, 0, 0, 20);
-            ll3.AddView(operatorSpinner);
-            ll3.AddView(UIHelper.CreateButton(MainActivity.Context, Language.Use, (sender, e) =>
+            operatorLayout.AddView(operatorSpinner);
+            operatorLayout.AddView(UIHelper.CreateButton(MainActivity.Context, Language.Use, (sender, e) =>
             {
                 // Operators are matched by exact name. If none matches, the button does nothing.
                 var op = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
@@ -294,7 +294,7 @@ namespace Configurator.AndroidMobile
                 }
                 catch (Exception ex) { }
             }));
-            ul.AddView(ll3);
+            ul.AddView(operatorLayout);
 
             // This runs after every address field has been created, because
             // SetLanComComponentsVisibility touches all ten fields without null checks.

@@ -51,13 +51,13 @@ namespace Configurator.AndroidMobile
         {
             // Each control writes straight into the model from its change handler, so the model
             // always holds the latest value shown on screen.
-            var chbInst = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.AllowRemoteConfig , model.EnableRemoteConfig ,
+            var remoteConfigCb = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.AllowRemoteConfig , model.EnableRemoteConfig ,
                (sender, e) =>
                {
                    model.EnableRemoteConfig = e.IsChecked;
                }, false);
-            (chbInst as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            ul.AddView(chbInst);
+            (remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            ul.AddView(remoteConfigCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.PasswordInstaller));
             ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.MasterPassword, 4, Android.Text.InputTypes.ClassNumber,
@@ -70,14 +70,14 @@ namespace Configurator.AndroidMobile
                                                               model.MasterPassword =  e.Text.ToString();
                                                       }));
 
-            var rcuInst = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.EnableRemoteConfigUSB , model.EnableRemoteConfigUSB ,
+            var remoteConfigUsbCb = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.EnableRemoteConfigUSB , model.EnableRemoteConfigUSB ,
                 (sender, e) =>
                 {
                     model.EnableRemoteConfigUSB = e.IsChecked;
                 }, false);
 
-            (rcuInst as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
-            ul.AddView(rcuInst);
+            (remoteConfigUsbCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            ul.AddView(remoteConfigUsbCb);
 
             ul.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));
 

@@ -232,9 +232,9 @@ namespace Configurator.AndroidMobile
             {
                 // Looks up the full preset by the selected name with an exact, case-sensitive
                 // match. With no match the button does nothing and the fields keep their values.
-                var model2 = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
+                var selectedOperator = model.m_Operators.FirstOrDefault(n => n.Name.Equals(model.SelectedOperatorName));
 
-                if (model2 == null)
+                if (selectedOperator == null)
                 {
                     return;
                 }
@@ -246,21 +246,21 @@ namespace Configurator.AndroidMobile
                 try
                 {
                     RadioGroup networkType = (RadioGroup)NetworkTypeView;
-                    (FirstIPView as EditText).Text = model2.FirstIP;
-                    (SecondIPView as EditText).Text = model2.SecondIP;
-                    (FirstPortView as EditText).Text = model2.FirstPort;
-                    (SecondPortView as EditText).Text = model2.SecondPort;
-                    (APNView as EditText).Text = model2.APN;
-                    (UserNameView as EditText).Text = model2.UserName;
-                    (PasswordView as EditText).Text = model2.Password;
-                    (UpdateAPNView as EditText).Text = model2.RemoteUpdateAPN;
-                    (UpdateUserNameView as EditText).Text = model2.UpdateUserName;
-                    (UpdatePassView as EditText).Text = model2.UpdatePassword;
+                    (FirstIPView as EditText).Text = selectedOperator.FirstIP;
+                    (SecondIPView as EditText).Text = selectedOperator.SecondIP;
+                    (FirstPortView as EditText).Text = selectedOperator.FirstPort;
+                    (SecondPortView as EditText).Text = selectedOperator.SecondPort;
+                    (APNView as EditText).Text = selectedOperator.APN;
+                    (UserNameView as EditText).Text = selectedOperator.UserName;
+                    (PasswordView as EditText).Text = selectedOperator.Password;
+                    (UpdateAPNView as EditText).Text = selectedOperator.RemoteUpdateAPN;
+                    (UpdateUserNameView as EditText).Text = selectedOperator.UpdateUserName;
+                    (UpdatePassView as EditText).Text = selectedOperator.UpdatePassword;
 
                     // Only the exact string "Internet" picks the second radio button; any other
                     // value, including null or a different case, falls back to VPN at index 0. The
                     // child order must match the list built for NetworkTypeView.
-                    if (model2.NetworkType == "Internet")
+                    if (selectedOperator.NetworkType == "Internet")
                     {
                         (networkType.GetChildAt(1) as RadioButton).Checked = true;
                     }

@@ -244,15 +244,15 @@ namespace Configurator.AndroidMobile
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, "#" + i.ToString(), 0.5f));
                 // The property is looked up by name through reflection, so the model must expose
                 // propName plus a number for every index from 1 to itemsCount.
-                var z = MainHelper.GetPropValue(model, propName + i.ToString(), out PropertyInfo pi1);
-                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, z as string, 1.5f, InputTypes.ClassText, 20,
+                var val = MainHelper.GetPropValue(model, propName + i.ToString(), out PropertyInfo pi1);
+                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, val as string, 1.5f, InputTypes.ClassText, 20,
                     (s, e) =>
                     {
                         pi1.SetValue(model, e.Text.ToString(), null);
                     }));
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, "#" + (i + itemsCount / 2).ToString(), 0.5f));
-                var z1 = MainHelper.GetPropValue(model, propName + (i + itemsCount / 2).ToString(), out PropertyInfo pi2);
-                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, z1 as string, 1.5f, InputTypes.ClassText, 20,
+                var val2 = MainHelper.GetPropValue(model, propName + (i + itemsCount / 2).ToString(), out PropertyInfo pi2);
+                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, val2 as string, 1.5f, InputTypes.ClassText, 20,
                     (s, e) =>
                     {
                         pi2.SetValue(model, e.Text.ToString(), null);

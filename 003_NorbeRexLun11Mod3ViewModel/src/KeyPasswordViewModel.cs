@@ -138,15 +138,15 @@ namespace NorbeRex.Lun11Mod3.ViewModel
                         if (innerTask == null || innerTask.IsFaulted)
                             return;
 
-                        UInt32 dsc = innerTask.Result;
+                        UInt32 keyCode = innerTask.Result;
                         // MaxValue and 0 are treated as no key read, so they never overwrite the
                         // entry.
-                        if (dsc == UInt32.MaxValue || dsc == 0)
+                        if (keyCode == UInt32.MaxValue || keyCode == 0)
                             return;
 
                         // Formats the value as uppercase hex without padding, e.g. 0x1A becomes
                         // "1A".
-                        ButtonKey = dsc.ToString("X");
+                        ButtonKey = keyCode.ToString("X");
                         OnPropertyChanged("ButtonKey");
                         _canReadKey = true;
                     }).LogExceptions();

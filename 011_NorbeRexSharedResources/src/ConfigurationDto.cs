@@ -33,11 +33,11 @@ namespace NorbeRex.SharedResources
         /// The buffer is stored by reference, so later changes through the caller's array are seen
         /// here.
         /// </summary>
-        public ConfigurationDto(byte[] buffer, int baseAddress, TypeConfigEnum usersconfig)
+        public ConfigurationDto(byte[] buffer, int baseAddress, TypeConfigEnum typeConfig)
         {
             Buffer = buffer;
             BaseAddress = baseAddress;
-            this.TypeConfig = usersconfig;
+            this.TypeConfig = typeConfig;
         }
     }
 }

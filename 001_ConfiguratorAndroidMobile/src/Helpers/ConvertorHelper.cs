@@ -237,138 +237,138 @@ namespace Configurator.AndroidMobile.Helpers
         /// The label comes from AppDeviceId, while RealAppId only picks the UC200 variants; unknown
         /// ids fall back to the object's ToString.
         /// </summary>
-        public static string ConnectedDeviceConverter(IDeviceInfo deviceType)
+        public static string ConnectedDeviceConverter(IDeviceInfo deviceInfo)
         {
             // Both locals hold the same RealAppId. One is compared against the app variants and
             // the other against the boot variants.
-            DeviceType AppDeviceType = (DeviceType)(deviceType.RealAppId);
-            DeviceType bootDeviceType = (DeviceType)(deviceType.RealAppId);
-            string _myEnumMemberName = string.Empty;
-            switch (deviceType.AppDeviceId)
+            DeviceType AppDeviceType = (DeviceType)(deviceInfo.RealAppId);
+            DeviceType bootDeviceType = (DeviceType)(deviceInfo.RealAppId);
+            string displayName = string.Empty;
+            switch (deviceInfo.AppDeviceId)
             {
                 case DeviceType.Lun11:
-                    _myEnumMemberName = "Lun11";
+                    displayName = "Lun11";
                     break;
                 case DeviceType.Lun11_boot:
-                    _myEnumMemberName = "Lun11 No App";
+                    displayName = "Lun11 No App";
                     break;
 
 
                 case DeviceType.Lun11m2:
-                    _myEnumMemberName = "Lun11m2";
+                    displayName = "Lun11m2";
                     break;
                 case DeviceType.Lun11m2_boot:
-                    _myEnumMemberName = "Lun11m2 No App";
+                    displayName = "Lun11m2 No App";
                     break;
 
 
                 case DeviceType.Lun11m3:
-                    _myEnumMemberName = "Lun11m3";
+                    displayName = "Lun11m3";
                     break;
                 case DeviceType.Lun11m3_boot:
-                    _myEnumMemberName = "Lun11m3 No App";
+                    displayName = "Lun11m3 No App";
                     break;
 
                 case DeviceType.Lun11m4:
-                    _myEnumMemberName = "Lun11m4";
+                    displayName = "Lun11m4";
                     break;
                 case DeviceType.Lun11m4_boot:
-                    _myEnumMemberName = "Lun11m4 No App";
+                    displayName = "Lun11m4 No App";
                     break;
 
 
                 case DeviceType.Lun11m5:
-                    _myEnumMemberName = "Lun11m5";
+                    displayName = "Lun11m5";
                     break;
                 case DeviceType.Lun11m5_boot:
-                    _myEnumMemberName = "Lun11m5 No App";
+                    displayName = "Lun11m5 No App";
                     break;
 
                 case DeviceType.Lun11m6:
-                    _myEnumMemberName = "Lun11m6";
+                    displayName = "Lun11m6";
                     break;
                 case DeviceType.Lun11m6_boot:
-                    _myEnumMemberName = "Lun11m6 No App";
+                    displayName = "Lun11m6 No App";
                     break;
 
                 case DeviceType.Lun11m8:
-                    _myEnumMemberName = "Lun11m8";
+                    displayName = "Lun11m8";
                     break;
                 case DeviceType.Lun11m8_boot:
-                    _myEnumMemberName = "Lun11m8 No App";
+                    displayName = "Lun11m8 No App";
                     break;
 
 
                 case DeviceType.Lun23:
-                    _myEnumMemberName = "Lun23";
+                    displayName = "Lun23";
                     break;
                 case DeviceType.Lun23_boot:
-                    _myEnumMemberName = "Lun23 No App";
+                    displayName = "Lun23 No App";
                     break;
 
 
                 case DeviceType.Lun25:
-                    _myEnumMemberName = "Lun25";
+                    displayName = "Lun25";
                     break;
                 case DeviceType.Lun25_boot:
-                    _myEnumMemberName = "Lun25 No App";
+                    displayName = "Lun25 No App";
                     break;
 
                 case DeviceType.Lun25m2:
                     if (AppDeviceType == DeviceType.Lun25m2_UC200)
-                        _myEnumMemberName = "Lun25m2(UC200)";
+                        displayName = "Lun25m2(UC200)";
                     else
-                        _myEnumMemberName = "Lun25m2";
+                        displayName = "Lun25m2";
                     break;
                 case DeviceType.Lun25m2_boot:
                     if (bootDeviceType == DeviceType.Lun25m2_UC200_boot)
-                        _myEnumMemberName = "Lun25mod2(UC200) No App";
+                        displayName = "Lun25mod2(UC200) No App";
                     else
-                        _myEnumMemberName = "Lun25mod2 No App";
+                        displayName = "Lun25mod2 No App";
                     break;
 
                 case DeviceType.Lun27C:
-                    _myEnumMemberName = "Lun27C";
+                    displayName = "Lun27C";
                     break;
                 case DeviceType.Lun27C_boot:
-                    _myEnumMemberName = "Lun27C No App";
+                    displayName = "Lun27C No App";
                     break;
 
                 case DeviceType.Lun29C:
                     if(AppDeviceType == DeviceType.Lun29C_UC200)
-                        _myEnumMemberName = "Lun29C(UC200)";
+                        displayName = "Lun29C(UC200)";
                     else
-                        _myEnumMemberName = "Lun29C";
+                        displayName = "Lun29C";
                     break;
                 case DeviceType.Lun29C_boot:
                     if (bootDeviceType == DeviceType.Lun29C_UC200_boot)
-                        _myEnumMemberName = "Lun29C(UC200) No App";
+                        displayName = "Lun29C(UC200) No App";
                     else
-                        _myEnumMemberName = "Lun29C No App";
+                        displayName = "Lun29C No App";
                     break;
 
                 case DeviceType.Lun29C_4G:
-                    _myEnumMemberName = "Lun29C-4G";
+                    displayName = "Lun29C-4G";
                     break;
                 case DeviceType.Lun29C_4G_boot:
-                    _myEnumMemberName = "Lun29C-4G No App";
+                    displayName = "Lun29C-4G No App";
                     break;
 
                 case DeviceType.LunTK:
-                    _myEnumMemberName = "LunTK";
+                    displayName = "LunTK";
                     break;
                 case DeviceType.LunTK_boot:
-                    _myEnumMemberName = "LunTK No App";
+                    displayName = "LunTK No App";
                     break;
 
                 case DeviceType.Lun19:
-                    _myEnumMemberName = "Lun19";
+                    displayName = "Lun19";
                     break;
                 default:
-                    _myEnumMemberName = deviceType.ToString();
+                    displayName = deviceInfo.ToString();
                     break;
             }
-            return _myEnumMemberName;
+            return displayName;
         }
 
         /// <summary>

@@ -98,11 +98,11 @@ namespace Configurator.AndroidMobile.Helpers
                 // Contains, not EndsWith, so ext can match anywhere in the name.
                 if (name.Contains(ext))
                 {
-                    var tt = Dictionary.DefaultFileConfigToName.GetNameByFileName(name);
+                    var configName = Dictionary.DefaultFileConfigToName.GetNameByFileName(name);
 
-                    if (!string.IsNullOrEmpty(tt))
+                    if (!string.IsNullOrEmpty(configName))
                     {
-                        result.Add(tt);
+                        result.Add(configName);
                     }
                 }
             }

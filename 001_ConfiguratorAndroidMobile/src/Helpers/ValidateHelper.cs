@@ -129,11 +129,11 @@ namespace Configurator.AndroidMobile.Helpers
                 view.Error = Language.IpOctetsSeparateDot;
                 return false;
             }
-            foreach (var ictect in octets)
+            foreach (var octet in octets)
             {
                 // NumberStyles.None rejects signs, spaces and group separators, so "+1" and " 1"
                 // fail. Leading zeros such as "010" still parse as 10.
-                if (!int.TryParse(ictect, System.Globalization.NumberStyles.None, cultureInfo.NumberFormat, out int number))
+                if (!int.TryParse(octet, System.Globalization.NumberStyles.None, cultureInfo.NumberFormat, out int number))
                 {
                     
                     view.Error = Language.OctetsMustBeNum;

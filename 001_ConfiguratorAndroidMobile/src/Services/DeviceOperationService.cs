@@ -283,10 +283,10 @@ namespace Configurator.AndroidMobile.Services
                             // swallowed by the empty catch and the file is skipped.
                             string parameters;
                             using (Stream fsBin = Android.App.Application.Context.Assets.Open($"{MainConstants.LFU_FOLDER}/{file}"))
-                            using (BinaryReader br7 = new BinaryReader(fsBin))
+                            using (BinaryReader reader = new BinaryReader(fsBin))
                                 // Only the first 0xFC of the 0x100 header bytes are decoded, and NUL
                                 // padding is dropped before the lines are split.
-                                parameters = Encoding.Default.GetString(br7.ReadBytes(0x100), 0, 0xFC).Replace("\0", string.Empty); //svi paramteri
+                                parameters = Encoding.Default.GetString(reader.ReadBytes(0x100), 0, 0xFC).Replace("\0", string.Empty); //svi paramteri
                                                                                                                                          //get device type and app version from bin parameters
 
                             string[] separating = { "\r\n" };

@@ -317,35 +317,35 @@ namespace Configurator.AndroidMobile.USBDevice
 			try
 			{
 				var array = await ReadDeviceInfo(); //* запрос выполнен, ожидаем ответ
-				byte buf1, buf7, zone = 0;
-				buf1 = 0;
-				buf7 = 0;
+				byte realBootId, realAppId, pcnLock = 0;
+				realBootId = 0;
+				realAppId = 0;
 
 				// For the two KabAM values, bytes [1] and [7] are rewritten to the CuRs/Kab IDs
 				// before parsing, and the original bytes are kept as RealBootId and RealAppId. For
 				// any other value, both real IDs stay 0.
 				if (array[1] == ApplicationVersion.KabAM111)
 				{
-					buf1 = array[1]; buf7 = array[7];
+					realBootId = array[1]; realAppId = array[7];
 					array[1] = ApplicationVersion.CuRsV110;
-					array[7] = buf1 == buf7 ? ApplicationVersion.CuRsV110 : ApplicationVersion.CuRsV111;
+					array[7] = realBootId == realAppId ? ApplicationVersion.CuRsV110 : ApplicationVersion.CuRsV111;
 				}
 				else if (array[1] == ApplicationVersion.KabAM115)
 				{
-					buf1 = array[1]; buf7 = array[7];
+					realBootId = array[1]; realAppId = array[7];
 					array[1] = ApplicationVersion.KabV100;
-					array[7] = buf1 == buf7 ? ApplicationVersion.CuRsV100 : ApplicationVersion.CuRsV111;
+					array[7] = realBootId == realAppId ? ApplicationVersion.CuRsV100 : ApplicationVersion.CuRsV111;
 				}
 				// Read before parsing, because FillDeviceParametersFromArray shifts the array in
 				// place.
-				zone = array[35];
+				pcnLock = array[35];
 
 				var readDeviceParameters = FillDeviceParametersFromArray(array);
 				var deviceInfo = FillDeviceInfoFromParameters(readDeviceParameters);
-				deviceInfo.PcnLock = zone;
+				deviceInfo.PcnLock = pcnLock;
 				deviceInfo.Locked = array[36];
-				deviceInfo.RealAppId = (DeviceType)buf7;
-				deviceInfo.RealBootId = (DeviceType)buf1;
+				deviceInfo.RealAppId = (DeviceType)realAppId;
+				deviceInfo.RealBootId = (DeviceType)realBootId;
 				return deviceInfo;
 
 			}
@@ -388,9 +388,9 @@ namespace Configurator.AndroidMobile.USBDevice
 		{
 			// Drops the report ID by shifting everything left one byte so the struct starts at
 			// [0]. Byte 36 is restored afterward so it keeps its unshifted value.
-			var zone = @params[36];
+			var locked = @params[36];
 			Array.Copy(@params, 1, @params, 0, @params.Length - 1);
-			@params[36] = zone;
+			@params[36] = locked;
 			object result = default(DeviceParameters);
 			CommonExtensions.ByteArrayToStruct(@params, ref result);
 			return (DeviceParameters)result;

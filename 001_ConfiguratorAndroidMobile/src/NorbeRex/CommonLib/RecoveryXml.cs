@@ -110,13 +110,13 @@ namespace NorbeRex.CommonLib
             {
                 // Any key containing Res00 to Res04 anywhere in the path is never stored, so those
                 // elements are never compared or restored.
-                bool isComment0 = item.Contains("Res00");
-                bool isComment1 = item.Contains("Res01");
-                bool isComment2 = item.Contains("Res02");
-                bool isComment3 = item.Contains("Res03");
-                bool isComment4 = item.Contains("Res04");
-                bool isComment = !isComment0 && !isComment1 && !isComment2 && !isComment3 && !isComment4;
-                if (isComment)
+                bool isRes00 = item.Contains("Res00");
+                bool isRes01 = item.Contains("Res01");
+                bool isRes02 = item.Contains("Res02");
+                bool isRes03 = item.Contains("Res03");
+                bool isRes04 = item.Contains("Res04");
+                bool isNotReserved = !isRes00 && !isRes01 && !isRes02 && !isRes03 && !isRes04;
+                if (isNotReserved)
                 {
                     dict.Add(item, elmnt);
                 }
