@@ -219,9 +219,7 @@ namespace Configurator.AndroidMobile
                         // only touched inside RunOnUiThread.
                         Task.Factory.StartNew(async () =>
                         {
-                            uint key = await USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
-
-                            uint keyRes = key;
+                            uint keyRes = await USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
                             ((Activity)MainActivity.Context).RunOnUiThread(() =>
                             {
                                 // uint.MaxValue and 0 are both treated as "no key read", so the

@@ -246,8 +246,7 @@ namespace Configurator.AndroidMobile
                 {
                     Task.Factory.StartNew(async () =>
                     {
-                        var k = await USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
-                        var keyRes = k;
+                        var keyRes = await USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
 
                         ((Android.App.Activity)MainActivity.Context).RunOnUiThread(() =>
                         {

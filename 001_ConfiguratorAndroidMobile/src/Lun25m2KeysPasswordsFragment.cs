@@ -231,8 +231,7 @@ namespace Configurator.AndroidMobile
                 {
                     Task.Factory.StartNew(async () =>
                     {
-                        uint k = await USBDevice.USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
-                        uint keyRes = k;
+                        uint keyRes = await USBDevice.USBDeviceMonitor.GetInstance(MainActivity.Context).ReadKeyAsync();
                         (MainActivity.Context as Android.App.Activity).RunOnUiThread(() =>
                         {
                             // A result of uint.MaxValue or 0 counts as no key read, and the

@@ -228,7 +228,7 @@ namespace Configurator.AndroidMobile.Fragments
                 }, out var spinnerCell));
                 spinnerCell.SetPadding(0, 0, 0, 0);
 
-                row.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, zone.QuickZoneDisable, (float)2.0, (sender, e) =>
+                row.AddView(UIHelper.CreateCheckboxCell(MainActivity.Context, string.Empty, zone.QuickZoneDisable, 2f, (sender, e) =>
                  {
                      zone.QuickZoneDisable = e.IsChecked;
                  }));
@@ -281,7 +281,7 @@ namespace Configurator.AndroidMobile.Fragments
                 (etTimeToBeep as EditText).Visibility = zone.GrifZone ? ViewStates.Visible : ViewStates.Invisible;
                 row.AddView(timeToBeep);
 
-                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, zone.TextSms, (float)4.5, InputTypes.ClassText, 15, (sender, e) =>
+                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, zone.TextSms, 4.5f, InputTypes.ClassText, 15, (sender, e) =>
                 {
                     // The SMS text is limited to 15 characters and reaches the zone only when its
                     // characters pass the check; text that fails is left on screen without being

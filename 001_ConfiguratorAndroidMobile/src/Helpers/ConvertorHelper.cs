@@ -241,8 +241,8 @@ namespace Configurator.AndroidMobile.Helpers
         {
             // Both locals hold the same RealAppId. One is compared against the app variants and
             // the other against the boot variants.
-            DeviceType AppDeviceType = (DeviceType)(deviceInfo.RealAppId);
-            DeviceType bootDeviceType = (DeviceType)(deviceInfo.RealAppId);
+            DeviceType AppDeviceType = deviceInfo.RealAppId;
+            DeviceType bootDeviceType = deviceInfo.RealAppId;
             string displayName = string.Empty;
             switch (deviceInfo.AppDeviceId)
             {

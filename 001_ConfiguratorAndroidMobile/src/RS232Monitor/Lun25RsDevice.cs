@@ -119,8 +119,8 @@ namespace Configurator.AndroidMobile.RS232Monitor
                         // write. If either read throws, no byte is written.
                         if (command == 7)
                         {
-                            var d = ProcessRead(1, (uint)(0));
-                            d = ProcessRead(1, (uint)(0));
+                            var d = ProcessRead(1, 0);
+                            d = ProcessRead(1, 0);
                         }
 
                         while (index < configuration.Length)

@@ -840,10 +840,9 @@ namespace Configurator.AndroidMobile.RS232Monitor
     private void ReadFromPort(int len, int sleep, ref int iCntWaitRead)
     {
       int totalReceived = 0;
-      int cMilSecForSleep = sleep;
       do
       {
-        Thread.Sleep(cMilSecForSleep);
+        Thread.Sleep(sleep);
         iCntWaitRead--;
         var buff = new byte[50];
 

@@ -117,8 +117,7 @@ namespace Configurator.AndroidMobile.Services
             // result is the same as with &&.
             if (_firmware != null & _isUpdateFirmware)
             {
-                var fwVM = new FirmwareViewModel(_firmware, _firmware.BaseAddress);
-                _currentConf = fwVM;
+                _currentConf = new FirmwareViewModel(_firmware, _firmware.BaseAddress);
             }
 
             // The CRC is added only for real configuration files: the name must be non-empty and

@@ -63,8 +63,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var cmd = InitBuffer(5, ReportToDeviceSmall, ReportSmallSize);
 			cmd[5] = GetInfo; //cmd = GetInfo
 			await _ProcessWriteToHid(cmd);
-			var data = await _ProcessReadFromHid();
-			return data;
+			return await _ProcessReadFromHid();
 		}
 
 
@@ -144,8 +143,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var cmd = InitBuffer(currentAddr, ReportToDeviceSmall, ReportSmallSize);
 			cmd[5] = ReadJournal; //cmd = ReadJournal
 			await _ProcessWriteToHid(cmd);
-			var data = await _ProcessReadFromHid();
-			return data;
+			return await _ProcessReadFromHid();
 		}
 
 		public override async Task WriteAsync(
@@ -165,9 +163,8 @@ namespace Configurator.AndroidMobile.USBDevice
 
 			buffer[5] = ResetDevice; //cmdReset
 			await _ProcessWriteToHid(buffer);
-			var report = await _ProcessReadFromHid();
 			// The reply replaces the request. Its byte [5] echoes the command on success.
-			buffer = report;
+			buffer = await _ProcessReadFromHid();
 			if (buffer[5] != ResetDevice)
 			{
 				// With ErrDevice, byte [1] gives the reason: 1 means configuration CRC and 2 means
@@ -213,8 +210,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var cmd = InitBuffer(currentAddr, ReportToDeviceSmall, ReportSmallSize);
 			cmd[5] = READ_LONG; //cmd = READ_LONG
 			await _ProcessWriteToHid(cmd);
-			var data = await _ProcessReadFromHid();
-			return data;
+			return await _ProcessReadFromHid();
 		}
 
 		/// <summary>
@@ -230,8 +226,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			}
 			data.CopyTo(buff, 5);
 			await _ProcessWriteToHid(buff);
-			var readReport = await _ProcessReadFromHid();
-			buff = readReport;
+			buff = await _ProcessReadFromHid();
 			if (buff[5] != ReportFromDeviceBig)
 			{
 				throw new DeviceNotConnectedException(string.Format(Languages.Language.WriteError,
@@ -248,8 +243,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var buff = InitBuffer(addr, ReportToDeviceSmall, ReportSmallSize);
 			buff[5] = EraseFlash;
 			await _ProcessWriteToHid(buff);
-			var rep = await _ProcessReadFromHid();
-			buff = rep;
+			buff = await _ProcessReadFromHid();
 			if (buff[5] != ReportFromDeviceBig)
 			{
 				throw new DeviceNotConnectedException(string.Format(Languages.Language.EraseFailure,
@@ -364,8 +358,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var passwordByte = Encoding.ASCII.GetBytes(password);
 			Array.Copy(passwordByte, 0, buff, 1, Math.Min(passwordByte.Length, 4));
 			await _ProcessWriteToHid(buff);
-			var readReport = await _ProcessReadFromHid();
-			buff = readReport;
+			buff = await _ProcessReadFromHid();
 			// The reply carries a 32-bit value at offsets 1..4.
 			return BitConverter.ToUInt32(buff, 1);
 		}
@@ -375,8 +368,7 @@ namespace Configurator.AndroidMobile.USBDevice
 			var buf = InitBuffer(0, ReportToDeviceSmall, ReportSmallSize);
 			buf[5] = GetKey; //cmd = GetKey
 			await _ProcessWriteToHid(buf);
-			var readReport = await _ProcessReadFromHid();
-			buf = readReport;
+			buf = await _ProcessReadFromHid();
 			return BitConverter.ToUInt32(buf, 1);
 		}
 
