@@ -11,6 +11,7 @@ using Languages;
 using NorbeRex.Lun11Mod3.ViewModel;
 using static Android.Widget.RadioGroup;
 using System;
+using Configurator.CommonViewModel;
 
 namespace Configurator.AndroidMobile
 {
@@ -114,7 +115,7 @@ namespace Configurator.AndroidMobile
                                                                             // the upper limit. The 4-digit field lets up to 9999
                                                                             // be typed before validation.
                                                                             int minValue = model.WirelesRecieverTypeList.IndexOf(model.ReciverType) == 0 ? 0 : 10;
-                                                                            if (ValidateHelper.ValidateInterval(s as View, minValue, 1439))
+                                                                            if (ValidateHelper.ValidateInterval(s as View, minValue, HelperVariable.MAX_MINUTES_1439))
                                                                             {
                                                                                 var res = ConvertorHelper.StringToUInt(e.Text.ToString());
                                                                                 model.TestTimeoutWrlsConnect = ConvertorHelper.StringToUInt(e.Text.ToString());

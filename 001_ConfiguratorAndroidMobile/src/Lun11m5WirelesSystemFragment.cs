@@ -16,6 +16,7 @@ using Android.Util;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Configurator.AndroidMobile.Adapters;
+using Configurator.CommonViewModel;
 
 namespace Configurator.AndroidMobile
 {
@@ -110,7 +111,7 @@ namespace Configurator.AndroidMobile
                                                   // 1439; for any other type it is 10 to 1439.
                                                   // Out-of-range text is not stored.
                                                   int lowerTimeout = model.WirelesRecieverTypeList.IndexOf(model.ReciverType) == 0 ? 0 : 10;
-                                                  if (ValidateHelper.ValidateInterval(sender as View, lowerTimeout, 1439))
+                                                  if (ValidateHelper.ValidateInterval(sender as View, lowerTimeout, HelperVariable.MAX_MINUTES_1439))
                                                   {
                                                       uint time = ConvertorHelper.StringToUInt(e.Text.ToString());
                                                       model.TestTimeoutWrlsConnect = time;

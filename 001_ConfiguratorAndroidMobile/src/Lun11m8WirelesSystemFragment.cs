@@ -8,6 +8,7 @@ using Configurator.AndroidMobile.Constants;
 using Configurator.AndroidMobile.Helpers;
 using NorbeRex.Lun11Mod8.ViewModel;
 using Languages;
+using Configurator.CommonViewModel;
 
 namespace Configurator.AndroidMobile
 {
@@ -106,7 +107,7 @@ namespace Configurator.AndroidMobile
 	                // every other type needs at least 10. The upper bound 1439 is one minute short
 	                // of 24 hours.
 	                byte min = (byte) (model.WirelesRecieverTypeList.IndexOf(model.ReciverType) == 0 ? 0 : 10);
-	                if (ValidateHelper.ValidateInterval(sender as View, min, 1439))
+	                if (ValidateHelper.ValidateInterval(sender as View, min, HelperVariable.MAX_MINUTES_1439))
 	                {
 	                    var val = ConvertorHelper.StringToUInt(e.Text.ToString());
 	                    model.TestTimeoutWrlsConnect = ConvertorHelper.StringToUInt(e.Text.ToString());

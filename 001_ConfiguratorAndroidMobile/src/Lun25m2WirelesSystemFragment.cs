@@ -97,7 +97,7 @@ namespace Configurator.AndroidMobile
                     // The first receiver type allows 0; all others need at least 10. The upper
                     // limit is 1439 for all.
                     int min = model.WirelesRecieverTypeList.IndexOf(model.ReciverType) == 0 ? 0 : 10;
-                    if (ValidateHelper.ValidateInterval(sender as View, min, 1439))
+                    if (ValidateHelper.ValidateInterval(sender as View, min, HelperVariable.MAX_MINUTES_1439))
                     {
                         model.TestTimeoutWrlsConnect = ConvertorHelper.StringToUInt(e.Text.ToString());
                     }

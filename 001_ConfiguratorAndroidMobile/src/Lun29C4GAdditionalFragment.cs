@@ -60,7 +60,7 @@ namespace Configurator.AndroidMobile
             ul.AddView(remoteConfigCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.PasswordInstaller));
-            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.MasterPassword, 4, Android.Text.InputTypes.ClassNumber,
+            ul.AddView(UIHelper.CreateDefaultEdit(MainActivity.Context, model.MasterPassword, MAX_LEN04, Android.Text.InputTypes.ClassNumber,
                                                       (sender, e) =>
                                                       {
                                                           // The PIN is stored only when the length check

@@ -177,14 +177,14 @@ namespace Configurator.AndroidMobile
                 // and ZoneSmsText1..64 as string properties; the value is cast to string, and prop
                 // is reused when the text changes.
                 var val = MainHelper.GetPropValue(model, propName + i.ToString(), out PropertyInfo prop);
-                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, (string)val, 1.5f, InputTypes.ClassText, MAX_LEN20, delegate (object sender, TextChangedEventArgs e)
+                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, (string)val, CELL_WEIGHT15, InputTypes.ClassText, MAX_LEN20, delegate (object sender, TextChangedEventArgs e)
                 {
                     prop.SetValue(model, e.Text.ToString(), null);
                 }));
 
                 row.AddView(UIHelper.CreateTextCell(MainActivity.Context, "#" + (i + (itemsCount / 2)).ToString(), CELL_WEIGHT05));
                 var val2 = MainHelper.GetPropValue(model, propName + (i + (itemsCount / 2)).ToString(), out PropertyInfo prop2);
-                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, (string)val2, 1.5f, InputTypes.ClassText, MAX_LEN20, delegate (object sender, TextChangedEventArgs e)
+                row.AddView(UIHelper.CreateEditCell(MainActivity.Context, (string)val2, CELL_WEIGHT15, InputTypes.ClassText, MAX_LEN20, delegate (object sender, TextChangedEventArgs e)
                 {
                     prop2.SetValue(model, e.Text.ToString(), null);
                 }));
@@ -312,7 +312,7 @@ namespace Configurator.AndroidMobile
                     // The test period is 1..1439 minutes, which is one minute less than a full
                     // day; with a four-digit limit, 1440 and above can still be typed but are not
                     // saved.
-                    if (ValidateHelper.ValidateInterval(sender as EditText, 1, 1439))
+                    if (ValidateHelper.ValidateInterval(sender as EditText, 1, HelperVariable.MAX_MINUTES_1439))
                         model.DialTestTimeout = e.Text.ToString().StringToUInt();
                 }));
             secureModeLayout.AddView(delaysRow);

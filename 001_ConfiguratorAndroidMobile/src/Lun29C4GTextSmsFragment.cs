@@ -75,7 +75,7 @@ namespace Configurator.AndroidMobile
                     row.AddView(UIHelper.CreateTextCell(MainActivity.Context, textSms.NumDescriptionSms.ToString(), 1.5f, out tvEvDescr));
                     (tvEvDescr as TextView).Gravity = Android.Views.GravityFlags.Left;
                     View edTextCellSms;
-                    row.AddView(UIHelper.CreateEditCell(MainActivity.Context, textSms.TextSmsMessage, 1.5f, InputTypes.ClassText, 20,
+                    row.AddView(UIHelper.CreateEditCell(MainActivity.Context, textSms.TextSmsMessage, CELL_WEIGHT15, InputTypes.ClassText, MAX_LEN20,
                                                          (sender, e) =>
                                                           {
                                                               // An empty entry is not stored, so the message keeps

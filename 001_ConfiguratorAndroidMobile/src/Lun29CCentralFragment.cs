@@ -384,15 +384,15 @@ namespace Configurator.AndroidMobile
 
             LinearLayout rowDialTest = UIHelper.CreateRow(MainActivity.Context, 2f);
             rowDialTest.AddView(UIHelper.CreateTextCell(MainActivity.Context, Language.ControlPanelTestPeriod + ", " + Language.Minutes,
-                0.85f, out View lblDialTest));
+                CELL_WEIGHT085, out View lblDialTest));
             (lblDialTest as TextView).Gravity = GravityFlags.Left;
-            rowDialTest.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.DialTestTimeout.ToString(), 0.15f,
-                InputTypes.ClassNumber, 4, (sender, e) =>
+            rowDialTest.AddView(UIHelper.CreateEditCell(MainActivity.Context, model.DialTestTimeout.ToString(), CELL_WEIGHT015,
+                InputTypes.ClassNumber, MAX_LEN04, (sender, e) =>
                 {
                     EditText editText = sender as EditText;
                     // The test period may be from 1 to 1439 minutes, just under one day, so at
                     // most four digits are entered.
-                    if (ValidateHelper.ValidateInterval(editText, 1, 1439))
+                    if (ValidateHelper.ValidateInterval(editText, 1, HelperVariable.MAX_MINUTES_1439))
                         model.DialTestTimeout = ConvertorHelper.StringToUInt(e.Text.ToString());
                 }));
             secureModeLayout.AddView(rowDialTest);

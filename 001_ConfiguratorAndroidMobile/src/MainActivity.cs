@@ -1245,7 +1245,7 @@ namespace Configurator.AndroidMobile
             }
         }
 
-        // Requests the missing permissions with code 10025. init runs immediately only when
+        // Requests the missing permissions with code REQUEST_PERMISSION. init runs immediately only when
         // read-storage is already granted.
         private void CheckPermission()
         {
@@ -1276,7 +1276,7 @@ namespace Configurator.AndroidMobile
 
                 if (listPermissionsNeeded.Any())
                 {
-                    ActivityCompat.RequestPermissions(this, listPermissionsNeeded.ToArray(), 10025);
+                    ActivityCompat.RequestPermissions(this, listPermissionsNeeded.ToArray(), MainConstants.REQUEST_PERMISSION);
                 }
             }
             catch (Exception)
@@ -1288,7 +1288,7 @@ namespace Configurator.AndroidMobile
         // is granted.
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] global::Android.Content.PM.Permission[] grantResults)
         {
-            if (requestCode == 10025)
+            if (requestCode == MainConstants.REQUEST_PERMISSION)
             {
                 int readIndex = Array.IndexOf(permissions, Manifest.Permission.ReadExternalStorage);
                 if (readIndex >= 0 && readIndex < grantResults.Length && grantResults[readIndex] == Android.Content.PM.Permission.Granted)

@@ -102,7 +102,7 @@ namespace Configurator.AndroidMobile
             var rootLayout = new LinearLayout(this);
             rootLayout.LayoutParameters = UIHelper.DefaultMatchParentWeightFrameLayoutParam;
             rootLayout.Orientation = Orientation.Vertical;
-            rootLayout.WeightSum = 3;
+            rootLayout.WeightSum = SCAN_TABLE_LEN;
 
             for (var i = 0; i < SCAN_TABLE_LEN; i++)
             {

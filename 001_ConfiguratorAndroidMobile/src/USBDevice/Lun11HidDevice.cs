@@ -352,7 +352,7 @@ namespace Configurator.AndroidMobile.USBDevice
 		public override async Task<uint> GetPasswordInfoAsync(char[] password, DeviceType ID)
 		{
 			// The report ID is at [0], the command at [5], and the password bytes start at [1].
-			var buff = new byte[6];
+			var buff = new byte[ReportSmallSize];
 			buff[0] = ReportToDeviceSmall;
 			buff[5] = SetPassword; //cmd=SetPassword
 			var passwordByte = Encoding.ASCII.GetBytes(password);
