@@ -55,7 +55,7 @@ public class Lun11m3AdditionalFragment : BaseFragment
 	protected  override void LoadDataFromModel()
 	{
 		var remoteConfigCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.AllowRemoteConfig, model.EnableRemoteConfig, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) {model.EnableRemoteConfig = e.IsChecked;});
-		(remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		remoteConfigCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 		ul.AddView(remoteConfigCb);
 
 		ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.PasswordInstaller));
@@ -68,15 +68,15 @@ public class Lun11m3AdditionalFragment : BaseFragment
 		}));
 
 		var remoteConfigUsbCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemoteConfigUSB, model.EnableRemoteConfigUSB, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemoteConfigUSB = e.IsChecked; });
-		(remoteConfigUsbCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		remoteConfigUsbCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 		ul.AddView(remoteConfigUsbCb);
 
 		var sendImageOnAlarmCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.SendImageOnAlarmButton, model.SendImageOnAlarmButton, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.SendImageOnAlarmButton = e.IsChecked; });
-		(sendImageOnAlarmCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		sendImageOnAlarmCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 		ul.AddView(sendImageOnAlarmCb);
 
 		var remotePhotoCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemotePhoto, model.EnableRemotePhoto, delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemotePhoto = e.IsChecked; });
-		(remotePhotoCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		remotePhotoCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 		ul.AddView(remotePhotoCb);
 
 		// The siren checkbox is created before the jamming checkbox because the jamming handler
@@ -92,7 +92,7 @@ public class Lun11m3AdditionalFragment : BaseFragment
 		// Initial visibility has to match the model here, since the handler only runs when the
 		// user toggles the box.
 		gsmJammingSirenCb.Visibility = model.GSMJammingDetEnable ? ViewStates.Visible : ViewStates.Gone;
-		(gsmJammingSirenCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+		gsmJammingSirenCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 		ul.AddView(gsmJammingSirenCb);
 		
 		LinearLayout row4 = UIHelper.CreateRow(MainActivity.Context, 4);

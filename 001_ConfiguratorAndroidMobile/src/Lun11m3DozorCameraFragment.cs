@@ -55,7 +55,7 @@ namespace Configurator.AndroidMobile
 			// The enable box is only editable when model.CrowDisable is true; otherwise it just
 			// shows model.Enabled.
 			dozorEnableView.Enabled = model.CrowDisable;
-			(dozorEnableView as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+			dozorEnableView.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 			ul.AddView(dozorEnableView);
 
 			// Filled by the photo-count cell further down; the frames spinner handler checks for

@@ -48,7 +48,7 @@ namespace Configurator.AndroidMobile
 			}, false);
 			// Editable only when model.CrowDisable is true.
 			enableView.Enabled = model.CrowDisable;
-			(enableView as Android.Widget.CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+			enableView.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 			ul.AddView(enableView);
 
 			base.LoadDataFromModel();

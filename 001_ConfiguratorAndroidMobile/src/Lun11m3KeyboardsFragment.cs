@@ -288,7 +288,7 @@ namespace Configurator.AndroidMobile
                         }
 
                         bypassCheckbox.Enabled = zone.IsArmReadyBypass;
-                        ((silentCheckbox as CheckBox)).Checked = zone.Silent;
+                        (silentCheckbox).Checked = zone.Silent;
                         UIHelper.UpdateAdapter(adapterLineType, zone.Lines);
                     }, out var typeSpinner
                     ));

@@ -73,7 +73,7 @@ namespace Configurator.AndroidMobile
                 ((AdditionalViewModel)model).EnableRemoteConfig = e.IsChecked;
             });
 
-            ((CheckBox)cbAllowRemote).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbAllowRemote.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(cbAllowRemote);
 
             // Пароль установщика
@@ -94,14 +94,14 @@ namespace Configurator.AndroidMobile
             {
                 ((AdditionalViewModel)model).EnableRemoteConfigUSB = e.IsChecked;
             });
-            ((CheckBox)cbUsbRemote).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbUsbRemote.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(cbUsbRemote);
 
             var cbPhotoOnAlarmBtn = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.SendImageOnAlarmButton, model.SendImageOnAlarmButton, delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
             {
                 model.SendImageOnAlarmButton = e.IsChecked;
             });
-            ((CheckBox)cbPhotoOnAlarmBtn).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbPhotoOnAlarmBtn.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(cbPhotoOnAlarmBtn);
 
             var cbRemotePhoto = UIHelper.CreateCheckbox(MainActivity.Context, Languages.Language.EnableRemotePhoto, ((AdditionalViewModel)model).EnableRemotePhoto,
@@ -109,7 +109,7 @@ namespace Configurator.AndroidMobile
             {
                 ((AdditionalViewModel)model).EnableRemotePhoto = e.IsChecked;
             });
-            ((CheckBox)cbRemotePhoto).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbRemotePhoto.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(cbRemotePhoto);
 
             // The siren checkbox is created before the jamming checkbox because the jamming
@@ -126,12 +126,12 @@ namespace Configurator.AndroidMobile
                 // The siren option is shown only while GSM jamming detection is on.
                 sirenCb.Visibility = e.IsChecked ? ViewStates.Visible : ViewStates.Gone;
             });
-            ((CheckBox)cbJammingGSM).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbJammingGSM.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(cbJammingGSM);
             // Set the starting visibility here as well, because the change handler runs only when
             // the user toggles the checkbox.
             sirenCb.Visibility = ((AdditionalViewModel)model).GSMJammingDetEnable ? ViewStates.Visible : ViewStates.Gone;
-            ((CheckBox)sirenCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            sirenCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(sirenCb);
 
             var rlReactivationDelay = UIHelper.CreateRow(MainActivity.Context, 4);

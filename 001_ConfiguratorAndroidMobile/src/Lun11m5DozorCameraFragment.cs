@@ -70,7 +70,7 @@ namespace Configurator.AndroidMobile
             // The checkbox is clickable only while model.CrowDisable is true; it is still shown
             // with its value when disabled.
             cbEnable.Enabled = model.CrowDisable;
-            (cbEnable as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbEnable.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
             ul.AddView(cbEnable);
 

@@ -54,7 +54,7 @@ namespace Configurator.AndroidMobile
                                                         }), false);
             // The enable checkbox can be changed only while model.CrowDisable is true.
             cbEnable.Enabled = model.CrowDisable;
-            (cbEnable as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            cbEnable.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
             ul.AddView(cbEnable);
 

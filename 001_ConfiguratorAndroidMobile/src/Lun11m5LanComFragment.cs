@@ -192,7 +192,7 @@ namespace Configurator.AndroidMobile
 
                 }
             );
-            (DHCPCheckbox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            DHCPCheckbox.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             // The checkbox is kept in a field so the operator preset can set it, which also runs
             // this handler if the state changes.
             DHCPView = DHCPCheckbox;
@@ -453,7 +453,7 @@ namespace Configurator.AndroidMobile
 
                 }
             );
-            (allowToSendVideoCheckbox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            allowToSendVideoCheckbox.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(allowToSendVideoCheckbox);
 
             addressOrlanVideoHeaderRow = UIHelper.CreateRow(MainActivity.Context, 2);

@@ -68,7 +68,7 @@ namespace Configurator.AndroidMobile
             }, false);
             // Read-only: the state of Enabled is shown but cannot be changed here.
             check.Enabled = false;
-                (check as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+                check.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
                 ul.AddView(check);
 
             var row1 = UIHelper.CreateRow(MainActivity.Context, 2);

@@ -50,7 +50,7 @@ namespace Configurator.AndroidMobile
                 model.Enabled = e.IsChecked;
             }, false);
 
-            ((CheckBox)enableCheckbox).SetTextColor(Configurator.AndroidMobile.Constants.MainConstants.TITLE_TEXT_COLOR);
+            enableCheckbox.SetTextColor(Configurator.AndroidMobile.Constants.MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(enableCheckbox);
 
 

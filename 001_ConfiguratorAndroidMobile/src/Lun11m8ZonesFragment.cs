@@ -173,9 +173,9 @@ namespace Configurator.AndroidMobile
 
 				        // Обновляем свойства UI при смене типа зоны
 				        bypassCheckbox.Enabled = zone.IsArmReadyBypass;
-				        (bypassCheckbox as CheckBox).Checked = zone.ArmReadyBypass;
+				        bypassCheckbox.Checked = zone.ArmReadyBypass;
 
-				        (silentCheckbox as CheckBox).Checked = zone.Silent;
+				        silentCheckbox.Checked = zone.Silent;
 				        // A new zone type can change whether silent arming and bypass are allowed,
 				        // so both checkboxes are refreshed from the model.
 				        silentCheckbox.Enabled = zone.IsEnabledSilent;

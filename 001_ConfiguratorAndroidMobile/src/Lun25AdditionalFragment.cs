@@ -66,7 +66,7 @@ namespace Configurator.AndroidMobile
         protected override void LoadDataFromModel()
         {
             var remoteConfigCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.AllowRemoteConfig, model.EnableRemoteConfig, (sender, e) => { model.EnableRemoteConfig = e.IsChecked; });
-            ((CheckBox)remoteConfigCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.PasswordInstaller));
@@ -81,7 +81,7 @@ namespace Configurator.AndroidMobile
             }));
 
             var remoteConfigRs232Cb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemoteConfigRs232, model.EnableRemoteConfigUSB, (sender, e) => { model.EnableRemoteConfigUSB = e.IsChecked; });
-            ((CheckBox)remoteConfigRs232Cb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigRs232Cb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigRs232Cb);
 
             var row1 = UIHelper.CreateRow(MainActivity.Context, 2f);
@@ -112,10 +112,10 @@ namespace Configurator.AndroidMobile
 
 
             var tamperTurnOffCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.TamperTurnOff, model.TurnOffTamper, (sender, e) => { model.TurnOffTamper = e.IsChecked; });
-            ((CheckBox)tamperTurnOffCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            tamperTurnOffCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(tamperTurnOffCb);
             var confirmKeychainLineCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.ConfirmKeychainLine, model.EnableMainSiren, (sender, e) => { model.EnableMainSiren = e.IsChecked; });
-            ((CheckBox)confirmKeychainLineCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            confirmKeychainLineCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(confirmKeychainLineCb);
 
             // The jamming siren option only matters when jamming detection is on. It is hidden,
@@ -126,16 +126,16 @@ namespace Configurator.AndroidMobile
                 model.GSMJammingDetEnable = e.IsChecked;
                 gsmJammingSirenCb.Visibility = e.IsChecked ? ViewStates.Visible : ViewStates.Gone;
             });
-            ((CheckBox)gsmJammingDetEnableCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            gsmJammingDetEnableCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(gsmJammingDetEnableCb);
             // Sets the starting visibility from the model, because the toggle handler runs only
             // when the user changes the checkbox.
             gsmJammingSirenCb.Visibility = model.GSMJammingDetEnable ? ViewStates.Visible : ViewStates.Gone;
-            ((CheckBox)gsmJammingSirenCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            gsmJammingSirenCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(gsmJammingSirenCb);
 
             var builtBuzzerCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.BuiltBuzzer, model.EnableBuiltBuzzer, (sender, e) => { model.EnableBuiltBuzzer = e.IsChecked; });
-            ((CheckBox)builtBuzzerCb).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            builtBuzzerCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(builtBuzzerCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.KeySecret));

@@ -54,7 +54,7 @@ public class Lun25GprsFragment : BaseFragment
             model.Enabled,
             (sender, e) => model.Enabled = e.IsChecked);
 
-        (enabled as CheckBox)!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+        enabled!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
         this.mainLayout!.AddView(enabled);
 
@@ -232,7 +232,7 @@ public class Lun25GprsFragment : BaseFragment
             model.SendTestWhenSessionStarted, 
             (sender,e) => model.SendTestWhenSessionStarted  = e.IsChecked);
 
-        (sendtest as CheckBox)!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+        sendtest!.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 
         this.mainLayout!.AddView(sendtest);
 

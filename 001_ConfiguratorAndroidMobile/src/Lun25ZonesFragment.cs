@@ -154,8 +154,8 @@ namespace Configurator.AndroidMobile
 					// Changing the type can change which bypass and quiet values apply, so both
 					// checkboxes are re-read from the zone and the line list is reloaded.
 					bypassCheckbox.Enabled = zone.IsArmReadyBypass;
-					(bypassCheckbox as CheckBox).Checked = zone.ArmReadyBypass;
-					(silentCheckbox as CheckBox).Checked = zone.Silent;
+					bypassCheckbox.Checked = zone.ArmReadyBypass;
+					silentCheckbox.Checked = zone.Silent;
 
 					UIHelper.UpdateAdapter(adapterLineType, zone.Lines);
 				}, out View viewZoneType));

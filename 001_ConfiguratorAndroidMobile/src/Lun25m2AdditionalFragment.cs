@@ -63,7 +63,7 @@ namespace Configurator.AndroidMobile
                 {
                     model.EnableRemoteConfig = e.IsChecked;
                 },false);
-            (remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigCb);
 
 
@@ -85,7 +85,7 @@ namespace Configurator.AndroidMobile
                 {
                     model.EnableRemoteConfigUSB = e.IsChecked;
                 },false);
-            (remoteConfigRs232Cb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigRs232Cb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigRs232Cb);
 
 

@@ -58,7 +58,7 @@ namespace Configurator.AndroidMobile
             {
                 model.Enabled = e.IsChecked;
             }, false);
-            (useCheckBox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            useCheckBox.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(useCheckBox);
 
             LinearLayout Layout0 = UIHelper.CreateRow(MainActivity.Context, 2F);
@@ -236,7 +236,7 @@ namespace Configurator.AndroidMobile
             {
                 model.SendTestWhenSessionStarted = e.IsChecked;
             }, false);
-            (sendTestWhenSessionStartedCheckBox as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            sendTestWhenSessionStartedCheckBox.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(sendTestWhenSessionStartedCheckBox);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));

@@ -126,7 +126,7 @@ namespace Configurator.AndroidMobile
                 model.DHCP = e.IsChecked;
                 SetLanComComponentsVisibility(!e.IsChecked);
             }, false);
-            (useDHCP as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            useDHCP.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             // The views are kept in locals so the operator "Use" button can write to them. Setting
             // their Text or Checked fires the same change handlers, so the values pass through
             // validation on their way into the model.

@@ -67,7 +67,7 @@ namespace Configurator.AndroidMobile
 			{
 				model.EnableRemoteConfig = e.IsChecked;
 			}, false);
-			(remoteConfigCheck as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+			remoteConfigCheck.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 			ul.AddView(remoteConfigCheck);
 
 
@@ -87,7 +87,7 @@ namespace Configurator.AndroidMobile
 			{
 				model.EnableRemoteConfigUSB = e.IsChecked;
 			}, false);
-			(remoteConfigUsbCheck as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+			remoteConfigUsbCheck.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 			ul.AddView(remoteConfigUsbCheck);
 
 
@@ -95,7 +95,7 @@ namespace Configurator.AndroidMobile
 			{
 				model.GSMJammingDetEnable = e.IsChecked;
 			}, false);
-			(gsmJammingDetCheck as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+			gsmJammingDetCheck.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
 			ul.AddView(gsmJammingDetCheck);
 
 			ul.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));

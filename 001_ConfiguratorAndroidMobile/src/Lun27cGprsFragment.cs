@@ -60,7 +60,7 @@ namespace Configurator.AndroidMobile
         {
             var enblUse = UIHelper.CreateCheckbox(MainActivity.Context, Language.Use, model.Enabled,
                                                             (sender, e) => { model.Enabled = e.IsChecked; }, false);
-            (enblUse as Android.Widget.CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            enblUse.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(enblUse);
 
             var ipText = UIHelper.CreateRow(MainActivity.Context, 2);
@@ -182,7 +182,7 @@ namespace Configurator.AndroidMobile
             var updatePassView = UIHelper.CreateDefaultEdit(MainActivity.Context, model.UpdatePassword, 15, (sender, e) => { model.UpdatePassword = e.Text.ToString(); });
             ul.AddView(updatePassView);
             var updateSendTest = UIHelper.CreateCheckbox(MainActivity.Context, Language.SendTestWhenSessionStarted, model.SendTestWhenSessionStarted, (sender, e) => { model.SendTestWhenSessionStarted = e.IsChecked; }, false);
-            (updateSendTest as Android.Widget.CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            updateSendTest.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(updateSendTest);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.CurrentOperator));

@@ -56,7 +56,7 @@ namespace Configurator.AndroidMobile
                {
                    model.EnableRemoteConfig = e.IsChecked;
                }, false);
-            (remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Languages.Language.PasswordInstaller));
@@ -76,7 +76,7 @@ namespace Configurator.AndroidMobile
                     model.EnableRemoteConfigUSB = e.IsChecked;
                 }, false);
 
-            (remoteConfigUsbCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigUsbCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigUsbCb);
 
             ul.AddView(UIHelper.CreateRowSeparator(MainActivity.Context));

@@ -74,7 +74,7 @@ namespace Configurator.AndroidMobile
                     model.EnableRemoteConfig = e.IsChecked; 
                 },
                 false);
-            (remoteConfigCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigCb);
 
             ul.AddView(UIHelper.CreateDefaultText(MainActivity.Context, Language.PasswordInstaller));
@@ -93,12 +93,12 @@ namespace Configurator.AndroidMobile
             ));
             var remoteConfigUsbCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.EnableRemoteConfigUSB, model.EnableRemoteConfigUSB,
                  delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.EnableRemoteConfigUSB = e.IsChecked; }, false);
-            (remoteConfigUsbCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            remoteConfigUsbCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(remoteConfigUsbCb);
 
             var gsmCb = UIHelper.CreateCheckbox(MainActivity.Context, Language.GSMJammingDetected, model.GSMJammingDetEnable,
                  delegate (object sender, CompoundButton.CheckedChangeEventArgs e) { model.GSMJammingDetEnable = e.IsChecked; }, false);
-            (gsmCb as CheckBox).SetTextColor(MainConstants.TITLE_TEXT_COLOR);
+            gsmCb.SetTextColor(MainConstants.TITLE_TEXT_COLOR);
             ul.AddView(gsmCb);
 
             #region Speakerphone

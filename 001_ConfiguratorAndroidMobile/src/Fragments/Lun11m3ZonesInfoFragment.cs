@@ -196,7 +196,7 @@ namespace Configurator.AndroidMobile.Fragments
                         // A new zone type may allow or forbid the bypass and may change Silent, so
                         // both checkboxes are refreshed from the model here.
                         bypassCheckbox.Enabled = zone.IsArmReadyBypass;
-                        (silentCheckbox as CheckBox).Checked = zone.Silent;
+                        silentCheckbox.Checked = zone.Silent;
                     }
                 }, out _));
 
