@@ -44,10 +44,10 @@ namespace Configurator.Tests
             TapButton(Resource.Id.configMsg_btn_ok);
             Assert.Equal(main.GetString(Resource.String.price_write_success), Finish());
             Assert.Equal(13, panel.AppVersion);
-            Assert.True(progress.Count > 1 && progress.Last() >= 100);
+            Assert.True(AndroidHost.WaitFor(() => progress.Count > 1 && progress.Last() >= 100));
             Detach(panel);
             Attach(panel);
-            Assert.Equal("App: 13 Boot: 3", DeviceInfoTitle());
+            Assert.True(AndroidHost.WaitFor(() => DeviceInfoTitle() == "App: 13 Boot: 3"));
         }
 
         [Fact]

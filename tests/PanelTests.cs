@@ -116,7 +116,7 @@ namespace Configurator.Tests
             Attach(panel);
 
             Assert.Equal("Lun11m3", Title());
-            Assert.Equal("App: 12 Boot: 3", DeviceInfoTitle());
+            Assert.True(AndroidHost.WaitFor(() => DeviceInfoTitle() == "App: 12 Boot: 3"));
             Assert.IsType<Lun11M3DeviceViewModel>(Workspace("currentConfVM"));
             Assert.Equal(DeviceType.Lun11M3, Workspace("connectedDeviceType"));
             Assert.True(main.OptionsMenu.FindItem(Resource.Id.action_read).IsVisible);
@@ -140,7 +140,7 @@ namespace Configurator.Tests
 
             Assert.Equal(DeviceType.Lun25, Workspace("connectedDeviceType"));
             Assert.IsType<NorbeRex.Lun25.ViewModel.Lun25DeviceViewModel>(Workspace("currentConfVM"));
-            Assert.Equal("App: 5 Boot: 2", DeviceInfoTitle());
+            Assert.True(AndroidHost.WaitFor(() => DeviceInfoTitle() == "App: 5 Boot: 2"));
             Assert.NotEqual("45", PageFields()[0].Text);
 
             Assert.Equal(main.GetString(Resource.String.read_parameters_success), Operate(Resource.Id.action_read));
