@@ -100,10 +100,15 @@ namespace Configurator.AndroidMobile
             mainLayout.AddView(scrollView);
             ul = UIHelper.CreateLayout(MainActivity.Context, Orientation.Vertical);
             ul.SetPadding(5, 5, 5, 5);
-            // Each created view is built on the next resume.
-            Arguments.PutBoolean(resume, true);
 
             return v;
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            // Each created view is built on the next resume.
+            Arguments.PutBoolean(resume, true);
         }
 
         public override void OnResume()

@@ -33,7 +33,6 @@ namespace Configurator.AndroidMobile
             v = inflater.Inflate(Resource.Layout.fragment_Lun11M3_stageGroup, container, false);
 
             Init();
-            Arguments.PutBoolean("resume", true);
 
             return v;
         }

@@ -79,7 +79,6 @@ namespace Configurator.AndroidMobile
             v = inflater.Inflate(Resource.Layout.layout_lun11m3_wireless_zones, container, false);
 
             Init();
-            Arguments.PutBoolean("resume", true);
 
             return v;
         }

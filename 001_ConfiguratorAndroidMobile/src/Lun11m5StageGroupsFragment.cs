@@ -39,7 +39,6 @@ namespace Configurator.AndroidMobile
         {
             v = inflater.Inflate(Resource.Layout.Lun11m5StageGroupsLayout, container, false);
             Init();
-            Arguments.PutBoolean("resume", true);
 
 
             return v;

@@ -77,7 +77,6 @@ namespace Configurator.AndroidMobile
             v = inflater.Inflate(Resource.Layout.radiozones_layout, container, false);
 
             Init();
-            Arguments.PutBoolean("resume", true);
 
             return v;
         }

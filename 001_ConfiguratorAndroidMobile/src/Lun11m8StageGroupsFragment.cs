@@ -35,7 +35,6 @@ namespace Configurator.AndroidMobile
             v = inflater.Inflate(Resource.Layout.fragment_lun11m8_stage_groups, container, false);
 
             Init();
-            Arguments.PutBoolean("resume", true);
             return v;
         }
 

@@ -66,7 +66,6 @@ namespace Configurator.AndroidMobile
             v = inflater.Inflate(Resource.Layout.fragment_lun11m8_wirless_zones_layout, container, false);
 
             Init();
-            Arguments.PutBoolean("resume", true);
             return v;
         }
 

@@ -81,7 +81,6 @@ namespace Configurator.AndroidMobile
         {
             this.v = inflater.Inflate(Resource.Layout.lun25_groups_layout, container, false);
             this.Init();
-            Arguments.PutBoolean("resume", true);
 
             return this.v;
         }

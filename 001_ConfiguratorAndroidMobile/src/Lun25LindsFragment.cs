@@ -28,7 +28,6 @@ namespace Configurator.AndroidMobile
         {
             v = inflater.Inflate(Resource.Layout.lun25_lind, container, false);
             this.Init();
-            Arguments.PutBoolean("resume", true);
 
             return v;
         }
