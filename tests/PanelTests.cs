@@ -77,6 +77,17 @@ namespace Configurator.Tests
 
         protected static void TapButton(int id) => AndroidHost.Tap(AndroidHost.Find<Button>(b => b.Id == id));
 
+        /// <summary>Plugs in a locked panel, answers the password dialog that opens with a wrong password, sees it refused.</summary>
+        protected void AttachLocked_AndEnterAWrongPassword(Panel panel)
+        {
+            StartApp();
+            Attach(panel);
+            Assert.True(AndroidHost.WaitFor(() => AndroidHost.Find<EditText>(e => e.Id == Resource.Id.config_pass_text) != null));
+            AndroidHost.Type(AndroidHost.Find<EditText>(e => e.Id == Resource.Id.config_pass_text), "1111");
+            TapButton(Resource.Id.config_pass_btn_apply);
+            Assert.Contains(Language.MasterPassIncorrect, AndroidHost.Toasts);
+        }
+
         protected string DeviceInfoTitle() => main.FindViewById<TextView>(Resource.Id.deviceinfo_title).Text;
 
         /// <summary>
@@ -198,13 +209,7 @@ namespace Configurator.Tests
         public void LockedPanel_AsksThePassword_WrongIsRefused_CancelKeepsItLocked_RightUnlocksReadingAndWriting()
         {
             var panel = new HidPanel(Lun11M3, 12, Lun11M3Boot, 3, password: "1379");
-            StartApp();
-            Attach(panel);
-            Assert.True(AndroidHost.WaitFor(() => AndroidHost.Find<EditText>(e => e.Id == Resource.Id.config_pass_text) != null));
-
-            AndroidHost.Type(AndroidHost.Find<EditText>(e => e.Id == Resource.Id.config_pass_text), "1111");
-            TapButton(Resource.Id.config_pass_btn_apply);
-            Assert.Contains(Language.MasterPassIncorrect, AndroidHost.Toasts);
+            AttachLocked_AndEnterAWrongPassword(panel);
             Assert.True(panel.Locked);
             TapButton(Resource.Id.config_pass_btn_cancel);
             Assert.Empty(AndroidHost.OpenDialogs);
@@ -222,6 +227,26 @@ namespace Configurator.Tests
             TapButton(Resource.Id.configMsg_btn_ok);
             Assert.Equal(main.GetString(Resource.String.price_write_success), Finish());
             Assert.Equal(60u, Groups(Held(panel))[0].EntryDelay);
+        }
+
+        [Fact]
+        public void LockedLun29CPanel_IsAskedThePassword_AWrongOneKeepsItLocked()
+        {
+            AttachLocked_AndEnterAWrongPassword(new HidPanel((int)DeviceType.Lun29C, 5, (int)DeviceType.Lun29CCleanBoot, 3, password: "1379"));
+            Assert.True((bool)Workspace("IsDeviceLock"));
+        }
+
+        [Fact]
+        public void AUnitOfAnotherLunProduct_CountsAsNotConnected()
+        {
+            var unit = new Android.Hardware.Usb.UsbDevice("/dev/bus/usb/002/001", HidPanel.VendorId, 0x5751, new HidPanel(Lun11M3, 12, Lun11M3Boot, 3));
+            StartApp();
+            AndroidHost.AttachUsb(unit);
+            Assert.True(AndroidHost.WaitFor(() => USBDeviceMonitor.GetInstance(main).IsDeviceConnected));
+
+            Assert.True(AndroidHost.WaitFor(() => !(bool)Workspace("isDeviceConnected"), TimeSpan.FromSeconds(5)));
+            AndroidHost.DetachUsb(unit);
+            Assert.True(AndroidHost.WaitFor(() => !USBDeviceMonitor.GetInstance(main).IsDeviceConnected));
         }
 
         [Fact]

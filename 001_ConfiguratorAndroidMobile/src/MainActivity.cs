@@ -1359,6 +1359,10 @@ namespace Configurator.AndroidMobile
                     case DeviceType.Lun25Cv2:
                     case DeviceType.Lun25RsModM2:
                     case DeviceType.Lun25RsModMData:
+                    case DeviceType.Lun29C:
+                    case DeviceType.Lun29Cv2:
+                    case DeviceType.Lun29C4g:
+                    case DeviceType.Lun29C4gv2:
                         // Blocks the calling thread until the USB password check finishes.
                         // Task.Run runs the async call on a pool thread, so the await inside does
                         // not need the blocked UI thread to continue.

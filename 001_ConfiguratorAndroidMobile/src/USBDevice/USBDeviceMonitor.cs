@@ -276,7 +276,7 @@ namespace Configurator.AndroidMobile.USBDevice
         public void Write(int addrFrom, byte[] configuration, Action<int> progress, int flashPageSize,
                           DeviceType ID) => throw new NotSupportedException();
 
-        public async Task<IDeviceInfo> GetDeviceInfoAsync() => await GetConcreteHidDevice().GetDeviceInfoAsync();
+        public async Task<IDeviceInfo> GetDeviceInfoAsync() => GetConcreteHidDevice() is LunHidDeviceBase hidDevice ? await hidDevice.GetDeviceInfoAsync() : null;
 
         public async Task<uint> ReadKeyAsync() => await GetConcreteHidDevice().ReadKeyAsync();
 
