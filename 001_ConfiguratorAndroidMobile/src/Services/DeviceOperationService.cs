@@ -569,6 +569,7 @@ namespace Configurator.AndroidMobile.Services
                     _overall = _configurations.Sum(c => c.Length);
                     break;
                 case LocalOperation.Format:
+                    _configurations = new List<IConfigurationDto>();
                     switch (id)
                     {
                         case DeviceType.Ala25M5:
