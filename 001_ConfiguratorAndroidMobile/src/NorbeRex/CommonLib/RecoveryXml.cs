@@ -79,7 +79,7 @@ namespace NorbeRex.CommonLib
                 }
 
                 // FirstNode is cast to XElement, so a leading comment or declaration node throws
-                // and the catch leaves both dictionaries empty.
+                // to the caller, as any load or parse error does.
                 elmnt = (XElement)schemas.FirstNode;
                 GetDictionaryXml("", _schemasDict);
 
@@ -92,6 +92,7 @@ namespace NorbeRex.CommonLib
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
