@@ -16,7 +16,17 @@ namespace Configurator.AndroidMobile.ViewModel
     {
         private readonly ObservableCollection<OperatorViewModel> _operators = new ObservableCollection<OperatorViewModel>();
 
-        public string SelectedOperator { get; set; }
+        private string _selectedOperator;
+
+        public string SelectedOperator
+        {
+            get { return _selectedOperator; }
+            set
+            {
+                _selectedOperator = value;
+                OnPropertyChanged(nameof(SelectedOperator));
+            }
+        }
 
         public ObservableCollection<OperatorViewModel> OperatorsList => _operators;
 
